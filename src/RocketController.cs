@@ -1,0 +1,176 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Chooses per shot between a close-range attack picked by _fireType and two homing rockets for far
+/// targets.
+/// </summary>
+public class RocketController : MonoBehaviour {
+	
+	public enum FireType
+	{
+		Rocket = 0,
+		Bullets = 1,
+		Rocket_Brust = 2
+	}
+	
+	public FireType _fireType;
+	
+	
+	public GameObject smoke;
+	public ConstantForce rocketConstant;
+	public GameObject ignoreCollision;
+	public float rocketSpeed;
+	public float damage;
+	public float ammoCount;
+	private ConstantForce rocketPrefab;
+	private RocketScript rocket;
+	
+	public float fireThreshold;
+	
+	public bool OverrideDamage;
+	
+	public float fireTimeDelta;
+	public int FireBrustCount;
+	private Tank3DSoundManager soundManager;
+	
+	void Start (){
+		soundManager = GameObject.Find("SoundManager").GetComponent<Tank3DSoundManager>();
+		rocketSpeed = 1000;			
+	}
+	
+	
+	public void fire (GameObject target = null) {
+		
+		// Check if the target is close enough , for close range fire with bullets and
+		// long range fire with rocket
+		
+		if(target == null || (Vector3.Distance(target.transform.position,this.transform.position) < fireThreshold)) 			
+		{
+			Animation anim = transform.root.GetComponent<Animation>();
+			
+			switch (_fireType)
+			{
+				case FireType.Rocket:
+					GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
+					smokePuff.transform.parent = gameObject.transform;
+					rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+					rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
+					rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+					rocket.damage = damage*2;
+					if (ignoreCollision.collider && ignoreCollision.collider.enabled)
+						Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+				    break;
+				case FireType.Bullets:
+					StartCoroutine (FireBullets());
+				    break;
+				// A burst type does nothing here yet.
+				case FireType.Rocket_Brust:
+				    break;
+			 }
+		}
+		else
+		{
+			//launch 2 rockets aligned
+			GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
+			smokePuff.transform.parent = gameObject.transform;
+			rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+			// Offsets the first rocket 3 units to the left and the second 3 to the right, before
+			// parenting, so the pair fly side by side.
+			rocketPrefab.transform.localPosition = rocketPrefab.transform.localPosition + rocketPrefab.transform.right * -3.0f;
+			rocketPrefab.transform.parent = transform;
+			// change the rotation now 
+			rocketPrefab.transform.localRotation = Quaternion.Euler(new Vector3(-75,5,0));
+			rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+			rocket.damage = damage;
+			StartCoroutine (Home(target.transform ,rocketPrefab.transform));
+			if (ignoreCollision.collider && ignoreCollision.collider.enabled)
+				Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+			
+			
+			// launch the second rocket
+			ConstantForce rocketPrefab2 = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+			rocketPrefab2.transform.localPosition = rocketPrefab2.transform.localPosition + rocketPrefab2.transform.right *3.0f;
+			rocketPrefab2.transform.parent = transform;
+			rocketPrefab2.transform.localRotation = Quaternion.Euler(new Vector3(-75,-5,0));
+			rocket = rocketPrefab2.gameObject.GetComponent<RocketScript>();
+			rocket.damage = damage;
+			StartCoroutine (Home(target.transform ,rocketPrefab2.transform));
+			if (ignoreCollision.collider && ignoreCollision.collider.enabled)
+				Physics.IgnoreCollision(rocketPrefab2.collider, ignoreCollision.collider);
+		}
+	}
+	/// <summary>
+	/// Fires FireBrustCount+1 shots, since the loop includes its upper bound, spaced fireTimeDelta
+	/// seconds apart.
+	/// </summary>
+	IEnumerator FireBullets () {
+		 for (int i = 0; i <= FireBrustCount; i++) {
+				GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
+			
+				smokePuff.transform.parent = gameObject.transform;
+				rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+				rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
+				rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+				rocket.damage = damage*2;
+				if (ignoreCollision.collider && ignoreCollision.collider.enabled)
+					Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);			 
+			       yield return new WaitForSeconds(fireTimeDelta);
+	   }
+	}
+	
+	/// <summary>
+	/// Steers until either transform is destroyed; once yaw has drifted 150 degrees or more from
+	/// launch, steering stops but the rocket keeps flying.
+	/// </summary>
+	IEnumerator Home (Transform target , Transform rocket 
+						) {
+		float initY = rocket.localEulerAngles.y;
+		while (target && rocket) {
+			if(Mathf.DeltaAngle(initY,rocket.localEulerAngles.y)<150) {
+				Quaternion newRotation = Quaternion.LookRotation( (target.position - rocket.position).normalized );
+				// The blend factor is deltaTime*15, so at 60 fps each frame moves a quarter of the
+				// way toward the target.
+				rocket.rotation = Quaternion.Slerp (rocket.rotation, newRotation, Time.deltaTime * 15);
+				}
+			// Moves rocketSpeed/10 units per second, 100 with the speed set in Start.
+			rocket.transform.Translate(Vector3.forward * rocketSpeed/10 * Time.deltaTime, Space.Self);
+			yield return new WaitForEndOfFrame();
+		}
+    }
+	
+	public void fire (Transform player)
+	{
+		GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
+		smokePuff.transform.parent = gameObject.transform;
+		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		Vector3 forward = new Vector3(0,0,rocketSpeed);
+		forward = transform.TransformDirection(forward);
+		rocketPrefab.force = forward;
+		
+		rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		rocket.damage = damage;
+		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+	}
+	
+	public void fireBullets ()
+	{
+		// Overwrites rocketSpeed, so homing rockets fired later move 2 units a second instead of
+		// 100.
+		rocketSpeed = 20;
+		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
+		float xVel, yVel;
+		Quaternion rot = transform.rotation;
+		Vector3 euler = rot.eulerAngles;
+		xVel = Mathf.Sin(euler.y*3.14f/180);
+		yVel = Mathf.Cos(transform.rotation.eulerAngles.y*3.14f/180);
+		rocketPrefab.rigidbody.velocity = new Vector3(xVel*rocketSpeed, 0, yVel*rocketSpeed);
+		rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		rocket.damage = damage;
+		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+	}
+	
+}

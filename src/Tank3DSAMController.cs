@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Tank3DSAMController : MonoBehaviour {
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+    /// <summary>
+    /// Starts or stops the first child cannon as the player leaves or enters this trigger.
+    /// </summary>
+    void OnTriggerExit(Collider other)
+    {
+        if(other.CompareTag("PlayerTank"))
+        {
+            Tank3DSAMCannon cannon = GetComponentInChildren<Tank3DSAMCannon>();
+            // Throws if no Tank3DSAMCannon exists among the children.
+            cannon.enabled = false;
+        }
+    }
+    void OnTriggerEnter(Collider other)
+    {
+        if(other.CompareTag("PlayerTank"))
+        {
+            Tank3DSAMCannon cannon = GetComponentInChildren<Tank3DSAMCannon>();
+            cannon.enabled = true;
+        }
+    }
+}
