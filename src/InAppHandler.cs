@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameAnalyticsSDK;
 using Prime31;
 
 public class InAppHandler : MonoBehaviour {

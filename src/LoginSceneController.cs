@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine;
 
 /// <summary>

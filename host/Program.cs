@@ -1,0 +1,28 @@
+// The host: does Unity's part for the game's scripts. It loads the first scene, then reads typed lines:
+//   press <object> <method>   what a 2D Toolkit button does: SendMessage(method) to the named object
+//   key <KeyCode>             a key press (Escape is the phone's back button)
+//   hit <object> <object>     a collision between two objects (trigger <object> <object> for a trigger)
+//   wait <seconds>            run frames
+//   show [object]             the scene's objects and texts, or one object's script fields
+// PlayerPrefs are kept in Tank3D.prefs in the working folder (TANK3D_PREFS names another file).
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        PlayerPrefs.File = Environment.GetEnvironmentVariable("TANK3D_PREFS") ?? Path.GetFullPath("Tank3D.prefs");
+        Scenes.Start();
+        string line;
+        while ((line = Console.ReadLine()) != null && !Application.isQuitting)
+        {
+            if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
+            Console.WriteLine("> " + line);
+            Console.Write(Commands.Run(line));
+            PlayerPrefs.Save();
+        }
+        PlayerPrefs.Save();
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One reward of a leaderboard period.
+/// </summary>
+public class LeaderboarRewardBO
+{
+}

@@ -1,0 +1,185 @@
+// Stand-in for the Unity engine (UnityEngine): rendering, audio, animation, particles, physics components and
+// text. Plain: they keep the state they are given and draw, play or simulate nothing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
+    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+    public class Material : Object
+    {
+        public Color color { get; set; } = Color.white;
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Shader shader { get; set; }
+        public Material() { }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
+        public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
+        public Color GetColor(string property) { return color; }
+        public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
+    }
+
+    public class Renderer : Component
+    {
+        Material[] mats = { new Material() };
+        public bool enabled { get; set; } = true;
+        public Material material { get { return mats[0]; } set { mats[0] = value; } }
+        public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
+        public Material[] materials { get { return mats; } set { mats = value; } }
+        public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
+        public bool isVisible { get { return enabled; } }
+    }
+    public class MeshRenderer : Renderer { }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+    }
+    public class BoxCollider : Collider { }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public float mass { get; set; } = 1;
+        public void AddForce(Vector3 force) { }
+    }
+
+    public class AudioClip : Object { public float length { get { return 0; } } }
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1;
+        public float pitch { get; set; } = 1;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Play(ulong delay) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volume) { }
+    }
+    public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60;
+        public float orthographicSize { get; set; } = 5;
+        public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
+        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
+        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray(p, Vector3.forward); }
+    }
+    public class Light : Behaviour { public float intensity { get; set; } = 1; public Color color { get; set; } = Color.white; }
+
+    public class AnimationClip : Object { public float length { get { return 0; } } }
+    public class AnimationState
+    {
+        public string name;
+        public float speed = 1, time, normalizedTime, weight;
+        public float length { get { return 0; } }
+        public WrapMode wrapMode;
+    }
+    public enum WrapMode { Default, Once, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        public AnimationClip clip { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public bool isPlaying { get; private set; }
+        public string playing { get; private set; }
+        public AnimationState this[string name]
+        {
+            get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name }; return s; }
+        }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string name) { isPlaying = true; playing = name; return true; }
+        public void CrossFade(string name) { Play(name); }
+        public void CrossFade(string name, float fade) { Play(name); }
+        public void Stop() { isPlaying = false; }
+        public bool IsPlaying(string name) { return isPlaying && playing == name; }
+        public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool loop { get; set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Emit(int count) { }
+    }
+    public class ParticleEmitter : Component
+    {
+        public bool emit { get; set; }
+        public bool enabled { get; set; } = true;
+        public void Emit() { }
+        public void ClearParticles() { }
+    }
+
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = "";
+        public Color color { get; set; } = Color.white;
+        public int fontSize { get; set; }
+        public float characterSize { get; set; } = 1;
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float d) { return origin + direction * d; }
+    }
+    public struct RaycastHit
+    {
+        public Vector3 point, normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+    public struct ContactPoint { public Vector3 point, normal; }
+    public class Collision
+    {
+        public Collision(GameObject other) { gameObject = other; }
+        public GameObject gameObject { get; private set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
+        public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
+        public Vector3 relativeVelocity { get { return Vector3.zero; } }
+        public ContactPoint[] contacts { get { return new[] { new ContactPoint { point = gameObject.transform.position } }; } }
+    }
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static int NameToLayer(string name) { return 0; }
+        public static int GetMask(params string[] names) { return ~0; }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int mask) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { hit = default(RaycastHit); return false; }
+        public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return new RaycastHit[0]; }
+        public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
+        public static void IgnoreCollision(Collider a, Collider b) { }
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore) { }
+    }
+}
