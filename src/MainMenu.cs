@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using ConstantsAndTypes;
 using GameAnalyticsSDK;
-using GooglePlayGames;
-using Prime31;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using SampleCS;
 using System.Xml.Serialization;
-using LocalNR;
 #if UNITY_IOS                                      
 using Prime31;
 #endif
