@@ -2,6 +2,7 @@
 // scene here is only its objects, their scripts (the game's own classes) and the few values the game needs set.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Scenes
@@ -14,6 +15,7 @@ public static class Scenes
         { "LoadingScene", () => Add<SwitchScreenScript>("Loading") },
         { "ServerLogin", BuildServerLogin },
         { "EnvironmentLoader", BuildEnvironmentLoader },
+        { "Menu", BuildMenu },
     };
 
     /// <summary>Registers the scenes with the engine and loads the first one: the country picker while no
@@ -28,6 +30,7 @@ public static class Scenes
             build();
             return true;
         };
+        Engine.SceneLoaded = name => PlacePanels();
         Application.LoadLevel(LocaleSelectionManager.GetLocale() == -1 ? LocaleSelection : "ServerLogin");
         Engine.Frame();
     }
@@ -36,7 +39,7 @@ public static class Scenes
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 
     static void BuildLocaleSelection()
@@ -58,8 +61,122 @@ public static class Scenes
 
     static void BuildEnvironmentLoader()
     {
-        Add<EnvironmentManager>("Environment");
+        Add<EnvironmentManager>("Environment").tag = Constants.T_ENV_LOCATOR;
         Add<EnergyManager>("EnergyManager").gameObject.AddComponent<AudioSource>();
         Add<SwitchScreenScript>("Loader").Scene = "LoadingScene";
+    }
+
+    // The main menu. Panels are the menu's AnimateTweenUsingPositionArray placeholders: slot 0 on screen, 1 and 2
+    // off screen, starting off screen. Objects are named after the fields that reach them.
+    static void BuildMenu()
+    {
+        var menu = Add<MainMenu>("MainMenu");
+        menu.energyBars = Bars("EnergyBars", menu.transform);
+        menu.healthBars = Bars("HealthBars", menu.transform);
+        Add<EnergyBar>("mEnergyBar", menu.transform).max = EnergyManager.MAX_ENERGY;
+        var play = Add<PlayComponentsAnim>("PlayButtons", menu.transform);
+        play.gameObject.AddComponent<AnimateMask>();
+        play.gameObject.AddComponent<tk2dButton>();
+        play.ButtonUpComp = Parts<AnimateTweenUsingPositionArray>(play.transform, "Up", 15);
+        play.ButtonDownComp = Parts<AnimateTweenUsingPositionArray>(play.transform, "Down", 15);
+        foreach (var part in play.ButtonUpComp) part.gameObject.AddComponent<CameraShake>();
+        Parts<AnimateTweenUsingPositionArray>(Add<TopBarComponentsAnim>("TopBar", menu.transform).transform, "TopBarItem", 5);
+        Add<MenuDoorOpenPlayButtonHook>("Door").topBarAnim = UnityEngine.Object.FindObjectOfType<TopBarComponentsAnim>();
+        Add<TestPanel>("TestPanel", menu.transform);
+
+        var error = Add<ErrorScreenHandler>("errorScreen");
+        error.gameObject.AddComponent<AnimateTweenUsingPositionArray>();
+        menu.errorScreen = error;
+
+        var store = Add<NewStoreScript>("StorePrefab");
+        store.MenuScript = menu;
+        store.DownSprites = Blanks(store.transform, "DownSprite", 3);
+        store.DownSpritesUpgrade = Blanks(store.transform, "DownSpriteUpgrade", 4);
+        store.DownSpritesRifle = Blanks(store.transform, "DownSpriteRifle", 5);
+        store.DownSpritesSniper = Blanks(store.transform, "DownSpriteSniper", 8);
+        store.DownSpritesSpecial = Blanks(store.transform, "DownSpriteSpecial", 8);
+        store.Guns = Blanks(store.transform, "Gun", 25);
+        store.GunNames = Parts<TextMesh>(store.transform, "GunName", 25);
+        store.GunLevelPrice = new UpgradePrices[25];
+        for (int i = 0; i < store.GunLevelPrice.Length; i++) store.GunLevelPrice[i] = new UpgradePrices();
+        var upgrade = Add<ItemUpgradePanel>("UpgradePanel");
+        upgrade.store = store;
+        upgrade.RetryScreen = error;
+        menu.UpgradePanel = store.UpgradePanel = upgrade;
+
+        Add<AnimateTweenUsingPositionArray>("IAPScreen").gameObject.AddComponent<InAppScreenHandler>();
+        var board = Add<AnimateTweenUsingPositionArray>("Leaderboard").gameObject.AddComponent<LeaderboardViewHandler>();
+        Set(board, "mainMenu", menu);
+        Set(board, "errorScreen", error);
+
+        var tank = Add<WorkshopTouchHandler>("workshopTouchHandler");
+        tank.gameObject.AddComponent<Rigidbody>();
+        menu.workshopTouchHandler = tank;
+        Add<MenuTankTrackScript>("TankTracks", tank.transform);
+        Add<Camera>("workShopCam", tank.transform).gameObject.AddComponent<AnimateTweenUsingPositionRotationArray>();
+
+        var levels = Add<AnimateTweenUsingPositionArray>("LevelsMain", menu.transform);
+        var grid = Add<LevelButtonsInitializer>("LevelButtons", levels.transform);
+        for (int i = 1; i <= 10; i++)
+        {
+            var button = Add<LevelButtonController>("Level" + i, grid.transform);
+            button.level = button.unlockXP = i;
+        }
+        int[] unlockLevels = { 1, 5, 10, 15 };
+        for (int i = 0; i < unlockLevels.Length; i++)
+            Add<EpisodeButtonScript>("Episode" + (i + 1), levels.transform).unlockLevel = unlockLevels[i];
+
+        var tutorial = Add<Tank3DBeforePlayTutorial>("BeforePlayTutorial");
+        var enforcer = new GameObject("PlayEnforcer");
+        enforcer.transform.SetParent(tutorial.transform, false);
+        Add<TextMesh>("Hint", enforcer.transform);
+        Add<Tank3DMenuTutorialManager>("TutorialManager").beforePlayTutorial = tutorial;
+        Add<Tank3DSoundManager>("SoundManager");
+        Add<CameraFade>("fadeIn");
+        var camera = Add<Camera>("Main Camera", new GameObject("CameraRig").transform);
+        camera.tag = "MainCamera";
+    }
+
+    // A private [SerializeField] reference, as the scene file sets it.
+    static void Set(object component, string field, object value)
+    {
+        component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(component, value);
+    }
+
+    static T[] Parts<T>(Transform parent, string name, int count) where T : Component
+    {
+        var parts = new T[count];
+        for (int i = 0; i < count; i++) parts[i] = Add<T>(name + (i + 1), parent);
+        return parts;
+    }
+
+    static GameObject[] Blanks(Transform parent, string name, int count)
+    {
+        return Parts<Transform>(parent, name, count).Select(t => t.gameObject).ToArray();
+    }
+
+    static GameObject[] Bars(string name, Transform parent)
+    {
+        var holder = new GameObject(name).transform;
+        holder.SetParent(parent, false);
+        var bars = new GameObject[EnergyManager.MAX_ENERGY];
+        for (int i = 0; i < bars.Length; i++)
+        {
+            bars[i] = new GameObject(name + (i + 1));
+            bars[i].transform.SetParent(holder, false);
+            new GameObject("Spark").transform.SetParent(bars[i].transform, false);
+        }
+        return bars;
+    }
+
+    /// <summary>Gives the scene's panels without positions their on- and off-screen places, starting off screen.</summary>
+    static void PlacePanels()
+    {
+        foreach (var panel in Engine.Objects().SelectMany(g => g.GetComponents<AnimateTweenUsingPositionArray>()))
+            if (panel.positionTarget == null || panel.positionTarget.Length == 0)
+            {
+                panel.positionTarget = new[] { Vector3.zero, new Vector3(0, -20, 0), new Vector3(0, 20, 0) };
+                panel.transform.localPosition = panel.positionTarget[1];
+            }
     }
 }

@@ -1,13 +1,17 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Collects the cash and gold that item upgrades cost until they are charged to the server-side wallet.
+/// Collects the cash and gold that item upgrades cost until they are charged to the server-side wallet, and keeps
+/// the upgrade state each gun had before its first pending upgrade, so that Reset can drop unpaid upgrades.
 /// </summary>
 public static class ItemUpgradeManager
 {
     private const string PENDING_CASH = "UPGRADE_PENDING_CASH";
     private const string PENDING_GOLD = "UPGRADE_PENDING_GOLD";
+    private const string BACKUP_GUNS = "UPGRADE_BACKUP_GUNS";
+    private const string BACKUP = "UPGRADE_BACKUP_";
 
     public static bool getIsUpgradePending()
     {
@@ -20,10 +24,56 @@ public static class ItemUpgradeManager
         PlayerPrefs.SetInt(PENDING_GOLD, PlayerPrefs.GetInt(PENDING_GOLD, 0) + gold);
     }
 
+    /// <summary>
+    /// Called before the equipped gun is upgraded: remembers its stats and levels unless it already has a backup
+    /// from an earlier upgrade that is still unpaid. With nothing pending any old backup is stale and dropped.
+    /// </summary>
+    public static void LoadBackup()
+    {
+        if (!getIsUpgradePending())
+        {
+            ClearBackups();
+        }
+        int gun = PreferenceManager.getSelectedGun() - 1;
+        List<int> guns = BackedUpGuns();
+        if (guns.Contains(gun))
+        {
+            return;
+        }
+        string key = BACKUP + gun + "_";
+        PlayerPrefs.SetFloat(key + "DAMAGE", (float)PreferenceManager.getAirGunDamage(gun));
+        PlayerPrefs.SetFloat(key + "STABILITY", (float)PreferenceManager.getAirGunStability(gun));
+        PlayerPrefs.SetFloat(key + "ZOOM", (float)PreferenceManager.getAirGunZoom(gun));
+        PlayerPrefs.SetFloat(key + "CAPACITY", (float)PreferenceManager.getAirGunCapacity(gun));
+        PlayerPrefs.SetInt(key + "DAMAGE_LEVEL", (int)PreferenceManager.getAirGunDamageLevel(gun));
+        PlayerPrefs.SetInt(key + "STABILITY_LEVEL", (int)PreferenceManager.getAirGunStabilityLevel(gun));
+        PlayerPrefs.SetInt(key + "ZOOM_LEVEL", (int)PreferenceManager.getAirGunZoomLevel(gun));
+        PlayerPrefs.SetInt(key + "CAPACITY_LEVEL", (int)PreferenceManager.getAirGunCapacityLevel(gun));
+        guns.Add(gun);
+        PlayerPrefs.SetString(BACKUP_GUNS, string.Join(",", guns));
+    }
+
+    /// <summary>
+    /// Drops the pending upgrades: every backed-up gun gets its stats and levels back, and the local wallet goes
+    /// back to the server-side one, which was never charged for them.
+    /// </summary>
     public static void Reset()
     {
-        PlayerPrefs.DeleteKey(PENDING_CASH);
-        PlayerPrefs.DeleteKey(PENDING_GOLD);
+        foreach (int gun in BackedUpGuns())
+        {
+            string key = BACKUP + gun + "_";
+            PreferenceManager.upgradeAirGunDamage(gun, PlayerPrefs.GetFloat(key + "DAMAGE") - (float)PreferenceManager.getAirGunDamage(gun));
+            PreferenceManager.upgradeAirGunStability(gun, PlayerPrefs.GetFloat(key + "STABILITY") - (float)PreferenceManager.getAirGunStability(gun));
+            PreferenceManager.upgradeAirGunZoom(gun, PlayerPrefs.GetFloat(key + "ZOOM") - (float)PreferenceManager.getAirGunZoom(gun));
+            PreferenceManager.upgradeAirGunCapacity(gun, PlayerPrefs.GetFloat(key + "CAPACITY") - (float)PreferenceManager.getAirGunCapacity(gun));
+            PreferenceManager.upgradeAirGunDamageLevel(gun, PlayerPrefs.GetInt(key + "DAMAGE_LEVEL") - (int)PreferenceManager.getAirGunDamageLevel(gun));
+            PreferenceManager.upgradeAirGunStabilityLevel(gun, PlayerPrefs.GetInt(key + "STABILITY_LEVEL") - (int)PreferenceManager.getAirGunStabilityLevel(gun));
+            PreferenceManager.upgradeAirGunZoomLevel(gun, PlayerPrefs.GetInt(key + "ZOOM_LEVEL") - (int)PreferenceManager.getAirGunZoomLevel(gun));
+            PreferenceManager.upgradeAirGunCapacityLevel(gun, PlayerPrefs.GetInt(key + "CAPACITY_LEVEL") - (int)PreferenceManager.getAirGunCapacityLevel(gun));
+        }
+        Clear();
+        Constants.setPlayerCash(ServerPreference.GetCash());
+        Constants.setPlayerCoins(ServerPreference.GetGold());
     }
 
     /// <summary>Charges the pending cost; nothing is charged when the wallet cannot pay all of it.</summary>
@@ -43,7 +93,42 @@ public static class ItemUpgradeManager
         }
         ServerPreference.AddCash(-cash);
         ServerPreference.AddGold(-gold);
-        Reset();
+        Clear();
         upgradeStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.Success, "Success");
+    }
+
+    static void Clear()
+    {
+        PlayerPrefs.DeleteKey(PENDING_CASH);
+        PlayerPrefs.DeleteKey(PENDING_GOLD);
+        ClearBackups();
+    }
+
+    static void ClearBackups()
+    {
+        foreach (int gun in BackedUpGuns())
+        {
+            string key = BACKUP + gun + "_";
+            foreach (string stat in new[] { "DAMAGE", "STABILITY", "ZOOM", "CAPACITY" })
+            {
+                PlayerPrefs.DeleteKey(key + stat);
+                PlayerPrefs.DeleteKey(key + stat + "_LEVEL");
+            }
+        }
+        PlayerPrefs.DeleteKey(BACKUP_GUNS);
+    }
+
+    static List<int> BackedUpGuns()
+    {
+        List<int> guns = new List<int>();
+        foreach (string part in PlayerPrefs.GetString(BACKUP_GUNS, "").Split(','))
+        {
+            int gun;
+            if (int.TryParse(part, out gun))
+            {
+                guns.Add(gun);
+            }
+        }
+        return guns;
     }
 }

@@ -1247,6 +1247,7 @@ public class MainMenu : MonoBehaviour
 		// full.
 		if (Constants.getPlayerCoins() >= 10 && HealthManager.HealthPercentage < 1)
 		{
+			ShowConnectingScreen("Refilling");
 			ServerCallHandler.BuyRefill(this,
 										GetCoinID.HEALTH,
 										(ServerConstants.ResponceStatusCodes code, string msg, int itemID) =>
@@ -1270,7 +1271,6 @@ public class MainMenu : MonoBehaviour
 													// reply, both success and error.
 													HideConnectingScreen();
 												});
-			ShowConnectingScreen("Refilling");
 		}
 		else if (Constants.getPlayerCoins() < 10)
 		{
@@ -1281,11 +1281,13 @@ public class MainMenu : MonoBehaviour
 
 	void OnEnergyRefillCanceled()
 	{
+		isEnergyView = false;
 		Energy.MoveToPostion(1, false);
 	}
 
 	void OnHealthRefillCanceled()
 	{
+		isHealthView = false;
 		Health.MoveToPostion(1, false);
 	}
 
@@ -1360,6 +1362,7 @@ public class MainMenu : MonoBehaviour
 	{
 		SetIgnoreInput(false);
 		ServerPreference.AddGold(1);
+		Constants.setPlayerCoins(ServerPreference.GetGold());
 		reloadCash();
 		EnergyManager.FillEnergy();
 		LevelUp.MoveToPostion(1, false, 0f, () => { });

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +8,26 @@ public static class PreferenceManager
 {
     private const string SELECTED_GUN = "SELECTED_GUN";
     private const string PROMO_SHOWN = "PROMO_SHOWN";
+    private const string PROMO_TIMER = "PROMO_TIMER";
     private const string LATEST_LEVEL = "LATEST_LEVEL";
+    private const string RANDOM_LEVEL = "RANDOM_LEVEL_NUMBER";
+    private const string SOUND = "SOUND_STATUS";
+    private const string MUSIC = "MUSIC_STATUS";
+    private const string NOTIFICATION = "NOTIFICATION_STATUS";
+    private const string GAME_TUTORIAL = "GAME_TUTORIAL_SHOWN";
+    private const string STORE_TUTORIAL = "STORE_TUTORIAL_SHOWN";
+    private const string ADS_REMOVED = "ADS_REMOVED";
+    private const string HAS_LOG_IN = "HAS_LOG_IN";
+    private const string HAS_RATED_US = "HAS_RATED_US";
+    private const string RATE_US_COUNTER = "RATE_US_COUNTER";
+    private const string PLAYER_HEALTH = "PLAYER_HEALTH";
+    private const string INVISIBILITY_LEVEL = "INVISIBILITY_LEVEL";
+    private const string GUN_UPGRADING = "GUN_UPGRADING_";
+    private const string GUN_DAMAGE = "GUN_DAMAGE_";
+    private const string GUN_STABILITY = "GUN_STABILITY_";
+    private const string GUN_ZOOM = "GUN_ZOOM_";
+    private const string GUN_CAPACITY = "GUN_CAPACITY_";
+    private const string LEVEL = "_LEVEL";
 
     /// <summary>Level n spans 100 * n XP: level 1 is 0-99, level 2 is 100-299, level 3 is 300-599.</summary>
     public static int getXP_LEVEL(ref int progressInLevel, ref int levelSpan)
@@ -37,6 +57,91 @@ public static class PreferenceManager
 
     public static bool getIsPromoShown() { return PlayerPrefs.GetInt(PROMO_SHOWN, 0) == 1; }
 
+    /// <summary>When the discounted weapon's offer ends; DateTime.MinValue while no offer runs.</summary>
+    public static DateTime getPromoTimer()
+    {
+        long ticks;
+        return long.TryParse(PlayerPrefs.GetString(PROMO_TIMER, ""), out ticks) ? new DateTime(ticks) : DateTime.MinValue;
+    }
+
     /// <summary>The highest mission level reached.</summary>
     public static int getLevelNumber() { return PlayerPrefs.GetInt(LATEST_LEVEL, 1); }
+    public static int latestLevel { get { return getLevelNumber(); } }
+
+    /// <summary>The number of the random contract being played.</summary>
+    public static int getRandomLevelNumber() { return PlayerPrefs.GetInt(RANDOM_LEVEL, 1); }
+
+    public static bool getSoundStatus() { return GetFlag(SOUND, true); }
+    public static void setSoundStatus(bool on) { SetFlag(SOUND, on); }
+
+    public static bool getMusicStatus() { return GetFlag(MUSIC, true); }
+    public static void setMusicStatus(bool on) { SetFlag(MUSIC, on); }
+
+    public static bool getNotificationStatus() { return GetFlag(NOTIFICATION, true); }
+    public static void setNotificationStatus(bool on) { SetFlag(NOTIFICATION, on); }
+
+    public static bool getGameTutorialShowin() { return GetFlag(GAME_TUTORIAL, false); }
+    public static void setGameTutorialShown() { SetFlag(GAME_TUTORIAL, true); }
+
+    public static bool getStoreTutorialShown() { return GetFlag(STORE_TUTORIAL, false); }
+
+    public static bool AdsRemoved
+    {
+        get { return GetFlag(ADS_REMOVED, false); }
+        set { SetFlag(ADS_REMOVED, value); }
+    }
+
+    /// <summary>The player has signed in to Google Play Games once, so sign-in is retried silently.</summary>
+    public static bool HasLogIn
+    {
+        get { return GetFlag(HAS_LOG_IN, false); }
+        set { SetFlag(HAS_LOG_IN, value); }
+    }
+
+    public static bool HasRatedUs
+    {
+        get { return GetFlag(HAS_RATED_US, false); }
+        set { SetFlag(HAS_RATED_US, value); }
+    }
+
+    /// <summary>Returns from gameplay counted for the rate-us prompt.</summary>
+    public static int RateUsCounter
+    {
+        get { return PlayerPrefs.GetInt(RATE_US_COUNTER, 0); }
+        set { PlayerPrefs.SetInt(RATE_US_COUNTER, value); }
+    }
+
+    /// <summary>The player's bought health; 100 to start, 10 more per upgrade.</summary>
+    public static int getPlayeHealth() { return PlayerPrefs.GetInt(PLAYER_HEALTH, HealthManager.MAX_HEALTH); }
+
+    public static int getInvisiabilityLevel() { return PlayerPrefs.GetInt(INVISIBILITY_LEVEL, 0); }
+
+    /// <summary>Marks a gun's timed upgrade as running (1) or done (0).</summary>
+    public static void setGunUpgrading(int gunIndex, int upgrading) { PlayerPrefs.SetInt(GUN_UPGRADING + gunIndex, upgrading); }
+
+    // The four upgrades of a gun (0-based index): the value starts at the gun's minimum in STATCONSTANTS and
+    // each upgrade adds one step to it; the level starts at 0 and counts the upgrades.
+
+    public static float getAirGunDamage(int gunIndex) { return PlayerPrefs.GetFloat(GUN_DAMAGE + gunIndex, STATCONSTANTS.GunMinDamage[gunIndex]); }
+    public static void upgradeAirGunDamage(int gunIndex, float step) { PlayerPrefs.SetFloat(GUN_DAMAGE + gunIndex, getAirGunDamage(gunIndex) + step); }
+    public static int getAirGunDamageLevel(int gunIndex) { return PlayerPrefs.GetInt(GUN_DAMAGE + gunIndex + LEVEL, 0); }
+    public static void upgradeAirGunDamageLevel(int gunIndex, int levels) { PlayerPrefs.SetInt(GUN_DAMAGE + gunIndex + LEVEL, getAirGunDamageLevel(gunIndex) + levels); }
+
+    public static float getAirGunStability(int gunIndex) { return PlayerPrefs.GetFloat(GUN_STABILITY + gunIndex, STATCONSTANTS.GunMinArmor[gunIndex]); }
+    public static void upgradeAirGunStability(int gunIndex, float step) { PlayerPrefs.SetFloat(GUN_STABILITY + gunIndex, getAirGunStability(gunIndex) + step); }
+    public static int getAirGunStabilityLevel(int gunIndex) { return PlayerPrefs.GetInt(GUN_STABILITY + gunIndex + LEVEL, 0); }
+    public static void upgradeAirGunStabilityLevel(int gunIndex, int levels) { PlayerPrefs.SetInt(GUN_STABILITY + gunIndex + LEVEL, getAirGunStabilityLevel(gunIndex) + levels); }
+
+    public static float getAirGunZoom(int gunIndex) { return PlayerPrefs.GetFloat(GUN_ZOOM + gunIndex, STATCONSTANTS.GunMinBarrel[gunIndex]); }
+    public static void upgradeAirGunZoom(int gunIndex, float step) { PlayerPrefs.SetFloat(GUN_ZOOM + gunIndex, getAirGunZoom(gunIndex) + step); }
+    public static int getAirGunZoomLevel(int gunIndex) { return PlayerPrefs.GetInt(GUN_ZOOM + gunIndex + LEVEL, 0); }
+    public static void upgradeAirGunZoomLevel(int gunIndex, int levels) { PlayerPrefs.SetInt(GUN_ZOOM + gunIndex + LEVEL, getAirGunZoomLevel(gunIndex) + levels); }
+
+    public static float getAirGunCapacity(int gunIndex) { return PlayerPrefs.GetFloat(GUN_CAPACITY + gunIndex, STATCONSTANTS.GunMinEngine[gunIndex]); }
+    public static void upgradeAirGunCapacity(int gunIndex, float step) { PlayerPrefs.SetFloat(GUN_CAPACITY + gunIndex, getAirGunCapacity(gunIndex) + step); }
+    public static int getAirGunCapacityLevel(int gunIndex) { return PlayerPrefs.GetInt(GUN_CAPACITY + gunIndex + LEVEL, 0); }
+    public static void upgradeAirGunCapacityLevel(int gunIndex, int levels) { PlayerPrefs.SetInt(GUN_CAPACITY + gunIndex + LEVEL, getAirGunCapacityLevel(gunIndex) + levels); }
+
+    private static bool GetFlag(string key, bool defaultValue) { return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1; }
+    private static void SetFlag(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
 }

@@ -149,7 +149,6 @@ public class ServerCallHandler : MonoBehaviour {
 
         if (ServerPreference.GetGold() >= 10) {
             ServerPreference.AddGold(-10);
-            Constants.setPlayerCoins(ServerPreference.GetGold());
             refillPurchaseStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.Success, "Success", refillType);
         } else {
             refillPurchaseStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.StoreNotEnoughGold, "Not Enough Gold", refillType);

@@ -24,6 +24,7 @@ public class TestPanel : MonoBehaviour {
 	private void AddGold()
 	{
 		ServerPreference.AddGold (1000);
+		Constants.setPlayerCoins (ServerPreference.GetGold ());
 		// Requires a MainMenu in the scene, or this throws.
 		FindObjectOfType<MainMenu> ().reloadCash ();
 	}
@@ -31,6 +32,7 @@ public class TestPanel : MonoBehaviour {
 	private void AddSilver()
 	{
 		ServerPreference.AddCash (10000);
+		Constants.setPlayerCash (ServerPreference.GetCash ());
 		FindObjectOfType<MainMenu> ().reloadCash ();
 	}
 }

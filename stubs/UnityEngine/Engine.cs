@@ -20,6 +20,8 @@ namespace UnityEngine
 
         /// <summary>Builds the named scene's objects; false when the build has no such scene.</summary>
         public static Func<string, bool> SceneBuilder;
+        /// <summary>Called when a scene's objects are placed and awake, before OnLevelWasLoaded.</summary>
+        public static Action<string> SceneLoaded;
         /// <summary>The scene names in build order (Application.loadedLevel is the index).</summary>
         public static List<string> Scenes = new List<string>();
         /// <summary>What Resources.Load returns, by path.</summary>
@@ -46,6 +48,7 @@ namespace UnityEngine
             pendingLevel = null; placed = null;
             Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0; Time.frameCount = 0; Time.timeScale = 1;
             Application.loadedLevelName = null;
+            Application.isQuitting = false;
             Input.Clear();
         }
 
@@ -300,6 +303,7 @@ namespace UnityEngine
             Time.timeSinceLevelLoad = 0;
             Application.loadedLevelName = name;
             Place(() => SceneBuilder(name));
+            if (SceneLoaded != null) SceneLoaded(name);
             int index = Scenes.IndexOf(name);
             foreach (MonoBehaviour b in Behaviours()) Call(b, "OnLevelWasLoaded", index, true);
         }

@@ -315,8 +315,16 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.gameObject.name == part);
-                if (t == null) return null;
+                Transform child = t.children.FirstOrDefault(c => c.gameObject.name == part);
+                if (child == null && t.gameObject.blank)
+                {
+                    // Scene content: a child its missing art would have is given blank.
+                    var go = new GameObject(part) { blank = true };
+                    go.transform.SetParent(t, false);
+                    child = go.transform;
+                }
+                if (child == null) return null;
+                t = child;
             }
             return t;
         }

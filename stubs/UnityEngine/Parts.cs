@@ -74,6 +74,7 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60;
         public float orthographicSize { get; set; } = 5;
+        public float far { get; set; } = 1000;
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -108,6 +109,16 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
         public bool IsPlaying(string name) { return isPlaying && playing == name; }
         public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
     }
 
     public class ParticleSystem : Component

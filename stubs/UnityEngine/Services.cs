@@ -58,7 +58,7 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; }
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
         public static void LoadLevel(string name) { Engine.LoadLevel(name); }
         public static void LoadLevel(int index) { Engine.LoadLevel(index >= 0 && index < Engine.Scenes.Count ? Engine.Scenes[index] : index.ToString()); }
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }

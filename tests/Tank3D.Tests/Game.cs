@@ -15,6 +15,23 @@ public static class Game
         Scenes.Start();
     }
 
+    /// <summary>Starts with a saved country, lets prepare set the saved state, and runs on into the menu.</summary>
+    public static MainMenu Menu(System.Action prepare = null)
+    {
+        Start();
+        LocaleSelectionManager.SetLocale(0);
+        if (prepare != null) prepare();
+        Start(keepPrefs: true);
+        Wait(1f);
+        Assert.Equal("Menu", Application.loadedLevelName);
+        return Object.FindObjectOfType<MainMenu>();
+    }
+
+    public static void Key(KeyCode key) { Commands.Run("key " + key); }
+
+    /// <summary>Whether the panel has slid to its on-screen place (slot 0).</summary>
+    public static bool Shown(AnimateTweenUsingPositionArray panel) { return panel.transform.localPosition == panel.positionTarget[0]; }
+
     /// <summary>Runs frames for that many seconds; returns the scenes loaded meanwhile, in order.</summary>
     public static List<string> Wait(float seconds)
     {

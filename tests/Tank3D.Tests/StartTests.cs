@@ -43,8 +43,7 @@ public class StartTests
 
         var scenes = Game.Wait(0.2f);
 
-        Assert.Equal(new[] { "LoadingScene", "EnvironmentLoader", "LoadingScene" }, scenes.ToArray());
-        Assert.Equal("Menu", SwitchScreenScript.Target);
+        Assert.Equal(new[] { "LoadingScene", "EnvironmentLoader", "LoadingScene", "Menu" }, scenes.ToArray());
         Assert.Equal(40, Constants.getPlayerCoins());
         Assert.Equal(700, Constants.getPlayerCash());
         Assert.Equal(120, Constants.CachedServerData_GangBO.experiencePoints);

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// Small helpers the scenes share: sound and music that follow the player's settings, and mission loading.
+/// </summary>
+public static class Methods
+{
+    public static bool isSoundEnabled = PreferenceManager.getSoundStatus();
+    public static bool isMusicEnabled = PreferenceManager.getMusicStatus();
+
+    /// <summary>Starts the music unless it is off or already playing.</summary>
+    public static void playMusic(AudioSource source)
+    {
+        if (isMusicEnabled && source != null && !source.isPlaying)
+        {
+            source.Play();
+        }
+    }
+
+    public static void stopMusic(AudioSource source)
+    {
+        if (source != null)
+        {
+            source.Stop();
+        }
+    }
+
+    public static void playSound(AudioSource source)
+    {
+        if (isSoundEnabled && source != null)
+        {
+            source.Play();
+        }
+    }
+
+    public static LevelData loadAndGetLevelData(int episode, int level)
+    {
+        return LevelDataLoader.Instance.getLevelData(episode, level);
+    }
+
+    /// <summary>Where value lies between min and max, 0 at min and 1 at max; 0 when min equals max.</summary>
+    public static float getPercentage(float min, float max, float value)
+    {
+        if (max == min)
+        {
+            return 0;
+        }
+        return (value - min) / (max - min);
+    }
+}

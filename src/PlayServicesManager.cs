@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's calls to Google Play Games achievements, made through Unity's Social API for the signed-in player.
+/// </summary>
+public static class PlayServicesManager
+{
+    /// <summary>Reports the achievement as complete; nothing is sent while no player is signed in.</summary>
+    public static void UnlockAchievement(string id)
+    {
+        if (!Social.localUser.authenticated)
+        {
+            return;
+        }
+        Social.ReportProgress(id, 100.0, (bool success) =>
+        {
+            if (!success)
+            {
+                Debug.Log("Achievement " + id + " was not reported");
+            }
+        });
+    }
+
+    /// <summary>Signs the player in when needed, then shows the achievements screen.</summary>
+    public static void ShowAchievement()
+    {
+        if (Social.localUser.authenticated)
+        {
+            Social.ShowAchievementsUI();
+            return;
+        }
+        Social.localUser.Authenticate((bool success) =>
+        {
+            if (success)
+            {
+                PreferenceManager.HasLogIn = true;
+                Social.ShowAchievementsUI();
+            }
+        });
+    }
+}

@@ -1,0 +1,123 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    [Fact]
+    public void MenuShowsTheSavedState()
+    {
+        var menu = Game.Menu(() =>
+        {
+            ServerPreference.AddGold(25);
+            ServerPreference.AddCash(300);
+            ServerPreference.AddXP(150);
+            PreferenceManager.setSoundStatus(false);
+            EnergyManager.UseEnergy();
+            EnergyManager.UseEnergy();
+            EnergyManager.UseEnergy();
+        });
+
+        Assert.Equal("25", menu.coinCurrency.text);
+        Assert.Equal("300", menu.cashCurrency.text);
+        Assert.Equal("2", menu.levelNumber.text);
+        Assert.Equal(0.25f, menu.levelBar.localScale.x, 3);
+        Assert.Equal("Sounds / Off", menu.soundLabel.text);
+        Assert.Equal("Music / On", menu.musicLabel.text);
+        Assert.Equal("Notification / On", menu.notificationLabel.text);
+        Assert.StartsWith("will increase in ", menu.energyTime.text);
+        Assert.Equal(7, menu.energyBars.Count(b => b.activeSelf));
+        Assert.Equal(7f, menu.mEnergyBar.value);
+    }
+
+    [Fact]
+    public void BackWalksTheViewsAndQuitsFromTheFirst()
+    {
+        var menu = Game.Menu();
+        Game.Press("MainMenu", "OnOptionsPressed");
+        Game.Wait(1);
+        Assert.Equal(MainMenu.View.OPTIONS, menu.currentView);
+        Assert.True(Game.Shown(menu.OptionsMenu));
+        Game.Press("MainMenu", "OnBackButtonPressed");
+        Game.Wait(1);
+        Assert.Equal(MainMenu.View.START, menu.currentView);
+        Assert.False(Game.Shown(menu.OptionsMenu));
+
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(1);
+        Game.Press("MainMenu", "OnUpgradePressed");
+        Assert.Equal(MainMenu.View.UPGRADE, menu.currentView);
+        Game.Key(KeyCode.Escape);
+        Game.Wait(1);
+        Assert.Equal(MainMenu.View.START2, menu.currentView);
+        Game.Key(KeyCode.Escape);
+        Game.Wait(1);
+        Assert.Equal(MainMenu.View.START, menu.currentView);
+        Assert.False(Application.isQuitting);
+        Game.Key(KeyCode.Escape);
+        Assert.True(Application.isQuitting);
+    }
+
+    [Fact]
+    public void OptionsToggleAndStaySoAfterARestart()
+    {
+        var menu = Game.Menu();
+        Game.Press("MainMenu", "OnMusicPressed");
+        Game.Press("MainMenu", "OnNotificationPressed");
+        Assert.Equal("Music / Off", menu.musicLabel.text);
+        Assert.False(Object.FindObjectOfType<EnergyManager>().GetComponent<AudioSource>().isPlaying);
+
+        Game.Start(keepPrefs: true);
+        Game.Wait(1);
+        menu = Object.FindObjectOfType<MainMenu>();
+        Assert.Equal("Music / Off", menu.musicLabel.text);
+        Assert.Equal("Notification / Off", menu.notificationLabel.text);
+        Assert.Equal("Sounds / On", menu.soundLabel.text);
+    }
+
+    [Fact]
+    public void EnergyRefillCostsTenGoldOnce()
+    {
+        var menu = Game.Menu(() =>
+        {
+            ServerPreference.AddGold(15);
+            EnergyManager.UseEnergy();
+        });
+        Game.Press("MainMenu", "OnEnergyPressed");
+        Game.Wait(1);
+        Assert.True(Game.Shown(menu.Energy));
+        Game.Press("MainMenu", "OnEnergyRefillPressed");
+        Game.Wait(1);
+
+        Assert.Equal("5", menu.coinCurrency.text);
+        Assert.Equal(5, ServerPreference.GetGold());
+        Assert.Equal(EnergyManager.MAX_ENERGY, EnergyManager.EnergyValue);
+        Assert.False(Game.Shown(menu.Energy));
+        Game.Key(KeyCode.Escape);
+        Assert.Equal(MainMenu.View.START, menu.currentView);
+        Assert.True(Application.isQuitting);
+    }
+
+    [Fact]
+    public void HealthRefillLeavesNoConnectingScreenAndTooLittleGoldAsksForPacks()
+    {
+        var menu = Game.Menu(() =>
+        {
+            ServerPreference.AddGold(10);
+            PlayerPrefs.SetFloat("HEALTH_VALUE", 40);
+        });
+        Game.Press("MainMenu", "OnHealthPressed");
+        Game.Press("MainMenu", "OnHealthRefillPressed");
+        Game.Wait(1.5f);
+        Assert.Equal(1f, HealthManager.HealthPercentage);
+        Assert.Equal("0", menu.coinCurrency.text);
+        Assert.False(Game.Shown(menu.ConnectingScreen));
+
+        EnergyManager.UseEnergy();
+        Game.Press("MainMenu", "OnEnergyRefillPressed");
+        Game.Wait(1);
+        Assert.True(menu.isIAPView);
+        Assert.False(Constants.CashSelected);
+        Assert.True(Game.Shown(menu.IAPScreen));
+    }
+}
