@@ -113,7 +113,9 @@ public static class Scenes
         tank.gameObject.AddComponent<Rigidbody>();
         menu.workshopTouchHandler = tank;
         Add<MenuTankTrackScript>("TankTracks", tank.transform);
-        Add<Camera>("workShopCam", tank.transform).gameObject.AddComponent<AnimateTweenUsingPositionRotationArray>();
+        var garageCamera = Add<Camera>("workShopCam", tank.transform).gameObject.AddComponent<AnimateTweenUsingPositionRotationArray>();
+        garageCamera.positionTarget = new[] { new Vector3(0, 2, -6), new Vector3(0, 3, -9) };
+        garageCamera.rotationTarget = new[] { new Vector3(10, 0, 0), new Vector3(15, 0, 0) };
 
         var levels = Add<AnimateTweenUsingPositionArray>("LevelsMain", menu.transform);
         var grid = Add<LevelButtonsInitializer>("LevelButtons", levels.transform);

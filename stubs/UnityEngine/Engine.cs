@@ -115,13 +115,12 @@ namespace UnityEngine
                 bool isObject = t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
                 if (!isObject || value is Object && (Object)value) continue;
                 if (t.IsAbstract && Concrete(t) == t) continue;
-                GameObject named = objects.FirstOrDefault(g => !g.destroyed && g.name == f.Name && g != c.gameObject);
+                GameObject named = objects.FirstOrDefault(g => !g.destroyed && !g.placeholder && g.name == f.Name && g != c.gameObject);
                 if (named == null && depth > 3) continue;
                 GameObject target = named;
                 if (target == null)
                 {
-                    target = new GameObject(f.Name);
-                    target.blank = true;
+                    target = new GameObject(f.Name) { blank = true, placeholder = true };
                     target.transform.SetParent(c.transform, false);
                 }
                 if (t == typeof(GameObject)) { f.SetValue(c, target); continue; }

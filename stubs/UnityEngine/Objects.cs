@@ -72,6 +72,7 @@ namespace UnityEngine
         internal bool persistent;
         // Scene content: engine parts asked of it are given blank, as the scene's missing art would have them.
         internal bool blank = Engine.Loading;
+        internal bool placeholder;
         public string tag = "Untagged";
         public int layer;
 

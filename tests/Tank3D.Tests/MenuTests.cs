@@ -121,3 +121,120 @@ public class MenuTests
         Assert.True(Game.Shown(menu.IAPScreen));
     }
 }
+
+public class MissionTests
+{
+    static MainMenu ToMissionScreen(float energy)
+    {
+        var menu = Game.Menu(() =>
+        {
+            PlayerPrefs.SetInt("PRE_PLAY_TUTORIAL_DONE", 1);
+            PlayerPrefs.SetFloat("ENERGY_VALUE", energy);
+            ServerPreference.AddXP(300);
+        });
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(1);
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(1);
+        Assert.Equal(MainMenu.View.LEVELSMAIN, menu.currentView);
+        return menu;
+    }
+
+    [Fact]
+    public void PlayOnTheMissionScreenSpendsEnergyAndLoadsTheChosenLevel()
+    {
+        ToMissionScreen(3);
+        Game.Press("Level2", "OnSerialHuntPressed");
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Assert.Equal(3f, EnergyManager.EnergyValue);
+
+        var scenes = Game.Wait(9.5f);
+
+        Assert.Equal(2f, EnergyManager.EnergyValue);
+        Assert.Equal("LevelScene2", SwitchScreenScript.Target);
+        Assert.Equal("LoadingScene", scenes[0]);
+    }
+
+    [Fact]
+    public void PlayWithoutEnergyOpensTheEnergyPanel()
+    {
+        var menu = ToMissionScreen(0);
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(1);
+        Assert.True(Game.Shown(menu.Energy));
+        Assert.Equal("Menu", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void MissionAndEpisodeButtonsFollowTheXPLevel()
+    {
+        ToMissionScreen(3);
+        Assert.True(Commands.Find("Level2/SerialOld").activeSelf);
+        Assert.True(Commands.Find("Level3/SerialCurrent").activeSelf);
+        Assert.True(Commands.Find("Level4/SerialNew").activeSelf);
+        Assert.False(Commands.Find("Level4/SerialCurrent").activeSelf);
+        Assert.Equal("UNLOCK AT LEVEL 5", Game.Get<EpisodeButtonScript>("Episode2").text.text);
+        Assert.False(Game.Get<EpisodeButtonScript>("Episode2").collider.enabled);
+        Assert.True(Game.Get<EpisodeButtonScript>("Episode1").collider.enabled);
+
+        Game.Press("Level3", "OnSerialHuntPressed");
+        Game.Press("Level5", "OnSerialHuntPressed");
+        Assert.Equal(3, Constants.Selected_Level);
+    }
+
+    [Fact]
+    public void LevelUpScreenGivesItsGoldAndFillsEnergy()
+    {
+        var menu = Game.Menu(() =>
+        {
+            ServerPreference.AddGold(4);
+            EnergyManager.UseEnergy();
+            Constants.ShouldShowLevelUp = true;
+        });
+        Assert.True(Game.Shown(menu.LevelUp));
+        Game.Press("MainMenu", "OnLevelUpContinuePressed");
+        Game.Wait(1);
+        Assert.Equal("5", menu.coinCurrency.text);
+        Assert.Equal(EnergyManager.MAX_ENERGY, EnergyManager.EnergyValue);
+        Assert.False(Game.Shown(menu.LevelUp));
+        Assert.False(Constants.ShouldShowLevelUp);
+    }
+
+    [Fact]
+    public void RateUsShowsOnEveryThirdReturnFromGameplay()
+    {
+        bool[] shown = new bool[4];
+        for (int i = 0; i < shown.Length; i++)
+        {
+            var menu = Game.Menu(() =>
+            {
+                PlayerPrefs.SetInt("LATEST_LEVEL", 7);
+                PlayerPrefs.SetInt("RATE_US_COUNTER", i);
+                Constants.isComingFromGameplay = true;
+            });
+            shown[i] = Game.Shown(menu.RateUs);
+        }
+        Assert.Equal(new[] { true, false, false, true }, shown);
+    }
+
+    [Fact]
+    public void TestPanelGrantsShowInTheWallet()
+    {
+        var menu = Game.Menu();
+        Game.Press("TestPanel", "AddGold");
+        Game.Press("TestPanel", "AddSilver");
+        Game.Press("TestPanel", "AddXP");
+        Assert.Equal("1000", menu.coinCurrency.text);
+        Assert.Equal("10000", menu.cashCurrency.text);
+        Assert.Equal(100, ServerPreference.GetXP());
+    }
+
+    [Fact]
+    public void FirstPlayTypesThePrePlayHint()
+    {
+        Game.Menu();
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(2);
+        Assert.Equal("Lets get familiar with what we have!", Game.Get<TextMesh>("BeforePlayTutorial/PlayEnforcer/Hint").text);
+    }
+}
