@@ -73,6 +73,7 @@ public static class Commands
         GameObject go = t.gameObject;
         text.Append(new string(' ', depth * 2)).Append(go.name);
         if (!go.activeSelf) text.Append(" (inactive)");
+        if (t.localPosition != Vector3.zero) text.Append(" at ").Append(t.localPosition);
         var scripts = go.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name).ToArray();
         if (scripts.Length > 0) text.Append(" [").Append(string.Join(", ", scripts)).Append("]");
         var mesh = go.GetComponents<TextMesh>().FirstOrDefault();

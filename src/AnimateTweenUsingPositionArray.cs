@@ -23,16 +23,14 @@ public class AnimateTweenUsingPositionArray : MonoBehaviour
         {
             yield return new WaitForSeconds(delay);
         }
-        if (positionTarget != null && index < positionTarget.Length)
+        Vector3 fromPosition = transform.localPosition;
+        Quaternion fromRotation = transform.localRotation;
+        for (float t = 0; t < time; t += Time.deltaTime)
         {
-            Vector3 from = transform.localPosition;
-            for (float t = 0; t < time; t += Time.deltaTime)
-            {
-                transform.localPosition = Vector3.Lerp(from, positionTarget[index], t / time);
-                yield return null;
-            }
-            transform.localPosition = positionTarget[index];
+            Place(index, fromPosition, fromRotation, t / time);
+            yield return null;
         }
+        Place(index, fromPosition, fromRotation, 1);
         if (deactivateOnArrival)
         {
             gameObject.SetActive(false);
@@ -40,6 +38,15 @@ public class AnimateTweenUsingPositionArray : MonoBehaviour
         if (onComplete != null)
         {
             onComplete();
+        }
+    }
+
+    /// <summary>Puts the object the share t of the way from where it was to slot index.</summary>
+    protected virtual void Place(int index, Vector3 fromPosition, Quaternion fromRotation, float t)
+    {
+        if (positionTarget != null && index < positionTarget.Length)
+        {
+            transform.localPosition = Vector3.Lerp(fromPosition, positionTarget[index], t);
         }
     }
 }

@@ -28,6 +28,22 @@ public class Tank3DMenuTutorialManager : MonoBehaviour
         return PlayerPrefs.GetInt(PRE_PLAY_TUTORIAL, 0) == 1;
     }
 
+    void OnEnable()
+    {
+        MainMenu.OnLevel1Pressed += PrePlayTutorialDone;
+    }
+
+    void OnDisable()
+    {
+        MainMenu.OnLevel1Pressed -= PrePlayTutorialDone;
+    }
+
+    /// <summary>The hint has led the player into the first mission.</summary>
+    void PrePlayTutorialDone()
+    {
+        PlayerPrefs.SetInt(PRE_PLAY_TUTORIAL, 1);
+    }
+
     void Start()
     {
         if (IsPrePlayTutorialDone() && beforePlayTutorial != null)

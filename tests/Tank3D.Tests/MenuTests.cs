@@ -230,11 +230,23 @@ public class MissionTests
     }
 
     [Fact]
-    public void FirstPlayTypesThePrePlayHint()
+    public void FirstPlayTypesThePrePlayHintAndGoesStraightToLevelOne()
     {
-        Game.Menu();
+        var menu = Game.Menu();
         Game.Press("MainMenu", "OnPlayButtonPressed");
         Game.Wait(2);
         Assert.Equal("Lets get familiar with what we have!", Game.Get<TextMesh>("BeforePlayTutorial/PlayEnforcer/Hint").text);
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Assert.Equal(MainMenu.View.START2, menu.currentView);
+        Game.Wait(9.5f);
+        Assert.Equal("LevelScene1", SwitchScreenScript.Target);
+
+        Game.Start(keepPrefs: true);
+        Game.Wait(1);
+        menu = Object.FindObjectOfType<MainMenu>();
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(1);
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Assert.Equal(MainMenu.View.LEVELSMAIN, menu.currentView);
     }
 }
