@@ -250,3 +250,54 @@ public class MissionTests
         Assert.Equal(MainMenu.View.LEVELSMAIN, menu.currentView);
     }
 }
+
+public class RuleTests
+{
+    [Fact]
+    public void EnergyComesBackOnePointPerInterval()
+    {
+        var menu = Game.Menu(() => PlayerPrefs.SetFloat("ENERGY_VALUE", 9));
+        Assert.Equal("will increase in 4 minutes", menu.energyTime.text);
+        Game.Wait(180);
+        Assert.Equal("will increase in 1 minutes", menu.energyTime.text);
+        Assert.Equal(9f, EnergyManager.EnergyValue);
+        Assert.Equal(EnergyManager.TimeTillNextEnergy, EnergyManager.RemainingSeconds);
+        Game.Wait(60);
+        Assert.Equal(10f, EnergyManager.EnergyValue);
+        Assert.Equal("is currently full", menu.energyTime.text);
+        Assert.Equal(0f, EnergyManager.RemainingSeconds);
+    }
+
+    [Theory]
+    [InlineData(0, 1, 0, 100)]
+    [InlineData(99, 1, 99, 100)]
+    [InlineData(100, 2, 0, 200)]
+    [InlineData(299, 2, 199, 200)]
+    [InlineData(300, 3, 0, 300)]
+    public void XPLevelsSpanAHundredTimesTheLevel(int xp, int level, int progress, int span)
+    {
+        Game.Start();
+        ServerPreference.AddXP(xp);
+        int p = 0, s = 0;
+        Assert.Equal(level, PreferenceManager.getXP_LEVEL(ref p, ref s));
+        Assert.Equal(progress, p);
+        Assert.Equal(span, s);
+    }
+
+    [Theory]
+    [InlineData(600, 100)]
+    [InlineData(400, 400)]
+    public void LeavingTheUpgradeViewChargesPendingUpgradesWhenTheWalletCanPay(int cash, int cashAfter)
+    {
+        var menu = Game.Menu(() => ServerPreference.AddCash(cash));
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Wait(1);
+        Game.Press("MainMenu", "OnUpgradePressed");
+        ItemUpgradeManager.itemUpgraded(500, 0);
+        Game.Key(KeyCode.Escape);
+        Game.Wait(1);
+        Assert.Equal(MainMenu.View.START2, menu.currentView);
+        Assert.Equal(cashAfter, ServerPreference.GetCash());
+        Assert.False(ItemUpgradeManager.getIsUpgradePending());
+    }
+}
