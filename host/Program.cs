@@ -20,7 +20,8 @@ public static class Program
         {
             if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
-            Console.Write(Commands.Run(line));
+            try { Console.Write(Commands.Run(line)); }
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException) { Console.WriteLine("error: " + e.Message); }
             PlayerPrefs.Save();
         }
         PlayerPrefs.Save();

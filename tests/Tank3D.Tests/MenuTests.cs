@@ -107,8 +107,11 @@ public class MenuTests
             PlayerPrefs.SetFloat("HEALTH_VALUE", 40);
         });
         Game.Press("MainMenu", "OnHealthPressed");
+        Game.Wait(1);
+        Assert.True(Game.Shown(menu.Health));
         Game.Press("MainMenu", "OnHealthRefillPressed");
-        Game.Wait(1.5f);
+        Game.Wait(1);
+        Assert.False(Game.Shown(menu.Health));
         Assert.Equal(1f, HealthManager.HealthPercentage);
         Assert.Equal("0", menu.coinCurrency.text);
         Assert.False(Game.Shown(menu.ConnectingScreen));
@@ -163,6 +166,12 @@ public class MissionTests
         Game.Wait(1);
         Assert.True(Game.Shown(menu.Energy));
         Assert.Equal("Menu", Application.loadedLevelName);
+        Game.Key(KeyCode.Escape);
+        Game.Wait(1);
+        Assert.False(Game.Shown(menu.Energy));
+        Assert.Equal(MainMenu.View.LEVELSMAIN, menu.currentView);
+        Game.Key(KeyCode.Escape);
+        Assert.Equal(MainMenu.View.START2, menu.currentView);
     }
 
     [Fact]
