@@ -226,7 +226,7 @@ public class MainMenu : MonoBehaviour
 		{
 			musicLabel.text = "Music / On";
 			Methods.isMusicEnabled = true;
-			Methods.playMusic(BG.GetComponent<AudioSource>());
+			Methods.playMusic(source);
 		}
 		else
 		{

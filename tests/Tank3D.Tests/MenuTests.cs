@@ -65,7 +65,7 @@ public class MenuTests
         Game.Press("MainMenu", "OnMusicPressed");
         Game.Press("MainMenu", "OnNotificationPressed");
         Assert.Equal("Music / Off", menu.musicLabel.text);
-        Assert.False(Object.FindObjectOfType<EnergyManager>().GetComponent<AudioSource>().isPlaying);
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), source => source.isPlaying);
 
         Game.Start(keepPrefs: true);
         Game.Wait(1);
