@@ -1,5 +1,3 @@
-using System;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -89,14 +87,14 @@ public class TankUpgradesFillerBar : FillerBar
     }
 
     /// <summary>Takes min and max of the gun from the catalogue; false while the catalogue has no such gun.</summary>
-    bool ReadRange(IList mins, IList maxs, int gun)
+    bool ReadRange(float[] mins, float[] maxs, int gun)
     {
-        if (mins == null || maxs == null || gun < 0 || gun >= mins.Count || gun >= maxs.Count)
+        if (gun < 0 || gun >= mins.Length)
         {
             return false;
         }
-        min = Convert.ToSingle(mins[gun]);
-        max = Convert.ToSingle(maxs[gun]);
+        min = mins[gun];
+        max = maxs[gun];
         return true;
     }
 

@@ -277,7 +277,6 @@ namespace UnityEngine
                     doomed.Remove(d);
                     DestroyNow(d.Key);
                 }
-            Input.EndFrame();
             if (pendingLevel != null)
             {
                 string level = pendingLevel;

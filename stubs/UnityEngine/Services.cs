@@ -35,7 +35,6 @@ namespace UnityEngine
         internal static void Press(KeyCode key) { keys[key] = Time.frameCount + 1; }
         internal static void PressMouse(int button, Vector3 position) { buttons[button] = Time.frameCount + 1; mousePosition = position; }
         internal static void Clear() { keys.Clear(); buttons.Clear(); }
-        internal static void EndFrame() { }
 
         static bool At(int? frame, int offset) { return frame.HasValue && Time.frameCount == frame.Value + offset; }
         static int? Of<T>(Dictionary<T, int> d, T k) { int f; return d.TryGetValue(k, out f) ? f : (int?)null; }
