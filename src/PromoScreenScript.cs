@@ -21,12 +21,7 @@ public class PromoScreenScript : MonoBehaviour
                 SingeltonBase<GAManager>.Instance.LogDesignEvent("Promo:Buy:Tank" + itemID + ":Fail");
                 if (store != null)
                 {
-                    if (store.MenuScript != null)
-                    {
-                        store.MenuScript.isIAPView = true;
-                    }
-                    Constants.CashSelected = code == ServerConstants.ResponceStatusCodes.StoreNotEnoughCash;
-                    store.IAPScreen.MoveToPostion(0, false, 0.0f);
+                    store.ShowInAppPanel(code != ServerConstants.ResponceStatusCodes.StoreNotEnoughCash);
                 }
                 return;
             }
