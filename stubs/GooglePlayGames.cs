@@ -44,10 +44,5 @@ namespace UnityEngine
             if (callback != null) callback(true);
         }
         public static void ShowAchievementsUI() { Debug.Log("Social: achievements screen"); }
-        public static void ReportScore(long score, string board, Action<bool> callback)
-        {
-            Debug.Log("Social: score " + score + " on " + board);
-            if (callback != null) callback(true);
-        }
     }
 }

@@ -19,7 +19,6 @@ public class LeanTween : MonoBehaviour
         {
             tweens.Clear();
             runner = new GameObject("~LeanTween");
-            runner.hideFlags = HideFlags.HideInHierarchy;
             runner.AddComponent<LeanTween>();
             DontDestroyOnLoad(runner);
         }

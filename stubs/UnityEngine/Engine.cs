@@ -32,7 +32,7 @@ namespace UnityEngine
         public static float FrameTime = 0.02f;
         internal static bool Loading { get { return placed != null; } }
 
-        class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
+        class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
         internal static void Write(string line)
         {
@@ -367,7 +367,6 @@ namespace UnityEngine
             var copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
             copy.blank = source.blank;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.activeSelfFlag = source.activeSelfFlag;
             map[source] = copy;
             map[source.transform] = copy.transform;
@@ -459,24 +458,16 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && (method == null || i.method == method));
+            invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
         }
         static void RunInvokes()
         {
             foreach (Invocation i in invokes.OrderBy(i => i.at).ToList())
             {
                 if (i.at > Time.time + 1e-4f || !invokes.Contains(i)) continue;
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!i.owner.destroyed && i.owner.gameObject.activeInHierarchy) Call(i.owner, i.method);
             }
         }

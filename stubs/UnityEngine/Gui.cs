@@ -13,7 +13,6 @@ namespace UnityEngine
     public class GUISkin : Object
     {
         public GUIStyle textField { get; } = new GUIStyle();
-        public GUIStyle label { get; } = new GUIStyle();
     }
 
     public static class GUI
@@ -28,7 +27,6 @@ namespace UnityEngine
     {
         public string text { get; set; }
         public bool active { get; set; }
-        public bool done { get; set; }
         public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type)
         {

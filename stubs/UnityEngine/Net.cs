@@ -21,7 +21,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task task;
@@ -73,7 +73,5 @@ namespace UnityEngine
                 return body ?? "";
             }
         }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
-        public void Dispose() { }
     }
 }

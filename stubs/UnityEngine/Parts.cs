@@ -1,26 +1,17 @@
 // Stand-in for the Unity engine (UnityEngine): rendering, audio, animation, particles, physics components and
 // text. Plain: they keep the state they are given and draw, play or simulate nothing.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Texture : Object { }
-    public class Texture2D : Texture { }
-    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public Shader shader { get; set; }
-        public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
         public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
-        public Color GetColor(string property) { return color; }
-        public void SetTextureOffset(string property, Vector2 offset) { mainTextureOffset = offset; }
     }
 
     public class Renderer : Component
@@ -28,9 +19,7 @@ namespace UnityEngine
         Material[] mats = { new Material() };
         public bool enabled { get; set; } = true;
         public Material material { get { return mats[0]; } set { mats[0] = value; } }
-        public Material sharedMaterial { get { return mats[0]; } set { mats[0] = value; } }
         public Material[] materials { get { return mats; } set { mats = value; } }
-        public Material[] sharedMaterials { get { return mats; } set { mats = value; } }
         public bool isVisible { get { return enabled; } }
     }
     public class MeshRenderer : Renderer { }
@@ -38,7 +27,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
     public class BoxCollider : Collider { }
 
@@ -46,7 +34,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1;
         public void AddForce(Vector3 force) { }
     }
@@ -59,12 +46,10 @@ namespace UnityEngine
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Play(ulong delay) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volume) { }
     }
@@ -73,7 +58,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60;
-        public float orthographicSize { get; set; } = 5;
         public float far { get; set; } = 1000;
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
@@ -82,33 +66,13 @@ namespace UnityEngine
     }
     public class Light : Behaviour { public float intensity { get; set; } = 1; public Color color { get; set; } = Color.white; }
 
-    public class AnimationClip : Object { public float length { get { return 0; } } }
-    public class AnimationState
+    public class Animation : Behaviour
     {
-        public string name;
-        public float speed = 1, time, normalizedTime, weight;
-        public float length { get { return 0; } }
-        public WrapMode wrapMode;
-    }
-    public enum WrapMode { Default, Once, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public class Animation : Behaviour, IEnumerable
-    {
-        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying { get; private set; }
         public string playing { get; private set; }
-        public AnimationState this[string name]
-        {
-            get { AnimationState s; if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name }; return s; }
-        }
         public bool Play() { isPlaying = true; return true; }
         public bool Play(string name) { isPlaying = true; playing = name; return true; }
-        public void CrossFade(string name) { Play(name); }
-        public void CrossFade(string name, float fade) { Play(name); }
         public void Stop() { isPlaying = false; }
-        public bool IsPlaying(string name) { return isPlaying && playing == name; }
-        public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
     }
 
     public class Animator : Behaviour
@@ -127,14 +91,12 @@ namespace UnityEngine
         public bool loop { get; set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Emit(int count) { }
     }
     public class ParticleEmitter : Component
     {
         public bool emit { get; set; }
         public bool enabled { get; set; } = true;
         public void Emit() { }
-        public void ClearParticles() { }
     }
 
     public class TextMesh : Component
@@ -142,7 +104,6 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1;
     }
 
     public struct Ray
@@ -166,7 +127,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return gameObject.GetComponent<Rigidbody>(); } }
-        public Vector3 relativeVelocity { get { return Vector3.zero; } }
         public ContactPoint[] contacts { get { return new[] { new ContactPoint { point = gameObject.transform.position } }; } }
     }
     public struct LayerMask
@@ -174,7 +134,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) { return m.value; }
         public static int NameToLayer(string name) { return 0; }
-        public static int GetMask(params string[] names) { return ~0; }
     }
 
     public static class Physics

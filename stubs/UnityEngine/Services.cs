@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeSinceLevelLoad { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1;
     }
@@ -28,8 +27,6 @@ namespace UnityEngine
         static readonly Dictionary<int, int> buttons = new Dictionary<int, int>();
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; }
-        public static int touchCount { get { return 0; } }
-        public static Vector3 acceleration { get { return Vector3.zero; } }
 
         // A press is down (and held) for the next frame, and up on the frame after.
         internal static void Press(KeyCode key) { keys[key] = Time.frameCount + 1; }
@@ -44,19 +41,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return At(Of(buttons, button), 0); }
         public static bool GetMouseButton(int button) { return At(Of(buttons, button), 0); }
         public static bool GetMouseButtonUp(int button) { return At(Of(buttons, button), 1); }
-        public static float GetAxis(string axis) { return 0; }
     }
-
-    public enum RuntimePlatform { Android = 11 }
 
     public static class Application
     {
         public static string loadedLevelName { get; internal set; }
-        public static int loadedLevel { get { return Engine.Scenes.IndexOf(loadedLevelName); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; }
         public static bool isQuitting { get; internal set; }
         public static void LoadLevel(string name) { Engine.LoadLevel(name); }
         public static void LoadLevel(int index) { Engine.LoadLevel(index >= 0 && index < Engine.Scenes.Count ? Engine.Scenes[index] : index.ToString()); }
@@ -68,20 +57,17 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static int sleepTimeout { get; set; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Engine.Write(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Engine.Write("Warning: " + message); }
         public static void LogError(object message) { Engine.Write("Error: " + message); }
         public static void LogException(Exception e) { Engine.Write("Exception: " + e); }
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
         public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
     }
 
     /// <summary>Kept in memory; Save writes them to File when File is set (the host sets it and saves).</summary>
@@ -143,7 +129,5 @@ namespace UnityEngine
             Object o;
             return Engine.Prefabs.TryGetValue(path, out o) ? o : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-        public static Object Load(string path, Type type) { return Load(path); }
     }
 }
