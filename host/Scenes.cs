@@ -23,13 +23,7 @@ public static class Scenes
     public static void Start()
     {
         Engine.Scenes = new List<string>(table.Keys);
-        Engine.SceneBuilder = name =>
-        {
-            Action build;
-            if (!table.TryGetValue(name, out build)) return false;
-            build();
-            return true;
-        };
+        Engine.SceneBuilder = name => table[name]();
         Engine.SceneLoaded = name => PlacePanels();
         Application.LoadLevel(LocaleSelectionManager.GetLocale() == -1 ? LocaleSelection : "ServerLogin");
         Engine.Frame();

@@ -18,33 +18,26 @@ namespace UnityEngine
         static List<Component> placed;
         static string pendingLevel;
 
-        /// <summary>Builds the named scene's objects; false when the build has no such scene.</summary>
-        public static Func<string, bool> SceneBuilder;
+        /// <summary>Builds the named scene's objects (one of Scenes).</summary>
+        public static Action<string> SceneBuilder;
         /// <summary>Called when a scene's objects are placed and awake, before OnLevelWasLoaded.</summary>
         public static Action<string> SceneLoaded;
         /// <summary>The scene names in build order (Application.loadedLevel is the index).</summary>
         public static List<string> Scenes = new List<string>();
         /// <summary>What Resources.Load returns, by path.</summary>
         public static readonly Dictionary<string, Object> Prefabs = new Dictionary<string, Object>();
-        /// <summary>Every line Debug writes, in order.</summary>
-        public static readonly List<string> Log = new List<string>();
-        public static event Action<string> Logged;
         public static float FrameTime = 0.02f;
         internal static bool Loading { get { return placed != null; } }
 
         class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
-        internal static void Write(string line)
-        {
-            Log.Add(line);
-            if (Logged != null) Logged(line); else Console.WriteLine(line);
-        }
+        internal static void Write(string line) { Console.WriteLine(line); }
 
         /// <summary>Forgets every object, coroutine and timer, and restarts the clock (a fresh start of the game).</summary>
         public static void Reset()
         {
             foreach (GameObject go in objects) go.destroyed = true;
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); Log.Clear();
+            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
             pendingLevel = null; placed = null;
             Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0; Time.frameCount = 0; Time.timeScale = 1;
             Application.loadedLevelName = null;
@@ -202,7 +195,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the script method of that name, private ones too, as Unity's messages do; false when there is none.</summary>
-        public static bool Call(Component c, string method, object arg = null, bool withArg = false)
+        public static bool Call(Component c, string method, object arg = null)
         {
             if (!(c is MonoBehaviour) || c.destroyed) return false;
             MethodInfo m = Find(c.GetType(), method);
@@ -303,7 +296,7 @@ namespace UnityEngine
             Place(() => SceneBuilder(name));
             if (SceneLoaded != null) SceneLoaded(name);
             int index = Scenes.IndexOf(name);
-            foreach (MonoBehaviour b in Behaviours()) Call(b, "OnLevelWasLoaded", index, true);
+            foreach (MonoBehaviour b in Behaviours()) Call(b, "OnLevelWasLoaded", index);
         }
 
         // ---- destroy ----
@@ -354,7 +347,7 @@ namespace UnityEngine
             Place(() =>
             {
                 copy = Copy(source, null, map);
-                foreach (var pair in map.ToList()) if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
+                foreach (var pair in map.ToList()) if (pair.Key is Component && !(pair.Key is Transform)) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             });
             if (position.HasValue) copy.transform.position = position.Value;
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
@@ -363,7 +356,6 @@ namespace UnityEngine
 
         static GameObject Copy(GameObject source, Transform parent, Dictionary<object, object> map)
         {
-            bool wasLoading = placed != null;
             var copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
             copy.blank = source.blank;
             copy.tag = source.tag;
@@ -484,7 +476,7 @@ namespace UnityEngine
         static void Deliver(GameObject to, GameObject other, bool trigger)
         {
             object arg = trigger ? (object)other.GetComponent<Collider>() : new Collision(other);
-            foreach (Component c in to.components.ToList()) Call(c, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg, true);
+            foreach (Component c in to.components.ToList()) Call(c, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg);
         }
 
         public static void PressKey(KeyCode key) { Input.Press(key); }

@@ -118,7 +118,7 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour) received |= Engine.Call(c, method, value, true);
+                if (c is MonoBehaviour) received |= Engine.Call(c, method, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver!");
         }
