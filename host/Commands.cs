@@ -42,18 +42,13 @@ public static class Commands
     public static GameObject Find(string name)
     {
         string[] path = name.Split('/');
-        List<GameObject> all = AllInactive().ToList();
+        List<GameObject> all = Engine.Objects().ToList();
         GameObject root = all.FirstOrDefault(g => g.name == path[0] && g.activeInHierarchy) ?? all.FirstOrDefault(g => g.name == path[0]);
         if (root == null) throw new ArgumentException("no object named " + path[0]);
         if (path.Length == 1) return root;
         Transform child = root.transform.Find(string.Join("/", path.Skip(1)));
         if (child == null) throw new ArgumentException("no object named " + name);
         return child.gameObject;
-    }
-
-    static IEnumerable<GameObject> AllInactive()
-    {
-        return Roots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject);
     }
 
     static IEnumerable<GameObject> Roots()

@@ -74,8 +74,9 @@ public static class Scenes
         play.ButtonUpComp = Parts<AnimateTweenUsingPositionArray>(play.transform, "Up", 15);
         play.ButtonDownComp = Parts<AnimateTweenUsingPositionArray>(play.transform, "Down", 15);
         foreach (var part in play.ButtonUpComp) part.gameObject.AddComponent<CameraShake>();
-        Parts<AnimateTweenUsingPositionArray>(Add<TopBarComponentsAnim>("TopBar", menu.transform).transform, "TopBarItem", 5);
-        Add<MenuDoorOpenPlayButtonHook>("Door").topBarAnim = UnityEngine.Object.FindObjectOfType<TopBarComponentsAnim>();
+        var topBar = Add<TopBarComponentsAnim>("TopBar", menu.transform);
+        Parts<AnimateTweenUsingPositionArray>(topBar.transform, "TopBarItem", 5);
+        Add<MenuDoorOpenPlayButtonHook>("Door").topBarAnim = topBar;
         Add<TestPanel>("TestPanel", menu.transform);
 
         var error = Add<ErrorScreenHandler>("errorScreen");
@@ -123,9 +124,7 @@ public static class Scenes
             Add<EpisodeButtonScript>("Episode" + (i + 1), levels.transform).unlockLevel = unlockLevels[i];
 
         var tutorial = Add<Tank3DBeforePlayTutorial>("BeforePlayTutorial");
-        var enforcer = new GameObject("PlayEnforcer");
-        enforcer.transform.SetParent(tutorial.transform, false);
-        Add<TextMesh>("Hint", enforcer.transform);
+        Add<TextMesh>("Hint", Add<Transform>("PlayEnforcer", tutorial.transform));
         Add<Tank3DMenuTutorialManager>("TutorialManager").beforePlayTutorial = tutorial;
         Add<Tank3DSoundManager>("SoundManager");
         Add<CameraFade>("fadeIn");
@@ -151,17 +150,11 @@ public static class Scenes
         return Parts<Transform>(parent, name, count).Select(t => t.gameObject).ToArray();
     }
 
+    // Ten bars, each with the spark child that a spent one shows.
     static GameObject[] Bars(string name, Transform parent)
     {
-        var holder = new GameObject(name).transform;
-        holder.SetParent(parent, false);
-        var bars = new GameObject[EnergyManager.MAX_ENERGY];
-        for (int i = 0; i < bars.Length; i++)
-        {
-            bars[i] = new GameObject(name + (i + 1));
-            bars[i].transform.SetParent(holder, false);
-            new GameObject("Spark").transform.SetParent(bars[i].transform, false);
-        }
+        GameObject[] bars = Blanks(Add<Transform>(name, parent), name, 10);
+        foreach (GameObject bar in bars) Add<Transform>("Spark", bar.transform);
         return bars;
     }
 
