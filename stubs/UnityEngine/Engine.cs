@@ -17,6 +17,8 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static List<Component> placed;
         static string pendingLevel;
+        // The scripts a frame's messages go to, taken once when the frame starts.
+        static List<MonoBehaviour> frameScripts;
 
         /// <summary>Builds the named scene's objects (one of Scenes).</summary>
         public static Action<string> SceneBuilder;
@@ -232,7 +234,8 @@ namespace UnityEngine
             Time.timeSinceLevelLoad += Time.deltaTime;
             Time.frameCount++;
 
-            foreach (MonoBehaviour b in Behaviours())
+            frameScripts = objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            foreach (MonoBehaviour b in frameScripts)
                 if (b.awoken && !b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
@@ -258,7 +261,7 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in frameScripts)
                 if (b.started && b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, message);
         }
 
