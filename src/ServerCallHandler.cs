@@ -46,7 +46,7 @@ public class ServerCallHandler : MonoBehaviour {
 
         WWW www = new WWW(url, formData.data, headers);
 
-        onComplete.Invoke(true, ServerConstants.GetDecryptedText(www.text));
+        obj.StartCoroutine(WaitForRequest(www, onComplete));
 
 
 
