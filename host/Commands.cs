@@ -28,6 +28,13 @@ public static class Commands
                 Engine.Hit(Find(words[1]), Find(words[2]), words[0] == "trigger");
                 Engine.Frame();
                 return "";
+            case "stick":
+                var culture = System.Globalization.CultureInfo.InvariantCulture;
+                var joystick = UnityEngine.Object.FindObjectOfType<CNJoystick>();
+                if (joystick == null) throw new ArgumentException("no joystick in this scene");
+                joystick.Drag(new Vector3(float.Parse(words[1], culture), float.Parse(words[2], culture), 0));
+                Engine.Frame();
+                return "";
             case "wait":
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return "";
@@ -79,7 +86,9 @@ public static class Commands
 
     static string ShowObject(GameObject go)
     {
-        var text = new StringBuilder(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.localPosition + "\n");
+        var text = new StringBuilder(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.localPosition);
+        if (go.transform.localEulerAngles != Vector3.zero) text.Append(" turned ").Append(go.transform.localEulerAngles);
+        text.Append("\n");
         foreach (Component c in go.GetComponents<Component>())
         {
             text.Append("  ").Append(c.GetType().Name).Append("\n");

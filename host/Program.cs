@@ -2,6 +2,7 @@
 //   press <object> <method>   what a 2D Toolkit button does: SendMessage(method) to the named object
 //   key <KeyCode>             a key press (Escape is the phone's back button)
 //   hit <object> <object>     a collision between two objects (trigger <object> <object> for a trigger)
+//   stick <x> <y>             holds the on-screen joystick at (x, y), each -1 to 1; stick 0 0 lets go
 //   wait <seconds>            run frames
 //   show [object]             the scene's objects and texts, or one object's script fields
 // PlayerPrefs are kept in Tank3D.prefs in the working folder (TANK3D_PREFS names another file).

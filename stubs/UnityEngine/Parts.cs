@@ -28,7 +28,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
     }
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider { public Vector3 center { get; set; } }
 
     public class Rigidbody : Component
     {
@@ -36,7 +36,9 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1;
         public void AddForce(Vector3 force) { }
+        public void AddForce(Vector3 force, ForceMode mode) { }
     }
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class AudioClip : Object { public float length { get { return 0; } } }
     public class AudioSource : Behaviour
@@ -98,6 +100,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public void Emit() { }
     }
+    public class ParticleAnimator : Component { public bool autodestruct { get; set; } }
 
     public class TextMesh : Component
     {
