@@ -16,7 +16,8 @@ public static class Constants
         MENU,
         STORE,
         LOADING,
-        GAMEPLAY
+        GAMEPLAY,
+        LEVELFAILCOMPLETE
     }
 
     public static gangBO CachedServerData_GangBO { get; set; }
@@ -43,6 +44,21 @@ public static class Constants
     public static int CURRENT_EPISODE = 1;
     public static int Selected_Level = 1;
     public static int Bullet_Fired;
+
+    /// <summary>The mission being played: lost (isGameOver) or not, how, and what it earned and shows.</summary>
+    public static bool isGameOver;
+    public static bool isDeadByBite;
+    public static bool BeginPressed;
+    public static bool hasPlayedWithPromo;
+    public static bool retryWithPromoTank;
+    public static int currentCash;
+    public static int currentCoin;
+    public static int Level_XP;
+    public static string Level_Message = "";
+    public static int HeadShots;
+    public static int WingShots;
+    public static int KIll_count_dragons;
+    public static int Total_Dragons;
 
     /// <summary>Seconds left in the leaderboard's daily, weekly and monthly rounds.</summary>
     public static float DailyTimer;
@@ -80,6 +96,13 @@ public static class Constants
     {
         Bullet_Fired = 0;
         StoreFromMenu = true;
+    }
+
+    /// <summary>Frees the tank from every lock the first-mission tutorial put on it.</summary>
+    public static void RemoveTutorialConstraints()
+    {
+        Tank3DGamePlayTutorial.HaltMovement = Tank3DGamePlayTutorial.HaltRotation = Tank3DGamePlayTutorial.HaltTurning = false;
+        Tank3DGamePlayTutorial.HaltLeftRotation = Tank3DGamePlayTutorial.HaltRightRotation = Tank3DGamePlayTutorial.HaltTurretRotation = false;
     }
 
     /// <summary>

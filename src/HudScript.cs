@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class HudScript : MonoBehaviour {
     public static event Action OnShieldPressed;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ServerConstants;
+using static ServerConstants;
 
 public class LevelWinFail : MonoBehaviour 
 {

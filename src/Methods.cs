@@ -33,6 +33,22 @@ public static class Methods
         }
     }
 
+    /// <summary>Stops the game's clock (the pause panel, a lost mission); resumeGame starts it again.</summary>
+    public static void pauseGame()
+    {
+        Time.timeScale = 0;
+    }
+
+    public static void resumeGame()
+    {
+        Time.timeScale = 1;
+    }
+
+    public static void UpdateText(TextMesh text, string value)
+    {
+        text.text = value;
+    }
+
     public static LevelData loadAndGetLevelData(int episode, int level)
     {
         return LevelDataLoader.Instance.getLevelData(episode, level);

@@ -21,6 +21,19 @@ public static class PlayServicesManager
         });
     }
 
+    public static void SubmitScoreXP(int xp) { SubmitScore(xp, "XP"); }
+    public static void SubmitScoreKILLS(int kills) { SubmitScore(kills, "KILLS"); }
+    public static void SubmitScoreHUNTS(int hunts) { SubmitScore(hunts, "HUNTS"); }
+
+    /// <summary>Posts the score to its leaderboard; nothing is sent while no player is signed in.</summary>
+    static void SubmitScore(long score, string board)
+    {
+        if (Social.localUser.authenticated)
+        {
+            Social.ReportScore(score, board, null);
+        }
+    }
+
     /// <summary>Signs the player in when needed, then shows the achievements screen.</summary>
     public static void ShowAchievement()
     {

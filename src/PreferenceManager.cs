@@ -28,6 +28,12 @@ public static class PreferenceManager
     private const string GUN_ZOOM = "GUN_ZOOM_";
     private const string GUN_CAPACITY = "GUN_CAPACITY_";
     private const string LEVEL = "_LEVEL";
+    private const string PLAYER_POWER = "PLAYER_POWER";
+    private const string AIR_STRIKE_LEVEL = "AIR_STRIKE_LEVEL";
+    private const string MINES_LEVEL = "MINES_LEVEL";
+    private const string HUNTS = "HUNTS_NUMBER";
+    private const string GAMES_PLAYED = "GAMES_PLAYED";
+    private const string LEVEL_PLAYED = "LEVEL_PLAYED_";
 
     /// <summary>Level n spans 100 * n XP: level 1 is 0-99, level 2 is 100-299, level 3 is 300-599.</summary>
     public static int getXP_LEVEL(ref int progressInLevel, ref int levelSpan)
@@ -144,4 +150,26 @@ public static class PreferenceManager
 
     private static bool GetFlag(string key, bool defaultValue) { return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) == 1; }
     private static void SetFlag(string key, bool value) { PlayerPrefs.SetInt(key, value ? 1 : 0); }
+
+    /// <summary>The power (0-100) the HUD's shield, air strike and mines spend from; full until changed.</summary>
+    public static float getPlayePower() { return PlayerPrefs.GetFloat(PLAYER_POWER, 100); }
+    public static int getAirStrikeLevel() { return PlayerPrefs.GetInt(AIR_STRIKE_LEVEL, 0); }
+    public static int getMinesLevel() { return PlayerPrefs.GetInt(MINES_LEVEL, 0); }
+
+    /// <summary>Missions finished, won or lost.</summary>
+    public static int getHuntsNumber() { return PlayerPrefs.GetInt(HUNTS, 0); }
+    public static void setHuntsNumber(int hunts) { PlayerPrefs.SetInt(HUNTS, hunts); }
+
+    public static int NumberOfTimesGameIsPlayed
+    {
+        get { return PlayerPrefs.GetInt(GAMES_PLAYED, 0); }
+        set { PlayerPrefs.SetInt(GAMES_PLAYED, value); }
+    }
+
+    /// <summary>Whether the mission (track) has been won before; its rewards are paid once.</summary>
+    public static bool HasPlayedLevelAlready(int track) { return PlayerPrefs.GetInt(LEVEL_PLAYED + track, 0) == 1; }
+    public static void HasPlayedLevel(int track) { PlayerPrefs.SetInt(LEVEL_PLAYED + track, 1); }
+
+    public static int getXP() { return ServerPreference.GetXP(); }
+    public static int getKillShots() { return ServerPreference.GetKP(); }
 }

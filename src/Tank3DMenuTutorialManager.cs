@@ -23,9 +23,24 @@ public class Tank3DMenuTutorialManager : MonoBehaviour
         PlayerPrefs.SetInt(POST_PLAY_TUTORIAL, done);
     }
 
-    static bool IsPrePlayTutorialDone()
+    public static bool IsPrePlayTutorialDone()
     {
         return PlayerPrefs.GetInt(PRE_PLAY_TUTORIAL, 0) == 1;
+    }
+
+    /// <summary>1 marks the pre-play tutorial done.</summary>
+    public static void SetPrePlayTutorialDone(int done)
+    {
+        PlayerPrefs.SetInt(PRE_PLAY_TUTORIAL, done);
+    }
+
+    /// <summary>Set once a mission is won.</summary>
+    public static bool IsGameplayDone { get; set; }
+
+    /// <summary>The mission being played, as the analytics events and the once-only rewards count it.</summary>
+    public static int GetTutorialLevelTrack()
+    {
+        return Constants.Selected_Level;
     }
 
     void OnEnable()

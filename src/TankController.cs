@@ -170,7 +170,7 @@ public class TankController : MonoBehaviour {
                 }
             }
 
-        rocketController.fire(null);
+        rocketController.fire((GameObject)null);
 	}
 
     public void fireGunBullets()

@@ -43,6 +43,11 @@ namespace UnityEngine
             Debug.Log("Social: achievement " + id + " " + progress);
             if (callback != null) callback(true);
         }
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            Debug.Log("Social: score " + score + " on " + board);
+            if (callback != null) callback(true);
+        }
         public static void ShowAchievementsUI() { Debug.Log("Social: achievements screen"); }
     }
 }

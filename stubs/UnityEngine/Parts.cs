@@ -61,6 +61,7 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60;
         public float far { get; set; } = 1000;
+        public int cullingMask { get; set; } = -1;
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -85,7 +86,10 @@ namespace UnityEngine
         public void SetTrigger(string name) { parameters[name] = true; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
     }
+    // No animation plays, so no state is ever the one asked for.
+    public struct AnimatorStateInfo { public bool IsName(string name) { return false; } }
 
     public class ParticleSystem : Component
     {
