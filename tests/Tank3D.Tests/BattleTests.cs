@@ -19,6 +19,36 @@ public class BattleTests
     }
 
     [Fact]
+    public void MissionStartsFromTheMenuOpenTheirLevelScenes()
+    {
+        foreach (string mission in new[] { "Level2", "Random" })
+        {
+            Game.Menu(() =>
+            {
+                PlayerPrefs.SetInt("PRE_PLAY_TUTORIAL_DONE", 1);
+                ServerPreference.AddXP(300);
+            });
+            Game.Press("MainMenu", "OnPlayButtonPressed");
+            Game.Wait(1);
+            Game.Press("MainMenu", "OnPlayButtonPressed");
+            Game.Wait(1);
+            if (mission == "Level2") Game.Press(mission, "OnSerialHuntPressed");
+            else
+            {
+                // The contract is chosen from the mission screen and confirmed from the garage.
+                Game.Press("MainMenu", "OnRandomHuntPressed");
+                Game.Wait(1);
+                Game.Press("MainMenu", "OnPlayButtonPressed");
+                Game.Wait(1);
+            }
+            Game.Press("MainMenu", "OnPlayButtonPressed");
+            Assert.Contains(mission == "Random" ? "LevelScene-1" : "LevelScene2", Game.Wait(12));
+            Assert.Equal(3, GameObject.FindGameObjectsWithTag("EnemyTank").Length);
+            Assert.NotNull(GameObject.FindGameObjectWithTag("PlayerTank").GetComponent<HealthController>());
+        }
+    }
+
+    [Fact]
     public void JoystickTurnsTheTankTowardTheStickWhileTheTurretKeepsItsAim()
     {
         var tank = Level().transform;
