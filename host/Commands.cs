@@ -28,6 +28,11 @@ public static class Commands
                 Engine.Hit(Find(words[1]), Find(words[2]), words[0] == "trigger");
                 Engine.Frame();
                 return "";
+            case "pause":
+            case "resume":
+                Engine.Pause(words[0] == "pause");
+                Engine.Frame();
+                return "";
             case "wait":
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return "";

@@ -3,6 +3,7 @@
 //   key <KeyCode>             a key press (Escape is the phone's back button)
 //   hit <object> <object>     a collision between two objects (trigger <object> <object> for a trigger)
 //   wait <seconds>            run frames
+//   pause / resume            the app goes to the background / comes back (OnApplicationPause)
 //   show [object]             the scene's objects and texts, or one object's script fields
 // PlayerPrefs are kept in Tank3D.prefs in the working folder (TANK3D_PREFS names another file).
 using System;

@@ -51,6 +51,7 @@ public static class Scenes
     {
         Add<LoginSceneController>("LoginScene");
         Add<InAppHandler>("InAppHandler");
+        Add<FuelPushServiceHandler>("FuelPushService").tag = "FuelServiceManager";
     }
 
     static void BuildEnvironmentLoader()

@@ -52,7 +52,7 @@ public class InAppHandler : MonoBehaviour {
 	bool shownOnce = false;
 
 	public static event System.Action<bool> AdStatusRecieved = a => { };
-	public static event System.Action<int> CashPurchased = a => { };
+	public static event System.Action<int> CashPurchased = a => { Constants.setPlayerCoins(ServerPreference.GetGold()); Constants.setPlayerCash(ServerPreference.GetCash()); };
 	public static event System.Action ContinuePurchased;
 	public static event System.Action AirstrikePurchased;
 	public static event System.Action InAppCanceled = delegate {};

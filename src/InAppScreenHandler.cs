@@ -56,31 +56,61 @@ public class InAppScreenHandler : MonoBehaviour {
 
 	void Offer1Selected()
 	{
-		InAppHandler.Purchase_Cash1();
+		InAppHandler.Purchase_Coins1();
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Level"+PreferenceManager.getLevelNumber()+":Store:Coins25");
 	}
 	void Offer2Selected()
 	{
-		InAppHandler.Purchase_Cash2();
+		InAppHandler.Purchase_Coins2();
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Level"+PreferenceManager.getLevelNumber()+":Store:Coins75");
 	}
 	void Offer3Selected()
 	{
-		InAppHandler.Purchase_Cash3();
+		InAppHandler.Purchase_Coins3();
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Level"+PreferenceManager.getLevelNumber()+":Store:Coins150");
 	}
 	void Offer4Selected()
 	{
-		InAppHandler.Purchase_Cash4();
+		InAppHandler.Purchase_Coins4();
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Level"+PreferenceManager.getLevelNumber()+":Store:Coins275");
 	}
 
 	void Offer5Selected()
 	{
-		InAppHandler.Purchase_Cash5();
+		InAppHandler.Purchase_Coins5();
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Level"+PreferenceManager.getLevelNumber()+":Store:Cash50000");
 	}
+
+	void Offer6Selected() { InAppHandler.Purchase_Coins6(); }
+	void Offer6aSelected() { InAppHandler.Purchase_Coins7(); }
+	void Offer7Selected() { InAppHandler.Purchase_Cash1(); }
+	void Offer8Selected() { InAppHandler.Purchase_Cash2(); }
+	void Offer9Selected() { InAppHandler.Purchase_Cash3(); }
+	void Offer10Selected() { InAppHandler.Purchase_Cash4(); }
+	void Offer11Selected() { InAppHandler.Purchase_Cash5(); }
+	void Offer12Selected() { InAppHandler.Purchase_Cash6(); }
+	void Offer12aSelected() { InAppHandler.Purchase_Cash7(); }
 	#endregion
+
+	// The packs screen on coins or on cash; the NoGa forms log no analytics event.
+	void onGetCoins()
+	{
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent(Constants.IAPEventFlowString+":Coins");
+		onGetCoinsNoGa();
+	}
+	void onGetCash()
+	{
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent(Constants.IAPEventFlowString+":Cash");
+		onGetCashNoGa();
+	}
+	void onGetCoinsNoGa() { ShowPanel(false); }
+	void onGetCashNoGa() { ShowPanel(true); }
+	void ShowPanel(bool cash)
+	{
+		Constants.CashSelected = cash;
+		CashPanel.SetActive(cash);
+		CoinsPanel.SetActive(!cash);
+	}
 
 
 	public void OnClosePressed()

@@ -1,14 +1,22 @@
 // Stand-in for Prime31's Google In-App Billing plug-in (GoogleIAB, GoogleIABManager): billing answers unpaid.
-// Nothing is owned and every purchase fails; only a test's own call to GoogleIABManager.ReportPurchase reports one.
+// Each call is logged and answered a frame later through the plug-in's GoogleIABManager object, as the store's
+// dialogs and service calls answer: every purchase fails as not paid and the inventory holds what is owned, which
+// is nothing unless a test's own call to GoogleIABManager.ReportPurchase reports a purchase (owned until consumed).
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Prime31
 {
     public static class Utils
     {
-        public static void logObject(object obj) { Debug.Log(obj); }
+        public static void logObject(object obj)
+        {
+            var list = obj as IEnumerable;
+            Debug.Log(list == null || obj is string ? obj : "[" + string.Join(", ", list.Cast<object>()) + "]");
+        }
     }
 }
 
@@ -20,7 +28,6 @@ public class GooglePurchase
 
 public class GoogleSkuInfo
 {
-    public string productId, price, title;
 }
 
 public static class GoogleIAB
@@ -28,21 +35,26 @@ public static class GoogleIAB
     public static void init(string publicKey)
     {
         Debug.Log("GoogleIAB.init");
-        GoogleIABManager.Raise(GoogleIABManager.Event.BillingSupported);
+        GoogleIABManager.Answer(m => m.BillingSupported());
     }
 
     public static void queryInventory(string[] skus)
     {
-        GoogleIABManager.Raise(GoogleIABManager.Event.NothingOwned);
+        Debug.Log("GoogleIAB.queryInventory " + string.Join(" ", skus));
+        GoogleIABManager.Answer(m => m.Inventory(skus));
     }
 
     public static void purchaseProduct(string sku)
     {
         Debug.Log("GoogleIAB.purchaseProduct " + sku);
-        GoogleIABManager.Raise(GoogleIABManager.Event.PurchaseFailed, sku);
+        GoogleIABManager.Answer(m => m.NotPaid(sku));
     }
 
-    public static void consumeProduct(string sku) { Debug.Log("GoogleIAB.consumeProduct " + sku); }
+    public static void consumeProduct(string sku)
+    {
+        Debug.Log("GoogleIAB.consumeProduct " + sku);
+        GoogleIABManager.Answer(m => m.Consume(sku));
+    }
 }
 
 public class GoogleIABManager : MonoBehaviour
@@ -57,18 +69,54 @@ public class GoogleIABManager : MonoBehaviour
     public static event Action<GooglePurchase> consumePurchaseSucceededEvent = delegate { };
     public static event Action<string> consumePurchaseFailedEvent = delegate { };
 
-    internal enum Event { BillingSupported, NothingOwned, PurchaseFailed }
+    static GoogleIABManager manager;
+    readonly Queue<Action<GoogleIABManager>> answers = new Queue<Action<GoogleIABManager>>();
+    readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
-    internal static void Raise(Event e, string sku = null)
+    // The plug-in's object, made on first use and kept across scenes.
+    static GoogleIABManager Manager()
     {
-        if (e == Event.BillingSupported) billingSupportedEvent();
-        else if (e == Event.NothingOwned) queryInventorySucceededEvent(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
-        else purchaseFailedEvent("Purchase failed: billing is not available (" + sku + ")", 3);
+        if (!manager)
+        {
+            var go = new GameObject("GoogleIABManager");
+            DontDestroyOnLoad(go);
+            manager = go.AddComponent<GoogleIABManager>();
+        }
+        return manager;
     }
 
-    /// <summary>For tests only: the store reports a completed purchase awaiting verification.</summary>
-    public static void ReportPurchase(string purchaseData, string signature)
+    internal static void Answer(Action<GoogleIABManager> answer) { Manager().answers.Enqueue(answer); }
+
+    void Update()
     {
-        purchaseCompleteAwaitingVerificationEvent(purchaseData, signature);
+        for (int n = answers.Count; n > 0; n--) answers.Dequeue()(this);
+    }
+
+    internal void BillingSupported() { billingSupportedEvent(); }
+
+    internal void Inventory(string[] skus)
+    {
+        queryInventorySucceededEvent(owned.Where(p => skus.Contains(p.productId)).ToList(), new List<GoogleSkuInfo>());
+    }
+
+    internal void NotPaid(string sku) { purchaseFailedEvent("Purchase failed: " + sku + " was not paid", 1); }
+
+    internal void Consume(string sku)
+    {
+        GooglePurchase purchase = owned.FirstOrDefault(p => p.productId == sku);
+        if (purchase == null)
+        {
+            consumePurchaseFailedEvent(sku + " is not owned");
+            return;
+        }
+        owned.Remove(purchase);
+        consumePurchaseSucceededEvent(purchase);
+    }
+
+    /// <summary>For tests only: the store reports a completed purchase awaiting verification; it stays owned until consumed.</summary>
+    public static void ReportPurchase(GooglePurchase purchase)
+    {
+        Manager().owned.Add(purchase);
+        purchaseCompleteAwaitingVerificationEvent(purchase.originalJson, purchase.signature);
     }
 }

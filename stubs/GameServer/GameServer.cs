@@ -16,6 +16,7 @@ public static partial class GameServer
     static readonly Dictionary<string, Func<JsonElement, Dictionary<string, object>>> pages =
         new Dictionary<string, Func<JsonElement, Dictionary<string, object>>>
     {
+        { "gw3d_inAppServerLogs.aspx", InAppServerLogs },
     };
     static HttpListener listener;
 

@@ -484,5 +484,11 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void PressMouse(int button, Vector3 position) { Input.PressMouse(button, position); }
+
+        /// <summary>The app goes to the background (paused) or comes back: OnApplicationPause to every active script.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationPause", paused);
+        }
     }
 }
