@@ -73,10 +73,10 @@ public class GoogleIABManager : MonoBehaviour
     readonly Queue<Action<GoogleIABManager>> answers = new Queue<Action<GoogleIABManager>>();
     readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
-    // The plug-in's object, made on first use and kept across scenes.
+    // The plug-in's object, made on first use and kept across scenes (made anew when the game starts afresh).
     static GoogleIABManager Manager()
     {
-        if (!manager)
+        if (!manager || !manager.gameObject)
         {
             var go = new GameObject("GoogleIABManager");
             DontDestroyOnLoad(go);
