@@ -116,7 +116,6 @@ public class InAppScreenHandler : MonoBehaviour {
 	public void OnClosePressed()
 	{
 		LeanTween.moveLocalY(gameObject,500,1f).setEase(LeanTweenType.easeSpring);
-		gameObject.SetActive( false );
 	
 	}
 

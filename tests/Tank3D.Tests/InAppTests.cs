@@ -44,6 +44,11 @@ public class InAppTests
     public void PacksScreenOpensOnCoinsOrCash()
     {
         var menu = Game.Menu();
+        Game.Press("MainMenu", "OnAdCoinsPressed");
+        Game.Wait(1);
+        Game.Press("IAPScreen", "OnClosePressed");
+        Game.Wait(1);
+        Assert.False(Game.Shown(menu.IAPScreen));
         Game.Press("MainMenu", "OnAdCashPressed");
         Game.Wait(1);
         Assert.True(Game.Shown(menu.IAPScreen));
