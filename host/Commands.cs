@@ -90,6 +90,8 @@ public static class Commands
                     object v = f.GetValue(c);
                     if (v == null || v.GetType().IsPrimitive || v is string || v is Enum || v is Vector3)
                         text.Append("    ").Append(f.Name).Append(" = ").Append(v ?? "null").Append("\n");
+                    else if (v is AudioSource)
+                        text.Append("    ").Append(f.Name).Append(((AudioSource)v).isPlaying ? " playing" : " stopped").Append("\n");
                 }
         }
         foreach (TextMesh mesh in go.GetComponentsInChildren<TextMesh>(true))

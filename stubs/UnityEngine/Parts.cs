@@ -23,6 +23,14 @@ namespace UnityEngine
         public bool isVisible { get { return enabled; } }
     }
     public class MeshRenderer : Renderer { }
+    public class LineRenderer : Renderer
+    {
+        readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
+        public void SetWidth(float start, float end) { }
+        public void SetPosition(int index, Vector3 position) { points[index] = position; }
+        public Vector3 GetPosition(int index) { Vector3 p; return points.TryGetValue(index, out p) ? p : Vector3.zero; }
+    }
+    public class TrailRenderer : Renderer { public float time { get; set; } = 5; }
 
     public class Collider : Component
     {
@@ -50,8 +58,8 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Play(ulong delay) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volume) { }
+        public void PlayOneShot(AudioClip clip) { isPlaying = true; }
+        public void PlayOneShot(AudioClip clip, float volume) { isPlaying = true; }
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
 
@@ -73,6 +81,17 @@ namespace UnityEngine
         public bool Play() { isPlaying = true; return true; }
         public bool Play(string name) { isPlaying = true; playing = name; return true; }
         public void Stop() { isPlaying = false; }
+    }
+
+    // Linear between its two keys and flat beyond them (Unity's keys also carry tangents, which a linear curve's follow).
+    public class AnimationCurve
+    {
+        float t0, v0, t1, v1;
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve { t0 = timeStart, v0 = valueStart, t1 = timeEnd, v1 = valueEnd };
+        }
+        public float Evaluate(float time) { return t1 <= t0 ? v0 : v0 + (v1 - v0) * Mathf.Clamp01((time - t0) / (t1 - t0)); }
     }
 
     public class Animator : Behaviour
