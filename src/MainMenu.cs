@@ -1368,6 +1368,18 @@ public class MainMenu : MonoBehaviour
 		LevelUp.MoveToPostion(1, false, 0f, () => { });
 	}
 
+	void OnRateUsPressed()
+	{
+		PreferenceManager.HasRatedUs = true;
+		OnRateUsLaterPressed();
+	}
+
+	void OnRateUsLaterPressed()
+	{
+		SetIgnoreInput(false);
+		RateUs.MoveToPostion(1, false);
+	}
+
 	void ShowLevelUpScreen(int level)
 	{
 		SetIgnoreInput(true);

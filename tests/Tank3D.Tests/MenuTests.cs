@@ -227,6 +227,32 @@ public class MissionTests
     }
 
     [Fact]
+    public void RateUsButtonsCloseTheScreenAndRatingEndsIt()
+    {
+        foreach (string button in new[] { "OnRateUsLaterPressed", "OnRateUsPressed" })
+        {
+            var menu = Game.Menu(() =>
+            {
+                PlayerPrefs.SetInt("LATEST_LEVEL", 7);
+                Constants.isComingFromGameplay = true;
+            });
+            Game.Key(KeyCode.Escape);
+            Assert.Equal(MainMenu.View.START2, menu.currentView);
+            Game.Press("MainMenu", button);
+            Game.Wait(1);
+            Assert.False(Game.Shown(menu.RateUs));
+            Game.Key(KeyCode.Escape);
+            Assert.Equal(MainMenu.View.START, menu.currentView);
+            Assert.Equal(button == "OnRateUsPressed", PreferenceManager.HasRatedUs);
+        }
+        Game.Start(keepPrefs: true);
+        PlayerPrefs.SetInt("RATE_US_COUNTER", 3);
+        Constants.isComingFromGameplay = true;
+        Game.Wait(1);
+        Assert.False(Game.Shown(Object.FindObjectOfType<MainMenu>().RateUs));
+    }
+
+    [Fact]
     public void TestPanelGrantsShowInTheWallet()
     {
         var menu = Game.Menu();
