@@ -93,7 +93,14 @@ public static class Scenes
         store.Guns = Blanks(store.transform, "Gun", 25);
         store.GunNames = Parts<TextMesh>(store.transform, "GunName", 25);
         store.GunLevelPrice = new UpgradePrices[25];
-        for (int i = 0; i < store.GunLevelPrice.Length; i++) store.GunLevelPrice[i] = new UpgradePrices();
+        for (int i = 0; i < store.GunLevelPrice.Length; i++) store.GunLevelPrice[i] = Prices();
+        store.txtPlayerCoins = menu.coinCurrency = Add<TextMesh>("TopBarCoins", menu.transform);
+        store.txtPlayerCash = menu.cashCurrency = Add<TextMesh>("TopBarCash", menu.transform);
+        store.PurchaseMenuStats = StatBars("PurchaseMenuStats", store.transform);
+        store.upgradeMenuStats = StatBars("upgradeMenuStats", store.transform);
+        foreach (var stat in new[] { "DamageText", "StabilityText", "ZoomText", "ClipSize" })
+            foreach (var label in new[] { stat, stat + "1" })
+                Add<TextMesh>(label, store.transform).gameObject.AddComponent<ScaleAnimation>();
         var upgrade = Add<ItemUpgradePanel>("UpgradePanel");
         upgrade.store = store;
         upgrade.RetryScreen = error;
@@ -130,6 +137,28 @@ public static class Scenes
         Add<CameraFade>("fadeIn");
         var camera = Add<Camera>("Main Camera", new GameObject("CameraRig").transform);
         camera.tag = "MainCamera";
+    }
+
+    // A gun's upgrade prices by level: cash while the cash button shows (levels 0-5), gold for every level
+    // (0-9), stepped as the store's own health (700 cash a step) and shield (11 gold, then 2 or 3 more) prices.
+    static UpgradePrices Prices()
+    {
+        int[] cash = { 700, 1400, 2100, 2800, 3500, 4200 };
+        int[] gold = { 11, 13, 15, 17, 19, 21, 29, 32, 35, 38 };
+        return new UpgradePrices
+        {
+            DamageCost = cash, StabilityCost = cash, ZoomCost = cash, ClipSizeCost = cash,
+            DamageCostGold = gold, StabilityCostGold = gold, ZoomCostGold = gold, ClipSizeCostGold = gold,
+        };
+    }
+
+    // A store stat panel: one bar for each upgrade attribute.
+    static StatsPanel StatBars(string name, Transform parent)
+    {
+        var panel = Add<StatsPanel>(name, parent);
+        panel.attributeStatsFiller = Parts<TankUpgradesFillerBar>(panel.transform, "Bar", 4);
+        for (int i = 0; i < 4; i++) panel.attributeStatsFiller[i].attribute = (STATCONSTANTS.TANK_UPGRADES)i;
+        return panel;
     }
 
     // A private [SerializeField] reference, as the scene file sets it.

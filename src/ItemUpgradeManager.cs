@@ -76,11 +76,13 @@ public static class ItemUpgradeManager
         Constants.setPlayerCoins(ServerPreference.GetGold());
     }
 
-    /// <summary>Charges the pending cost; nothing is charged when the wallet cannot pay all of it.</summary>
+    /// <summary>Charges the pending cost to the saved wallet, as ServerCallHandler's store calls do; nothing is
+    /// charged when the wallet cannot pay all of it.</summary>
     public static void UpgradeItems(MonoBehaviour obj, Action<ServerConstants.ResponceStatusCodes, string> upgradeStatusCallback)
     {
         int cash = PlayerPrefs.GetInt(PENDING_CASH, 0);
         int gold = PlayerPrefs.GetInt(PENDING_GOLD, 0);
+        string postData = ServerConstants.GetJSONFromObject(RequestBuilder.GetItemUpgradedRequestObject(cash, gold));
         if (ServerPreference.GetCash() < cash)
         {
             upgradeStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.StoreNotEnoughCash, "Not Enough Cash");

@@ -606,6 +606,7 @@ public class NewStoreScript : MonoBehaviour
 		Debug.Log("GunIs"+gunIndex+" and Index"+UpdateId);
 
 		ItemUpgradeManager.LoadBackup ();
+		int cash = RquiredCash, coins = RequiredCoins;
 		
 		string gaEvent = "TankArea:Upgrades";
 		FindObjectOfType<Tank3DSoundManager> ().Play (Tank3DSoundManager.Sound.Purchase);
@@ -617,7 +618,6 @@ public class NewStoreScript : MonoBehaviour
 			
 			gaEvent += ":Turret";
 			PreferenceManager.upgradeAirGunDamageLevel(gunIndex, 1);
-			IsFromUpdate=true;
 			OnDamage();
 			break;
 		case 1:
@@ -626,7 +626,6 @@ public class NewStoreScript : MonoBehaviour
 				StabilityText1.gameObject.GetComponent<ScaleAnimation>().enabled=true;
 			}
 			PreferenceManager.upgradeAirGunStabilityLevel(gunIndex,1);
-			IsFromUpdate=true;
 			gaEvent += ":Barrel";
 			OnStability();
 			break;
@@ -635,7 +634,6 @@ public class NewStoreScript : MonoBehaviour
 				PreferenceManager.upgradeAirGunZoom (gunIndex, StepCountZoom ());
 				ZoomText1.gameObject.GetComponent<ScaleAnimation>().enabled=true;}
 			PreferenceManager.upgradeAirGunZoomLevel(gunIndex,1);
-			IsFromUpdate=true;
 			gaEvent += ":Armor";
 			OnZoom();
 			break;
@@ -644,7 +642,6 @@ public class NewStoreScript : MonoBehaviour
 				PreferenceManager.upgradeAirGunCapacity (gunIndex, StepCountClipSize ());
 				ClipSize1.gameObject.GetComponent<ScaleAnimation>().enabled=true;}
 			PreferenceManager.upgradeAirGunCapacityLevel(gunIndex,1);
-			IsFromUpdate=true;
 			gaEvent += ":Engine";
 			OnClipSize();
 			break;
@@ -654,16 +651,16 @@ public class NewStoreScript : MonoBehaviour
 		
 		
 		if (isWitchCash) {
-			Constants.decrementPlayerCash(RquiredCash);
+			Constants.decrementPlayerCash(cash);
 			flareobject.SetActive (true);
 			PlayServicesManager.UnlockAchievement("YOUR_ACHIEVEMENT_ID_UPGRADE");
-			ItemUpgradeManager.itemUpgraded (RquiredCash, 0);
+			ItemUpgradeManager.itemUpgraded (cash, 0);
 			gaEvent += ":CashUpgrade";
 		} else {
-			Constants.decrementPlayerCoins(RequiredCoins);
+			Constants.decrementPlayerCoins(coins);
 			PlayServicesManager.UnlockAchievement("YOUR_ACHIEVEMENT_ID_UPGRADE");
 			flareobject.SetActive (true);
-			ItemUpgradeManager.itemUpgraded (0, RequiredCoins);
+			ItemUpgradeManager.itemUpgraded (0, coins);
 			gaEvent += ":GoldUpgrade";
 		}
 		
@@ -1245,14 +1242,7 @@ public class NewStoreScript : MonoBehaviour
 					ButtonBuyGun.SetActive(false);
 					ButtonquipGun.SetActive(true);
 					Constants.setIsGunUnLocked(gunMoveCounter+1,true);
-					if(isGoldPurchase)
-					{
-						Constants.decrementPlayerCoins(STATCONSTANTS.gunCashGoldPrice[gunMoveCounter]);
-					}
-					else
-					{
-						Constants.decrementPlayerCash(STATCONSTANTS.gunCashGoldPrice[gunMoveCounter]);
-					}ButtonBuyGun.SetActive(false);
+					ButtonBuyGun.SetActive(false);
 					ButtonquipGun.SetActive(true);
 					updateCashCoin();
 					PlayGunBuySound();

@@ -136,7 +136,7 @@ public class ServerCallHandler : MonoBehaviour {
                 ServerPreference.SetIsWeaponPurchased(itemID,true);
                 weaponsPurchaseStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.Success, "Success",itemID);
             } else {
-                weaponsPurchaseStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.StoreNotEnoughGold, "Not Enough Gold",itemID);
+                weaponsPurchaseStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.StoreNotEnoughCash, "Not Enough Cash",itemID);
             }
         }
     }
