@@ -87,7 +87,7 @@ public static class Scenes
         store.MenuScript = menu;
         store.DownSprites = Blanks(store.transform, "DownSprite", 3);
         store.DownSpritesUpgrade = Blanks(store.transform, "DownSpriteUpgrade", 4);
-        store.DownSpritesRifle = Blanks(store.transform, "DownSpriteRifle", 5);
+        store.DownSpritesRifle = Blanks(store.transform, "DownSpriteRifle", 9);
         store.DownSpritesSniper = Blanks(store.transform, "DownSpriteSniper", 8);
         store.DownSpritesSpecial = Blanks(store.transform, "DownSpriteSpecial", 8);
         store.Guns = Blanks(store.transform, "Gun", 25);
