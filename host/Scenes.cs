@@ -100,7 +100,7 @@ public static class Scenes
         store.upgradeMenuStats = StatBars("upgradeMenuStats", store.transform);
         foreach (var stat in new[] { "DamageText", "StabilityText", "ZoomText", "ClipSize" })
             foreach (var label in new[] { stat, stat + "1" })
-                Add<TextMesh>(label, store.transform).gameObject.AddComponent<ScaleAnimation>();
+                Add<TextMesh>(label, store.transform).gameObject.AddComponent<ScaleAnimation>().enabled = false;
         var upgrade = Add<ItemUpgradePanel>("UpgradePanel");
         upgrade.store = store;
         upgrade.RetryScreen = error;
