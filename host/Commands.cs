@@ -35,6 +35,11 @@ public static class Commands
                 joystick.Drag(new Vector3(float.Parse(words[1], culture), float.Parse(words[2], culture), 0));
                 Engine.Frame();
                 return "";
+            case "pause":
+            case "resume":
+                Engine.Pause(words[0] == "pause");
+                Engine.Frame();
+                return "";
             case "wait":
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return "";
@@ -99,6 +104,8 @@ public static class Commands
                     object v = f.GetValue(c);
                     if (v == null || v.GetType().IsPrimitive || v is string || v is Enum || v is Vector3)
                         text.Append("    ").Append(f.Name).Append(" = ").Append(v ?? "null").Append("\n");
+                    else if (v is AudioSource)
+                        text.Append("    ").Append(f.Name).Append(((AudioSource)v).isPlaying ? " playing" : " stopped").Append("\n");
                 }
         }
         foreach (TextMesh mesh in go.GetComponentsInChildren<TextMesh>(true))

@@ -4,6 +4,7 @@
 //   hit <object> <object>     a collision between two objects (trigger <object> <object> for a trigger)
 //   stick <x> <y>             holds the on-screen joystick at (x, y), each -1 to 1; stick 0 0 lets go
 //   wait <seconds>            run frames
+//   pause / resume            the app goes to the background / comes back (OnApplicationPause)
 //   show [object]             the scene's objects and texts, or one object's script fields
 // PlayerPrefs are kept in Tank3D.prefs in the working folder (TANK3D_PREFS names another file).
 using System;
