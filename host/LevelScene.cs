@@ -18,7 +18,7 @@ public static partial class Scenes
         Add<Tank3DSoundManager>("SoundManager");
         var camera = Add<Camera>("Main Camera");
         camera.tag = "MainCamera";
-        camera.gameObject.AddComponent<CameraEffects>().myCamera = camera;
+        camera.gameObject.AddComponent<CameraEffects>().myCamera = camera.gameObject;
 
         // Prefabs sit under an inactive holder, so they are not in play; their clones are.
         var prefabs = Add<Transform>("Prefabs");

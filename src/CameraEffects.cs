@@ -9,7 +9,7 @@ public class CameraEffects : MonoBehaviour
 {
     public static event Action<bool> OnZoomChanged;
 
-    public Camera myCamera;
+    public GameObject myCamera;
     private CameraShake shaker;
 
     void Awake()

@@ -244,6 +244,7 @@ namespace UnityEngine
             Each("FixedUpdate");
             Resume(r => r is WaitForFixedUpdate);
             Each("Update");
+            foreach (NavMeshAgent agent in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<NavMeshAgent>()).Where(a => a.enabled)) agent.Step(Time.deltaTime);
             Resume(r => !(r is WaitForFixedUpdate) && !(r is WaitForEndOfFrame));
             RunInvokes();
             Each("LateUpdate");

@@ -43,6 +43,8 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1;
+        public float drag { get; set; }
+        public Vector3 centerOfMass { get; set; }
         public void AddForce(Vector3 force) { }
         public void AddForce(Vector3 force, ForceMode mode) { }
     }
@@ -84,7 +86,10 @@ namespace UnityEngine
         public bool Play() { isPlaying = true; return true; }
         public bool Play(string name) { isPlaying = true; playing = name; return true; }
         public void Stop() { isPlaying = false; }
+        // The clips are missing art: none is there to be asked for.
+        public AnimationState this[string name] { get { return null; } }
     }
+    public class AnimationState : Object { public float length { get; set; } }
 
     // Linear between its two keys and flat beyond them (Unity's keys also carry tangents, which a linear curve's follow).
     public class AnimationCurve
@@ -103,6 +108,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        // No animation plays: the root neither moves nor turns.
+        public Vector3 deltaPosition { get { return Vector3.zero; } }
+        public Quaternion rootRotation { get { return transform.rotation; } }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
@@ -116,6 +125,7 @@ namespace UnityEngine
         public bool loop { get; set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
+        public void Simulate(float t) { }
     }
     public class ParticleEmitter : Component
     {
