@@ -28,6 +28,10 @@ public static class Commands
                 Engine.Hit(Find(words[1]), Find(words[2]), words[0] == "trigger");
                 Engine.Frame();
                 return "";
+            case "leave":
+                Engine.Leave(Find(words[1]), Find(words[2]));
+                Engine.Frame();
+                return "";
             case "stick":
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
                 var joystick = UnityEngine.Object.FindObjectOfType<CNJoystick>();

@@ -56,6 +56,7 @@ public static partial class Scenes
         var guns = Add<NGUIButtonOnClickFire>("GunButton");
         guns.target = player.gameObject;
         guns.message = "fireGunBullets";
+        EnemyUnits();
     }
 
     static GunController Gun(string name, Transform turret, ConstantForce shell)
@@ -81,5 +82,143 @@ public static partial class Scenes
         Add<Transform>("Aim", bar);
         Add<Transform>("follow", enemy.transform);
         Add<AIController>("AIController", enemy.transform);
+    }
+
+    static ConstantForce enemyShell;
+
+    // The enemy units: the three enemies become tanks on their hulls (agent, rocket turret, the AI that the
+    // difficulty manager tunes, the rival's flag), with safe points to hide at; a SAM site, a land turret, a
+    // wandering and a patrolling ship, a helicopter, a jeep, and three robots that the battle counts as enemies.
+    static void EnemyUnits()
+    {
+        enemyShell = Add<ConstantForce>("EnemyShell", Commands.Find("Prefabs").transform);
+        enemyShell.gameObject.AddComponent<RocketScript>();
+        enemyShell.tag = "Rocket";
+
+        Add<DifficultyManager>("DifficultyManager");
+        for (int i = 1; i <= 3; i++) EnemyTank(i);
+        for (int i = 1; i <= 2; i++)
+        {
+            var safe = Add<SafePoints>("SafePoint" + i);
+            safe.isSafe = true;
+            safe.transform.position = new Vector3(i == 1 ? -40 : 40, 0, -20);
+        }
+
+        var sam = Add<HealthController>("SAM1");
+        sam.tag = "SAM";
+        sam.TotalHealth = 60;
+        sam.transform.position = new Vector3(-60, 0, 100);
+        sam.gameObject.AddComponent<Tank3DSAMController>();
+        foreach (Tank3DSAMCannon cannon in Parts<Tank3DSAMCannon>(sam.transform, "Cannon", 2))
+        {
+            cannon.enabled = false;
+            cannon.BulletPrefab = enemyShell.gameObject;
+            cannon.ShootHeight = 30;
+            cannon.LaunchSpeed = 20;
+            cannon.StrikeSpeed = 80;
+            cannon.TimeBetweenFire = 2;
+        }
+
+        LandTurret("LandTurret", null).transform.position = new Vector3(60, 0, 100);
+
+        var ship = Add<MoveShip>("Ship");
+        ship.transform.position = new Vector3(-80, 0, -40);
+        ship.gameObject.AddComponent<HealthController>();
+        ship.gameObject.AddComponent<ShipController>().shipTurrets = new TurretController[] { LandTurret("ShipTurret", ship.transform) };
+
+        var hover = Add<MoveHoverShip>("HoverShip");
+        hover.transform.position = new Vector3(80, 0, -40);
+        hover.targetParent = Add<Transform>("Route");
+        WayPoint[] route = Parts<WayPoint>(hover.targetParent, "WayPoint", 3);
+        for (int i = 0; i < route.Length; i++) route[i].transform.position = new Vector3(80 - 30 * i, 0, -40 - 20 * (i % 2));
+        var body = Add<BounceObject>("Body", hover.transform);
+        body.gameObject.AddComponent<LookAtMoveDirection>();
+        Add<AIController>("AIController", body.transform);
+        Add<LookAtScript>("Gunner", body.transform);
+        LandTurret("HoverTurret", hover.transform);
+
+        Add<HelicopterHelper>("Helicopter").transform.position = new Vector3(0, 40, -150);
+
+        var jeep = Add<MoveJeep>("Jeep");
+        jeep.gameObject.AddComponent<NavMeshAgent>().speed = 10;
+        jeep.transform.position = new Vector3(0, 0, 150);
+        jeep.Targets = Parts<Transform>(Add<Transform>("JeepStops"), "JeepStop", 3);
+        for (int i = 0; i < jeep.Targets.Length; i++) jeep.Targets[i].position = new Vector3(60 * (i - 1), 0, 150 + 40 * (i % 2));
+
+        var ground = Robot("Robot1", new Vector3(-40, 0, -60)).AddComponent<EnemyController>();
+        ground.Top = Add<Transform>("Top", ground.transform);
+        ground.FireController = Weapons(Add<TurretControllerTransformer>("Guns", ground.Top));
+        ground.PhysicsObjects = Parts<Transform>(ground.transform, "Part", 2);
+
+        var roamer = Robot("Robot2", new Vector3(40, 0, -60)).AddComponent<NewBehaviourScript>();
+        roamer.Top = Add<Transform>("Top", roamer.transform);
+        roamer.FireController = Weapons(Add<TurretControllerTransformer>("Guns", roamer.Top));
+        roamer.PhysicsObjects = Parts<Transform>(roamer.transform, "Part", 2);
+        roamer.NavigationSampleMin = 20;
+        roamer.NavigationSampleMax = 40;
+        roamer.ReloadTime = 5;
+
+        var flyer = Robot("FlyingBot", new Vector3(0, 0, -90)).AddComponent<FlyingBot>();
+        flyer.playerTarget = GameObject.FindGameObjectWithTag("PlayerTank");
+        flyer.hc = flyer.GetComponent<HealthController>();
+        flyer.Top = Add<Transform>("Top", flyer.transform);
+        flyer.FireController = Weapons(Add<TurretControllerTransformer>("Guns", flyer.Top));
+        flyer.FireControllerFlying = Weapons(Add<TurretControllerTransformer>("FlyingGuns", flyer.transform));
+        flyer.PhysicsObjects = Parts<Transform>(flyer.transform, "Part", 2);
+        flyer.ReloadTime = 5;
+    }
+
+    // Enemy<i> on its hull: the hull drives on its agent and fires the turret's launcher, the AI rides on the
+    // tagged enemy and the aim's "follow" point moves to the hull, whose flag shows a rival country.
+    static void EnemyTank(int i)
+    {
+        Transform enemy = GameObject.Find("Enemy" + i).transform;
+        var hull = Add<NavMeshAgent>("EnemyTank" + i);
+        hull.transform.position = enemy.position;
+        enemy.SetParent(hull.transform);
+        enemy.Find("follow").SetParent(hull.transform, false);
+        var turret = Add<Transform>("Turret", hull.transform);
+        hull.gameObject.AddComponent<EnemyBotControl>()._Rocket = new[] { Launcher("Launcher", turret) };
+        var ai = enemy.gameObject.AddComponent<EnemyTankAI>();
+        ai.turret = turret.gameObject;
+        ai._Diff_Level = i;
+        var flag = Add<EnemyLocaleTagger>("Flag", hull.transform);
+        flag.Flags = System.Array.ConvertAll(System.Enum.GetNames(typeof(LocaleSelectionManager.Country)), c => Add<Transform>(c, flag.transform));
+    }
+
+    // A robot: an enemy as the battle counts it, walking on its agent at its stride's pace.
+    static GameObject Robot(string name, Vector3 position)
+    {
+        Enemy(name, position);
+        GameObject robot = GameObject.Find(name);
+        robot.AddComponent<NavMeshAgent>().speed = 1.5f;
+        return robot;
+    }
+
+    // A land turret, or a ship's: its rotator turns toward the player and its two barrels aim, firing every ROF.
+    static LandTurretController LandTurret(string name, Transform parent)
+    {
+        var turret = Weapons(Add<LandTurretController>(name, parent));
+        turret.turretDamage = 8;
+        turret.Barrelrotator = Add<Transform>("Rotator", turret.transform).gameObject;
+        turret.Barrels = Blanks(turret.Barrelrotator.transform, "Barrel", 2);
+        return turret;
+    }
+
+    // A turret's gun and its three rocket launchers, firing the enemies' shell.
+    static T Weapons<T>(T turret) where T : TurretController
+    {
+        turret.bulletController = Gun("Gun", turret.transform, enemyShell);
+        turret.rocketController_01 = Launcher("Launcher1", turret.transform);
+        turret.rocketController_02 = Launcher("Launcher2", turret.transform);
+        turret.rocketController_03 = Launcher("Launcher3", turret.transform);
+        return turret;
+    }
+
+    static RocketController Launcher(string name, Transform parent)
+    {
+        var launcher = Add<RocketController>(name, parent);
+        launcher.rocketConstant = enemyShell;
+        return launcher;
     }
 }

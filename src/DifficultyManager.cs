@@ -39,7 +39,7 @@ public class DifficultyManager : MonoBehaviour {
 	
 	EnemyTankAI[] tanks;
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
 		tanks = FindObjectsOfType<EnemyTankAI>();
 		foreach(EnemyTankAI tankAi in tanks)

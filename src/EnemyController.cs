@@ -112,6 +112,7 @@ public class EnemyController : MonoBehaviour {
 		// Rotation is left to root motion in OnAnimatorMove, not to the agent.
 		NavAgent.updateRotation = false;
 		_Target = transform.position;
+		GetComponent<HealthController>().onDeath += AnimateDeath;
 
 		AssignDestination ();
 		StartCoroutine ("RandomMovement");
@@ -142,8 +143,8 @@ public class EnemyController : MonoBehaviour {
 
 	void Update() 
 	{		
-		// The agent is pointed at destination every frame, even after death, so whatever
-		// OnTriggerStay last wrote overrides the target chosen by AssignDestination.
+		// The agent is pointed at destination every frame, even after death: the point
+		// AssignDestination chose or the one OnTriggerStay last wrote.
 		NavAgent.SetDestination (destination);
 
 		if (!Alive)
@@ -161,8 +162,9 @@ public class EnemyController : MonoBehaviour {
 			AssignDestination ();
 		}
 
-		// An attack starts only when FireTimer falls below this frame's delta, and the timer is
-		// then set about ten seconds ahead.
+		// FireTimer counts down; an attack starts when it falls below this frame's delta, and the
+		// timer is then set about ten seconds ahead.
+		FireTimer -= Time.deltaTime;
 		if (FireTimer < Time.deltaTime)// initiate an attack
 		{
 			if(Target != null){
@@ -194,6 +196,7 @@ public class EnemyController : MonoBehaviour {
 		if (NavMesh.SamplePosition(point2, out _Hit, 1.0f, NavMesh.AllAreas))
 		{
 			_Target = _Hit.position;
+			destination = _Target;
 
 			if (NavAgent && NavAgent.enabled) 
 			{

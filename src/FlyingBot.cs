@@ -105,6 +105,7 @@ public class FlyingBot : MonoBehaviour
 		
 		_Target = playerTarget.transform.position;
 		hc = GetComponent<HealthController> ();
+		hc.onDeath += AnimateDeath;
 		_Target = transform.position;
 		
 		

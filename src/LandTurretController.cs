@@ -26,7 +26,7 @@ public class LandTurretController : TurretController {
 		
 		if(bulletController != null)
 				bulletController.damage = turretDamage;
-		
+		StartCoroutine(RepeatFire());
 	}
 
 	void Update()

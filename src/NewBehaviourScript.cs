@@ -107,6 +107,7 @@ public class NewBehaviourScript : MonoBehaviour {
 		// not rotate the body as well.
 		NavAgent.updateRotation = false;
 		_Target = transform.position;
+		GetComponent<HealthController>().onDeath += AnimateDeath;
 		AssignDestination();
 		// Started by string name so StopAllCoroutines in AnimateDeath can end it.
 		StartCoroutine("RandomMovement");

@@ -85,8 +85,10 @@ public class Tank3DSAMCannon : MonoBehaviour {
 
         IsFiring = false;
         yield return new WaitForSeconds(TimeBetweenFire);
-        // Waits TimeBetweenFire before passing the turn, so cannons alternate with that gap.
-        EnableSiblingCannon();
+        // Waits TimeBetweenFire before passing the turn, so cannons alternate with that gap; a cannon switched off
+        // meanwhile passes it to none.
+        if (enabled)
+            EnableSiblingCannon();
     }
     void EnableSiblingCannon()
     {

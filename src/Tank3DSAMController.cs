@@ -16,9 +16,8 @@ public class Tank3DSAMController : MonoBehaviour {
     {
         if(other.CompareTag("PlayerTank"))
         {
-            Tank3DSAMCannon cannon = GetComponentInChildren<Tank3DSAMCannon>();
-            // Throws if no Tank3DSAMCannon exists among the children.
-            cannon.enabled = false;
+            foreach (Tank3DSAMCannon cannon in GetComponentsInChildren<Tank3DSAMCannon>())
+                cannon.enabled = false;
         }
     }
     void OnTriggerEnter(Collider other)

@@ -483,6 +483,13 @@ namespace UnityEngine
             foreach (Component c in to.components.ToList()) Call(c, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg);
         }
 
+        /// <summary>Delivers the end of a trigger contact (OnTriggerExit) between two objects to both of them.</summary>
+        public static void Leave(GameObject a, GameObject b)
+        {
+            foreach (Component c in a.components.ToList()) Call(c, "OnTriggerExit", b.GetComponent<Collider>());
+            foreach (Component c in b.components.ToList()) Call(c, "OnTriggerExit", a.GetComponent<Collider>());
+        }
+
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void PressMouse(int button, Vector3 position) { Input.PressMouse(button, position); }
 

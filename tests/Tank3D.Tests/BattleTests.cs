@@ -43,7 +43,7 @@ public class BattleTests
             }
             Game.Press("MainMenu", "OnPlayButtonPressed");
             Assert.Contains(mission == "Random" ? "LevelScene-1" : "LevelScene2", Game.Wait(12));
-            Assert.Equal(3, GameObject.FindGameObjectsWithTag("EnemyTank").Length);
+            Assert.Equal(6, GameObject.FindGameObjectsWithTag("EnemyTank").Length);
             Assert.NotNull(GameObject.FindGameObjectWithTag("PlayerTank").GetComponent<HealthController>());
         }
     }
