@@ -169,7 +169,8 @@ public static partial class Scenes
     }
 
     // Enemy<i> on its hull: the hull drives on its agent and fires the turret's launcher, the AI rides on the
-    // tagged enemy and the aim's "follow" point moves to the hull, whose flag shows a rival country.
+    // tagged enemy (the second is told to hide) and the aim's "follow" point moves to the hull, whose flag shows a
+    // rival country.
     static void EnemyTank(int i)
     {
         Transform enemy = GameObject.Find("Enemy" + i).transform;
@@ -182,6 +183,7 @@ public static partial class Scenes
         var ai = enemy.gameObject.AddComponent<EnemyTankAI>();
         ai.turret = turret.gameObject;
         ai._Diff_Level = i;
+        ai.Hide = i == 2;
         var flag = Add<EnemyLocaleTagger>("Flag", hull.transform);
         flag.Flags = System.Array.ConvertAll(System.Enum.GetNames(typeof(LocaleSelectionManager.Country)), c => Add<Transform>(c, flag.transform));
     }

@@ -170,7 +170,7 @@ public class EnemyTankAI : MonoBehaviour {
 	}
 	void FixedUpdate()
 	{
-		if(GetComponent<HealthController>().health <= 0)return;
+		if(GetComponent<HealthController>().health <= 0){setSpeed(0.0f);return;}
 		
 		// Two phases: turn toward the player and fire once within 2 degrees, then swing back to
 		// initialRotation and resume moving within 5 degrees.

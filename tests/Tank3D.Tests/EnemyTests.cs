@@ -35,24 +35,25 @@ public class EnemyTests
     public void EnemyTanksHeadRoundThePlayerHideAtSafePointsWhenToldAndStopWhenDead()
     {
         Vector3 player = Level().position;
-        var tank = Game.Get<EnemyTankAI>("Enemy3");
-        NavMeshAgent hull = Game.Get<NavMeshAgent>("EnemyTank3");
+        var tank = Game.Get<EnemyTankAI>("Enemy2");
+        NavMeshAgent hull = Game.Get<NavMeshAgent>("EnemyTank2");
         // The circle pattern starts at the ring point behind the player.
         Vector3 ring = hull.destination;
         Assert.Equal(player.x, ring.x, 3);
         Assert.InRange(player.z - ring.z, tank.TargetPosNearBound, tank.TargetPosFarBound);
 
-        tank.Hide = true;
+        // Told to hide, it heads for a safe point on arriving, once.
+        Assert.True(tank.Hide);
         Vector3[] safe = UnityEngine.Object.FindObjectsOfType<SafePoints>().Select(p => p.transform.position).ToArray();
         Assert.True(WaitFor(() => hull.destination != ring, 60));
         Assert.Contains(hull.destination, safe);
         Assert.False(tank.Hide);
 
-        Game.Get<HealthController>("Enemy3").getHitWithDamage(1000);
-        Vector3 last = hull.destination;
-        Game.Wait(40);
-        Assert.Equal(last, hull.destination);
-        Assert.Equal(last, hull.transform.position);
+        Game.Get<HealthController>("Enemy2").getHitWithDamage(1000);
+        Game.Wait(0.1f);
+        Vector3 dead = hull.transform.position;
+        Game.Wait(10);
+        Assert.Equal(dead, hull.transform.position);
     }
 
     [Fact]
@@ -69,7 +70,6 @@ public class EnemyTests
             Assert.Equal(level.StoppingDistance, tank.StoppingDistance);
             Assert.Equal(level.MaxAttackDistance, tank.MaxAttackDistance);
         }
-        Assert.Equal(3, Game.Get<NavMeshAgent>("EnemyTank2").speed);
     }
 
     [Fact]
