@@ -10,7 +10,7 @@ public class Tank3DSAMController : MonoBehaviour {
     {
     }
     /// <summary>
-    /// Starts or stops the first child cannon as the player leaves or enters this trigger.
+    /// Starts the first child cannon as the player enters this trigger and stops every cannon as it leaves.
     /// </summary>
     void OnTriggerExit(Collider other)
     {
