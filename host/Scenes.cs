@@ -103,6 +103,11 @@ public static class Scenes
         var board = Add<AnimateTweenUsingPositionArray>("Leaderboard").gameObject.AddComponent<LeaderboardViewHandler>();
         Set(board, "mainMenu", menu);
         Set(board, "errorScreen", error);
+        var bars = Parts<Transform>(board.transform, "Bar", 6);
+        bars[5].localPosition = new Vector3(0, -400, 0);
+        Set(board, "positionBars", bars);
+        Set(board, "buttons", Parts<tk2dSprite>(board.transform, "Tab", 3));
+        Set(board, "rewardPopUp", Add<AnimateTweenUsingPositionArray>("rewardPopUp").gameObject.AddComponent<RewardPopupHandler>());
 
         var tank = Add<WorkshopTouchHandler>("workshopTouchHandler");
         tank.gameObject.AddComponent<Rigidbody>();

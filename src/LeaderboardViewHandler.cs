@@ -245,6 +245,16 @@ public class LeaderboardViewHandler : MonoBehaviour
 
 	void ShowRewardNews(List<LeaderBoardNewsBo> news)
 	{
+		// One popup a news item; the next shows once the previous is closed.
+		mainMenu.SetIgnoreInput(true);
+		rewardPopUp.SetUp(news[0], () =>
+		{
+			news.RemoveAt(0);
+			if (news.Count > 0)
+			{
+				ShowRewardNews(news);
+			}
+		});
 	}
 
 	void SetupRewards (System.Collections.Generic.List<LeaderboarRewardBO> rewards, int type)
@@ -262,14 +272,38 @@ public class LeaderboardViewHandler : MonoBehaviour
 
 	public void OnDailyPressed()
 	{
+		LoadLeaderboard(1);
 	}
 	
 	public void OnWeeklyPressed()
 	{
+		LoadLeaderboard(2);
 	}
 
 	public void OnMonthlyPressed()
 	{
+		LoadLeaderboard(3);
+	}
+
+	/// <summary>
+	/// Marks the period's tab (buttons run daily, weekly, monthly) and shows that period's board once the
+	/// server answers, or the error screen with a retry.
+	/// </summary>
+	void LoadLeaderboard(int type)
+	{
+		ResetSprites();
+		buttons[type - 1].SetSprite(selectedSprite);
+		buttons[type - 1].collider.enabled = false;
+		ServerCallHandler.LoadLeaderboard(this, type, (ServerConstants.ResponceStatusCodes code, string message, LeaderBoard board, List<LeaderBoardNewsBo> news) =>
+		{
+			if (code != ServerConstants.ResponceStatusCodes.Success)
+			{
+				errorScreen.ShowErrorScreen(message, () => LoadLeaderboard(type));
+				return;
+			}
+			double[] secs = { board.dailyRemainingSeconds, board.WeeklyRemainingSeconds, board.MonthlyRemainingSeconds };
+			SetupLeaderboard(board, secs[type - 1], type == 3 ? board.MonthlyRewardLeaderBoard : null, type, news);
+		});
 	}
 
 	void OnGWPlacementPressed()

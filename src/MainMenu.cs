@@ -393,6 +393,12 @@ public class MainMenu : MonoBehaviour
 														default: {
 																ServerCallHandler.PrintMessageInLog("Network error: " + message);
 																leaderboardStatus = -1;
+																if (isShowingConnectingForLeaderboard)
+																{
+																	isShowingConnectingForLeaderboard = false;
+																	HideConnectingScreen();
+																	Leaderboard.GetComponent<LeaderboardViewHandler>().OnMonthlyPressed();
+																}
 
 															}break;    
 													}

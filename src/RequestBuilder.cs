@@ -149,6 +149,7 @@ public static class RequestBuilder
         _requestLoadLeaderboard.call_params.Add(RequestParamKeys.IMEI_Alias, ServerConstants.IMEI_VALUE);
         _requestLoadLeaderboard.call_params.Add(RequestParamKeys.GangIDAlias, Constants.CachedServerData_GangBO.GangId);
         _requestLoadLeaderboard.call_params.Add(RequestParamKeys.LeaderboardTypeAlias, leaderboardType);
+        _requestLoadLeaderboard.call_params.Add(RequestParamKeys.KillPointsAlias, Constants.CachedServerData_GangBO.killPoints);
         return _requestLoadLeaderboard;
     }
 
@@ -225,6 +226,7 @@ public static class RequestBuilder
 
         //Leaderboard
         public const string LeaderboardTypeAlias = "leaderBoardCategory";
+        public const string KillPointsAlias = "killPoints";
 
         //InApp
         public const string InAppSignatureAlias = "signature";

@@ -265,6 +265,32 @@ public class ServerCallHandler : MonoBehaviour {
 
 
     public static void LoadLeaderboard(MonoBehaviour obj, int leaderboardType, Action<ServerConstants.ResponceStatusCodes, string, LeaderBoard, List<LeaderBoardNewsBo>> leaderboardLoadedStatusCallback) {
+
+        string postData = ServerConstants.GetJSONFromObject(RequestBuilder.GetLoadLeaderboardRequestObject(leaderboardType));
+
+        SendCallToServer(obj, CONTROLLER_URL, postData, (bool success, string responce) => {
+            if (!success) {
+                leaderboardLoadedStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.NoResponce, "Please connect to internet.", null, null);
+                return;
+            }
+            LeaderBoard board = null;
+            List<LeaderBoardNewsBo> news = null;
+            string message = null;
+            try {
+                Dictionary<string, string> parts = ServerConstants.GetValueFromJSON<FinalServerResponse>(responce).ServerResponse.Response;
+                if (ServerConstants.GetValueFromJSON<ResponseStatus>(parts["ResponseStatus"]).info.TryGetValue((int)ServerConstants.ResponceStatusCodes.Success, out message)) {
+                    board = ServerConstants.GetValueFromJSON<LeaderBoard>(parts["LeaderBoard"]);
+                    news = ServerConstants.GetValueFromJSON<List<LeaderBoardNewsBo>>(parts["News"]);
+                }
+            } catch (Exception e) {
+                Debug.LogError(e.ToString());
+            }
+            if (board != null) {
+                leaderboardLoadedStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.Success, message, board, news);
+            } else {
+                leaderboardLoadedStatusCallback.Invoke(ServerConstants.ResponceStatusCodes.NoResponce, "An Error occurred. Please retry.", null, null);
+            }
+        });
     }
 
     #region Data Loaders from BO

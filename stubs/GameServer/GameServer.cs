@@ -16,6 +16,7 @@ public static partial class GameServer
     static readonly Dictionary<string, Func<JsonElement, Dictionary<string, object>>> pages =
         new Dictionary<string, Func<JsonElement, Dictionary<string, object>>>
     {
+        { "gw3d_LeadersBoard.aspx", Leaderboard },
     };
     static HttpListener listener;
 
@@ -29,26 +30,42 @@ public static partial class GameServer
     /// <summary>Starts listening in the background, once; false when another server holds the port.</summary>
     public static bool Start()
     {
+        var l = new HttpListener();
         lock (pages)
         {
             if (listener != null) return true;
-            var l = new HttpListener();
             l.Prefixes.Add(Prefix);
             try { l.Start(); }
             catch (HttpListenerException) { return false; }
             listener = l;
         }
-        new Thread(Serve) { IsBackground = true }.Start();
+        new Thread(() => Serve(l)) { IsBackground = true }.Start();
         return true;
     }
 
-    static void Serve()
+    /// <summary>Stops listening, as a server that went down; started again, it has forgotten its participants.</summary>
+    public static void Stop()
     {
-        while (true)
+        lock (pages)
         {
-            HttpListenerContext context = listener.GetContext();
-            ThreadPool.QueueUserWorkItem(_ => Answer(context));
+            if (listener == null) return;
+            listener.Close();
+            listener = null;
+            lock (participants) participants.Clear();
         }
+    }
+
+    static void Serve(HttpListener l)
+    {
+        try
+        {
+            while (true)
+            {
+                HttpListenerContext context = l.GetContext();
+                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+            }
+        }
+        catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException) { }
     }
 
     static void Answer(HttpListenerContext context)
