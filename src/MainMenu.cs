@@ -1193,8 +1193,8 @@ public class MainMenu : MonoBehaviour
 		isLeaderboardView = true;
 		Leaderboard.MoveToPostion(0, false);
 
-		// Pending: shows "Loading" until the success callback hides it. Failed: falls back to the
-		// monthly tab. Loaded: the board already holds its data.
+		// Pending: shows "Loading" until the reply hides it, a failed one then falling back as below. Failed: falls
+		// back to the monthly tab. Loaded: the board already holds its data.
 		if (leaderboardStatus == 0)
 		{
 			ShowConnectingScreen("Loading");
