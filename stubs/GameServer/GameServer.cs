@@ -17,6 +17,7 @@ public static partial class GameServer
         new Dictionary<string, Func<JsonElement, Dictionary<string, object>>>
     {
         { "gw3d_LeadersBoard.aspx", Leaderboard },
+        { "gw3d_inAppServerLogs.aspx", InAppServerLogs },
     };
     static HttpListener listener;
 

@@ -42,9 +42,9 @@ public class LeaderboardTests : IDisposable
         Assert.Equal("TOP\n1%", menu.position.text);
         Assert.Equal("1 PARTICIPANTS", Text("Leaderboard/participants"));
         // Bar1 is the anchor; Bar2 is the top 1% bracket's.
-        Assert.True(Game.Get<Transform>("Bar2/Self").gameObject.activeSelf);
-        Assert.Equal("700", Text("Bar2/Self/KillVal"));
-        Assert.Equal("0", Text("Bar6/Other/KillVal"));
+        Assert.True(Game.Get<Transform>("Leaderboard/Bar2/Self").gameObject.activeSelf);
+        Assert.Equal("700", Text("Leaderboard/Bar2/Self/KillVal"));
+        Assert.Equal("0", Text("Leaderboard/Bar6/Other/KillVal"));
         var board = Game.Get<LeaderboardViewHandler>("Leaderboard");
         Assert.Equal(Constants.MonthlyTimer, Remaining(board), 0);
         string clock = Text("Leaderboard/timer");
@@ -126,20 +126,20 @@ public class LeaderboardTests : IDisposable
         menu.SetupTopBarLeaderboardPosition(brackets);
         Assert.Equal("TOP\n5%", menu.position.text);
         board.SetupLeaderboard(brackets, 9999, null, 3, new List<LeaderBoardNewsBo>());
-        Assert.Equal("5,000", Text("Bar2/Other/KillVal"));
-        Assert.Equal("3,000", Text("Bar3/Self/KillVal"));
-        Assert.Equal("500", Text("Bar5/Other/KillVal"));
-        Assert.Equal("0", Text("Bar6/Other/KillVal"));
-        Assert.Equal(-70, Game.Get<Transform>("Bar2").localPosition.y, 3);
-        Assert.Equal(-190, Game.Get<Transform>("Bar3").localPosition.y, 3);
+        Assert.Equal("5,000", Text("Leaderboard/Bar2/Other/KillVal"));
+        Assert.Equal("3,000", Text("Leaderboard/Bar3/Self/KillVal"));
+        Assert.Equal("500", Text("Leaderboard/Bar5/Other/KillVal"));
+        Assert.Equal("0", Text("Leaderboard/Bar6/Other/KillVal"));
+        Assert.Equal(-70, Game.Get<Transform>("Leaderboard/Bar2").localPosition.y, 3);
+        Assert.Equal(-190, Game.Get<Transform>("Leaderboard/Bar3").localPosition.y, 3);
 
         brackets.count = 100;
         menu.SetupTopBarLeaderboardPosition(brackets);
         Assert.Equal("TOP\n100%", menu.position.text);
         board.SetupLeaderboard(brackets, 9999, null, 3, new List<LeaderBoardNewsBo>());
-        Assert.False(Game.Get<Transform>("Bar3/Self").gameObject.activeSelf);
-        Assert.Equal("100", Text("Bar6/Self/KillVal"));
-        Assert.Equal(-140, Game.Get<Transform>("Bar3").localPosition.y, 3);
+        Assert.False(Game.Get<Transform>("Leaderboard/Bar3/Self").gameObject.activeSelf);
+        Assert.Equal("100", Text("Leaderboard/Bar6/Self/KillVal"));
+        Assert.Equal(-140, Game.Get<Transform>("Leaderboard/Bar3").localPosition.y, 3);
     }
 
     [Fact]
