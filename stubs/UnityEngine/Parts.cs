@@ -36,7 +36,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
     }
-    public class BoxCollider : Collider { }
+    public class BoxCollider : Collider { public Vector3 center { get; set; } }
 
     public class Rigidbody : Component
     {
@@ -44,7 +44,9 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public float mass { get; set; } = 1;
         public void AddForce(Vector3 force) { }
+        public void AddForce(Vector3 force, ForceMode mode) { }
     }
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class AudioClip : Object { public float length { get { return 0; } } }
     public class AudioSource : Behaviour
@@ -67,6 +69,7 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60;
         public float far { get; set; } = 1000;
+        public int cullingMask { get; set; } = -1;
         public static Camera main { get { return GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>(); } }
         public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
         public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
@@ -102,7 +105,10 @@ namespace UnityEngine
         public void SetTrigger(string name) { parameters[name] = true; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
     }
+    // No animation plays, so no state is ever the one asked for.
+    public struct AnimatorStateInfo { public bool IsName(string name) { return false; } }
 
     public class ParticleSystem : Component
     {
@@ -117,6 +123,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public void Emit() { }
     }
+    public class ParticleAnimator : Component { public bool autodestruct { get; set; } }
 
     public class TextMesh : Component
     {
