@@ -435,7 +435,7 @@ namespace UnityEngine
             object w = c.waiting;
             if (w is WaitForSeconds) return Time.time >= c.time + ((WaitForSeconds)w).seconds - 1e-4f;
             if (w is Coroutine) return ((Coroutine)w).done;
-            if (w is WWW) return ((WWW)w).isDone;
+            if (w is WWW) return ((WWW)w).Await();
             if (w is WaitForEndOfFrame) return true;
             return Time.frameCount > c.frame;
         }

@@ -63,6 +63,13 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
+        bool awaited;
+        // Frames run faster than real time here, so the first frame that waits for the reply waits up to 5 s for it.
+        internal bool Await()
+        {
+            if (!awaited) awaited = true; else return isDone;
+            return task.Wait(5000);
+        }
         public float progress { get { return isDone ? 1 : 0; } }
         public string error { get { return isDone ? failure : null; } }
         public string text

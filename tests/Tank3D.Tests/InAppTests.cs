@@ -1,7 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -20,14 +18,7 @@ public class InAppTests
         return log.ToString();
     }
 
-    /// <summary>Runs frames, in real time for the server's reply, until the game logs that text.</summary>
-    static void WaitForLog(string text)
-    {
-        string log = "";
-        for (var clock = Stopwatch.StartNew(); !log.Contains(text) && clock.ElapsedMilliseconds < 5000; Thread.Sleep(5))
-            log += Log(Engine.Frame);
-        Assert.Contains(text, log);
-    }
+    static void WaitForLog(string text) { Assert.Contains(text, Log(() => Game.Wait(1))); }
 
     /// <summary>Billing reports a purchase of sku, as Google Play's purchase data and signature.</summary>
     static void Report(string sku, int state = 0, string signature = "c2lnbmF0dXJl")
