@@ -44,7 +44,7 @@ public static class Commands
                 Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 return "";
             case "show":
-                return words.Length > 1 ? ShowObject(Find(words[1])) : ShowScene();
+                return words.Length > 1 ? ShowObject(Find(string.Join(" ", words.Skip(1)))) : ShowScene();
             default:
                 return "unknown command: " + words[0] + "\n";
         }
@@ -96,7 +96,7 @@ public static class Commands
         text.Append("\n");
         foreach (Component c in go.GetComponents<Component>())
         {
-            text.Append("  ").Append(c.GetType().Name).Append("\n");
+            text.Append("  ").Append(c.GetType().Name).Append(c is Behaviour && !((Behaviour)c).enabled ? " (disabled)\n" : "\n");
             if (!(c is MonoBehaviour)) continue;
             for (Type type = c.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

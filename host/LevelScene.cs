@@ -56,6 +56,10 @@ public static partial class Scenes
         var guns = Add<NGUIButtonOnClickFire>("GunButton");
         guns.target = player.gameObject;
         guns.message = "fireGunBullets";
+
+        Barrels();
+        PowerUps(prefabs, player);
+        OpeningCutScene(prefabs, camera);
     }
 
     static GunController Gun(string name, Transform turret, ConstantForce shell)
@@ -81,5 +85,86 @@ public static partial class Scenes
         Add<Transform>("Aim", bar);
         Add<Transform>("follow", enemy.transform);
         Add<AIController>("AIController", enemy.transform);
+    }
+
+    // A barrel group that a tank or a rocket sets off in a chain, and the effects manager whose BarrelExplosion (a
+    // blank placeholder) each blast copies.
+    static void Barrels()
+    {
+        Add<EffectsManager>("EffectsManager");
+        var group = Add<ExplosionManager>("Barrels");
+        group.transform.position = new Vector3(-25, 0, 30);
+        group.Explosives = Parts<Explosive>(group.transform, "Barrel", 3);
+    }
+
+    // The power-ups: the spawner puts one out in turn at two points ahead of the player's tank, which applies what it
+    // touches (its Shield starts down). The shield comes first, as the first mission's tutorial tells of it first.
+    static void PowerUps(Transform prefabs, HealthController player)
+    {
+        var powers = player.gameObject.AddComponent<PowerUpManager>();
+        powers.Shield = Add<Transform>("Shield", player.transform).gameObject;
+        powers.Shield.SetActive(false);
+        var spawner = Add<PowerUpSpawner>("PowerUpSpawner");
+        PickUpItem.PickUpItemEnumeration[] types =
+        {
+            PickUpItem.PickUpItemEnumeration.SHIELD, PickUpItem.PickUpItemEnumeration.HEALTH,
+            PickUpItem.PickUpItemEnumeration.NOS, PickUpItem.PickUpItemEnumeration.EMP, PickUpItem.PickUpItemEnumeration.ROCKETS,
+        };
+        spawner.Items = new PickUpItem[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            spawner.Items[i] = Add<PickUpItem>(types[i].ToString(), prefabs);
+            spawner.Items[i].PickUpType = types[i];
+        }
+        spawner.SpawnPoints = Parts<Transform>(spawner.transform, "SpawnPoint", 2);
+        spawner.SpawnPoints[0].position = new Vector3(0, 0, 20);
+        spawner.SpawnPoints[1].position = new Vector3(-15, 0, 35);
+    }
+
+    // The HUD radar, and in the first mission the opening cut-scene: three jets strike the wreck tanks far ahead, the
+    // mud spurts, and after 18 s the player's camera (Main Camera) and radar come on. Other levels open with both on.
+    static void OpeningCutScene(Transform prefabs, Camera tankCamera)
+    {
+        var radar = Add<Radar>("Radar");
+        if (Application.loadedLevelName != "LevelScene1") return;
+        radar.enabled = tankCamera.enabled = false;
+        var jet = Add<AirStrikeJet>("Jet", prefabs);
+        jet.gameObject.AddComponent<AudioSource>();
+        Engine.Prefabs["Prefabs/Jet"] = jet.gameObject;
+        var smoke = Add<Transform>("Smoke", prefabs).gameObject;
+
+        var scene = Add<Cinematics>("Cinematics");
+        scene.CinematicsObject = scene.gameObject;
+        scene.cam = Add<Camera>("CinematicsCamera", scene.transform);
+        scene.instantiatePoint = Add<Transform>("JetStart", scene.transform).gameObject;
+        scene.TankCamera = tankCamera.gameObject;
+        scene.Radar = radar.gameObject;
+        scene.mudSpurt = Blanks(scene.transform, "MudSpurt", 4);
+        foreach (GameObject spurt in scene.mudSpurt) spurt.SetActive(false);
+        scene.Tanks = new GameObject[3];
+        for (int i = 0; i < 3; i++) scene.Tanks[i] = WreckTank("WreckTank" + (i + 1), new Vector3(60 * (i - 1), 0, 450 + 20 * (i % 2)), smoke);
+    }
+
+    // A tank the cut-scene wrecks, untagged so the battle does not count it: the AI child and agent that the wreck
+    // loses, the strike point that a jet's blast shows on, and a gun and turret with no body of their own until flung.
+    static GameObject WreckTank(string name, Vector3 position, GameObject smoke)
+    {
+        var wreck = Add<DestroyTankCinematics>(name);
+        wreck.transform.position = position;
+        wreck.gameObject.AddComponent<HealthController>().TotalHealth = 40;
+        wreck.gameObject.AddComponent<NavMeshAgent>();
+        Add<AIController>("AIController", wreck.transform);
+        var strike = Add<AirCraftExplosion>("Strike", wreck.transform);
+        strike.explosionPrefab = Add<Transform>("Explosion", strike.transform).gameObject;
+        strike.explosionPrefab.SetActive(false);
+        wreck.toBlackenOnDeath = new Renderer[] { wreck.gameObject.AddComponent<MeshRenderer>() };
+        wreck.deadColor = Color.black;
+        wreck.gun = Engine.Solid(Add<Transform>("Gun", wreck.transform).gameObject);
+        wreck.turret = Engine.Solid(Add<Transform>("Turret", wreck.transform).gameObject);
+        wreck.forceVectorGun = new Vector3(0, 5, 0);
+        wreck.forceVectorTurret = new Vector3(0, 8, 0);
+        wreck.SmokeEffect = smoke;
+        wreck.destroyAfterTime = 7.5f;
+        return wreck.gameObject;
     }
 }

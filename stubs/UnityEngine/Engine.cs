@@ -68,6 +68,10 @@ namespace UnityEngine
             finally { if (outer) FinishPlacing(); }
         }
 
+        /// <summary>Scene content that holds only the engine parts it was given: a part the scripts ask it for is not
+        /// made blank (a wreck's gun gets its Rigidbody only when the script adds one).</summary>
+        public static GameObject Solid(GameObject go) { go.blank = false; return go; }
+
         static void FinishPlacing()
         {
             List<Component> list = placed;

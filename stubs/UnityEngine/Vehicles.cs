@@ -19,5 +19,6 @@ namespace UnityEngine
     {
         public Vector3 destination { get; set; }
         public bool SetDestination(Vector3 target) { destination = target; return true; }
+        public float speed { get; set; }
     }
 }
