@@ -4,10 +4,19 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Barrels, sounds and visual behaviours. The level scene is not in the host yet, so the barrels and
-/// behaviours are placed through the engine stand-in as a level scene holds them.</summary>
+/// <summary>The opening cut-scene, power-ups, barrels, sounds and visual behaviours: through the level scene where it
+/// holds them, else placed through the engine stand-in as a level scene holds them.</summary>
 public class EffectsTests
 {
+    static void Level(int level)
+    {
+        Game.Start();
+        Application.LoadLevel("LevelScene" + level);
+        Engine.Frame();
+    }
+
+    static int Count(string name) { return Engine.Objects().Count(g => g.name == name); }
+
     static GameObject Make(string name, Transform parent = null, string tag = "Untagged")
     {
         var go = new GameObject(name) { tag = tag };
@@ -42,10 +51,93 @@ public class EffectsTests
     static int Blasts() { return Engine.Objects().Count(g => g.name == "BarrelExplosion(Clone)"); }
 
     [Fact]
+    public void OpeningCutSceneWrecksTheNearestTanksThenHandsOverAfter18Seconds()
+    {
+        Level(1);
+        var scene = Game.Get<Cinematics>("Cinematics");
+        var far = (GameObject)UnityEngine.Object.Instantiate(scene.Tanks[1], new Vector3(0, 0, 900), Quaternion.identity);
+        scene.Tanks = new[] { far }.Concat(scene.Tanks).ToArray();
+        Game.Wait(0.1f);
+        var camera = Game.Get<Camera>("Main Camera");
+        var radar = Game.Get<Radar>("Radar");
+        Assert.False(camera.enabled || radar.enabled);
+        var jets = Engine.Objects().Where(g => g.name == "Jet(Clone)").Select(g => g.GetComponent<AirStrikeJet>().targetShip).ToArray();
+        Assert.Equal(scene.Tanks.Skip(1).OrderBy(t => t.name), jets.OrderBy(t => t.name));
+
+        Game.Wait(8);
+        foreach (GameObject tank in scene.Tanks)
+        {
+            Assert.Empty(tank.GetComponentsInChildren<AIController>(true));
+            Assert.NotNull(tank.GetComponent<DestroyTankCinematics>().turret.GetComponent<Rigidbody>());
+            Assert.Equal(Color.black, tank.GetComponent<Renderer>().material.color);
+            Assert.Equal(tank == far ? 40f : 0f, tank.GetComponent<HealthController>().health);
+        }
+        Assert.Equal(4, Count("Smoke(Clone)"));
+        Assert.All(scene.mudSpurt, m => Assert.True(m.activeSelf));
+
+        Game.Wait(10);
+        Assert.True(camera.enabled && radar.enabled);
+        Assert.False(scene.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void APowerUpTouchedIsAppliedAndReclaimedAndOneLeftAgesOut()
+    {
+        Level(2);
+        int shields = 0;
+        Action picked = () => shields++;
+        PowerUpManager.OnShiledPickedEvent += picked;
+        try
+        {
+            Game.Wait(0.1f);
+            Commands.Run("trigger PlayerTank SHIELD(Clone)");
+            Game.Wait(0.1f);
+            Assert.Equal(1, shields);
+            Assert.True(Commands.Find("PlayerTank/Shield").activeSelf);
+            Assert.Equal(0, Count("SHIELD(Clone)"));
+        }
+        finally { PowerUpManager.OnShiledPickedEvent -= picked; }
+
+        Game.Wait(15);
+        Assert.False(Commands.Find("PlayerTank/Shield").activeSelf);
+        Assert.Equal(1, Count("HEALTH(Clone)"));
+        Game.Wait(20);
+        Assert.Equal(0, Count("HEALTH(Clone)"));
+    }
+
+    [Fact]
+    public void PowerUpsActOnTheTankAndTheTimedOnesWearOff()
+    {
+        Level(2);
+        Game.Wait(0.1f);
+        var tank = Game.Get<HealthController>("PlayerTank");
+        var powers = tank.GetComponent<PowerUpManager>();
+        BotControl bot = tank.GetComponent<BotControl>();
+        tank.getHitWithDamage(50);
+        powers.PowerUpAcquired(PickUpItem.PickUpItemEnumeration.HEALTH);
+        Assert.Equal(100f, tank.health);
+        Assert.Equal(1f, tank.HealthBarSlider.transform.localScale.x);
+
+        powers.PowerUpAcquired(PickUpItem.PickUpItemEnumeration.EMP);
+        Assert.All(GameObject.FindGameObjectsWithTag("EnemyTank"), e => Assert.Equal(60 - tank.damage, e.GetComponent<HealthController>().health));
+
+        powers.PowerUpAcquired(PickUpItem.PickUpItemEnumeration.NOS);
+        powers.PowerUpAcquired(PickUpItem.PickUpItemEnumeration.ROCKETS);
+        Assert.Equal(2f, bot._AnimControl.speed);
+        Game.Press("FireButton", "OnClick");
+        Assert.Equal(4, Count("GuidedRocket(Clone)"));
+        Game.Wait(powers.Duration);
+        Assert.Equal(1f, bot._AnimControl.speed);
+        Assert.Equal(1f, bot._Rocket.Rounds);
+    }
+
+    [Fact]
     public void ATankHittingABarrelSetsItsGroupOffInAChain()
     {
-        var group = Barrels(1)[0];
-        Commands.Run("hit PlayerTank Barrels1/Barrel2");
+        Level(1);
+        Game.Wait(0.1f);
+        var group = Game.Get<ExplosionManager>("Barrels");
+        Commands.Run("hit PlayerTank Barrels/Barrel2");
         Assert.Equal(1, Spent(group));
         Engine.Run(0.1f);
         Assert.Equal(2, Spent(group));
