@@ -48,7 +48,7 @@ public class EffectsTests
     }
 
     static int Spent(ExplosionManager group) { return group.Explosives.Count(b => !b.enabled); }
-    static int Blasts() { return Engine.Objects().Count(g => g.name == "BarrelExplosion(Clone)"); }
+    static int Blasts() { return Count("BarrelExplosion(Clone)"); }
 
     [Fact]
     public void OpeningCutSceneWrecksTheNearestTanksThenHandsOverAfter18Seconds()
