@@ -163,4 +163,27 @@ public static class Constants
         }
         text.text = to.ToString();
     }
+
+    // A sniper level's tally: the bonus its kills earn and the kills of each kind; totalSpawn counts units sent.
+    public static int killBonus;
+    public static int kill_count_soldier;
+    public static int kill_count_tank;
+    public static int kill_count_copter;
+    public static int totalSpawn;
+    public static bool ZoomPressed;
+    public static bool isGotHit;
+
+    /// <summary>The kill points earned so far on the level being played: one a unit killed.</summary>
+    public static int getLevelKP()
+    {
+        return LMC.calculateKp(LMC.currentLevelData) - LMC.g_enemyUnitsRemaining;
+    }
+
+    /// <summary>The level's sound of that name, a child of the scene's "AudioContainer"; null when there is none.</summary>
+    public static AudioSource getAudioFromContainer(string name)
+    {
+        GameObject container = GameObject.Find("AudioContainer");
+        Transform sound = container == null ? null : container.transform.FindChild(name);
+        return sound == null ? null : sound.GetComponent<AudioSource>();
+    }
 }

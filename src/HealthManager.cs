@@ -24,4 +24,9 @@ public static class HealthManager
     {
         HealthValue = MAX_HEALTH;
     }
+
+    public static void DeductHealth(float damage)
+    {
+        HealthValue -= damage;
+    }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -62,5 +63,50 @@ public static class Methods
             return 0;
         }
         return (value - min) / (max - min);
+    }
+
+    /// <summary>The game is paused while its clock stands still (the pause panel, a lost mission).</summary>
+    public static bool isPaused()
+    {
+        return Time.timeScale == 0;
+    }
+
+    /// <summary>Waits, frame by frame, while the game is paused; a coroutine yields it to go on only in play.</summary>
+    public static IEnumerator _sync(MonoBehaviour owner)
+    {
+        while (isPaused())
+        {
+            yield return null;
+        }
+    }
+
+    /// <summary>A whole number from min to max, both included.</summary>
+    public static int getRandomNumber(int min, int max)
+    {
+        return Random.Range(min, max + 1);
+    }
+
+    public static int calculateSum(int[] values)
+    {
+        int sum = 0;
+        foreach (int value in values)
+        {
+            sum += value;
+        }
+        return sum;
+    }
+
+    public static void stopSound(AudioSource source)
+    {
+        stopMusic(source);
+    }
+
+    /// <summary>Plays the sound of a pooled sound object; nothing when there is none.</summary>
+    public static void playPoolSound(GameObject sound)
+    {
+        if (sound != null)
+        {
+            playSound(sound.GetComponent<AudioSource>());
+        }
     }
 }

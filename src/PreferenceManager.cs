@@ -172,4 +172,15 @@ public static class PreferenceManager
 
     public static int getXP() { return ServerPreference.GetXP(); }
     public static int getKillShots() { return ServerPreference.GetKP(); }
+
+    // The sniper's four air guns' fire rates, and the tutorials of levels 3 and 5.
+    public static int getAirGunRate1() { return PlayerPrefs.GetInt(GUN_RATE + 1, 0); }
+    public static int getAirGunRate2() { return PlayerPrefs.GetInt(GUN_RATE + 2, 0); }
+    public static int getAirGunRate3() { return PlayerPrefs.GetInt(GUN_RATE + 3, 0); }
+    public static int getAirGunRate4() { return PlayerPrefs.GetInt(GUN_RATE + 4, 0); }
+    public static bool getLevel3TutorialShowin() { return GetFlag(LEVEL3_TUTORIAL, false); }
+    public static bool getLevel5TutorialShowin() { return GetFlag(LEVEL5_TUTORIAL, false); }
+    private const string GUN_RATE = "GUN_RATE_";
+    private const string LEVEL3_TUTORIAL = "LEVEL3_TUTORIAL_SHOWN";
+    private const string LEVEL5_TUTORIAL = "LEVEL5_TUTORIAL_SHOWN";
 }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class Texture : Object { }
+    public class Texture2D : Texture { }
     public class Material : Object
     {
         public Color color { get; set; } = Color.white;
@@ -42,6 +43,7 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
+        public bool freezeRotation { get; set; }
         public float mass { get; set; } = 1;
         public void AddForce(Vector3 force) { }
         public void AddForce(Vector3 force, ForceMode mode) { }
@@ -137,6 +139,18 @@ namespace UnityEngine
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
         public Vector3 GetPoint(float d) { return origin + direction * d; }
+    }
+    // A plane through a point; Raycast gives the distance along the ray where it meets the plane in front of it.
+    public struct Plane
+    {
+        Vector3 normal; float d;
+        public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; d = -Vector3.Dot(normal, inPoint); }
+        public bool Raycast(Ray ray, out float enter)
+        {
+            float along = Vector3.Dot(ray.direction, normal);
+            enter = Mathf.Abs(along) < 1e-6f ? 0 : -(Vector3.Dot(ray.origin, normal) + d) / along;
+            return Mathf.Abs(along) >= 1e-6f && enter > 0;
+        }
     }
     public struct RaycastHit
     {
