@@ -46,7 +46,7 @@ public class LeaderboardTests : IDisposable
         Assert.Equal("700", Text("Leaderboard/Bar2/Self/KillVal"));
         Assert.Equal("0", Text("Leaderboard/Bar6/Other/KillVal"));
         var board = Game.Get<LeaderboardViewHandler>("Leaderboard");
-        Assert.Equal(Constants.MonthlyTimer, Remaining(board), 0);
+        Assert.Equal(Constants.MonthlyTimer, Remaining(board), 2.0);
         string clock = Text("Leaderboard/timer");
         Assert.EndsWith(" MINUTES REMAINING.", clock);
         // The clock redraws on the minute of the screen's own start, so two minutes hold a redraw a minute after the load.
