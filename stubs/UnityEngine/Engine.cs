@@ -68,6 +68,10 @@ namespace UnityEngine
             finally { if (outer) FinishPlacing(); }
         }
 
+        /// <summary>Scene content that holds only the engine parts it was given: a part the scripts ask it for is not
+        /// made blank (a wreck's gun gets its Rigidbody only when the script adds one).</summary>
+        public static GameObject Solid(GameObject go) { go.blank = false; return go; }
+
         static void FinishPlacing()
         {
             List<Component> list = placed;
@@ -436,7 +440,7 @@ namespace UnityEngine
             object w = c.waiting;
             if (w is WaitForSeconds) return Time.time >= c.time + ((WaitForSeconds)w).seconds - 1e-4f;
             if (w is Coroutine) return ((Coroutine)w).done;
-            if (w is WWW) return ((WWW)w).isDone;
+            if (w is WWW) return ((WWW)w).Await();
             if (w is WaitForEndOfFrame) return true;
             return Time.frameCount > c.frame;
         }
