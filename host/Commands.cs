@@ -32,6 +32,10 @@ public static class Commands
                 Engine.Leave(Find(words[1]), Find(words[2]));
                 Engine.Frame();
                 return "";
+            case "sight":
+                Engine.Sight(Find(words[1]), words.Length > 2 ? Find(words[2]) : null);
+                Engine.Frame();
+                return "";
             case "stick":
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
                 var joystick = UnityEngine.Object.FindObjectOfType<CNJoystick>();

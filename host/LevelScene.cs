@@ -62,6 +62,7 @@ public static partial class Scenes
         PowerUps(prefabs, player);
         OpeningCutScene(prefabs, camera);
         EnemyUnits();
+        GameplayTutorial(bot.Top, fire.transform, camera);
     }
 
     static GunController Gun(string name, Transform turret, ConstantForce shell)

@@ -2,15 +2,19 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// On the main camera: shakes it a little when the player fires and harder when the player is hit.
-/// OnZoomChanged tells listeners the view zoomed in (true) or out (false).
+/// On the main camera: shakes it a little when the player fires and harder when the player is hit. The HUD's zoom
+/// button (ToggleZoom) narrows its view to ZoomedFieldOfView and back; OnZoomChanged tells listeners the view zoomed
+/// in (true) or out (false).
 /// </summary>
 public class CameraEffects : MonoBehaviour
 {
     public static event Action<bool> OnZoomChanged;
 
     public GameObject myCamera;
+    public float ZoomedFieldOfView = 30;
     private CameraShake shaker;
+    private bool zoomed;
+    private float fieldOfView;
 
     void Awake()
     {
@@ -35,5 +39,20 @@ public class CameraEffects : MonoBehaviour
         shaker.shake = seconds;
         shaker.shakeAmount = amount;
         shaker.enabled = true;
+    }
+
+    public void ToggleZoom()
+    {
+        Camera view = myCamera.GetComponent<Camera>();
+        zoomed = !zoomed;
+        if (zoomed)
+        {
+            fieldOfView = view.fieldOfView;
+        }
+        view.fieldOfView = zoomed ? ZoomedFieldOfView : fieldOfView;
+        if (OnZoomChanged != null)
+        {
+            OnZoomChanged(zoomed);
+        }
     }
 }

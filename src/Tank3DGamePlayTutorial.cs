@@ -56,9 +56,9 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
         Tank3DEncounter.OnTankEncounter -= OnTankEncounter;
         CameraEffects.OnZoomChanged -= OnZoomChanged;
         PowerUpManager.OnShiledPickedEvent-= OnShieldPicked;
-        // Only these four flags are cleared here; HaltTurning and HaltRightRotation keep whatever
-        // value they last had.
+        // HaltRightRotation keeps whatever value it last had.
         HaltMovement = false;
+        HaltTurning = false;
         HaltRotation = false;
         HaltLeftRotation = false;
         HaltTurretRotation = false;
@@ -265,6 +265,7 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
         HaltRightRotation = true;
         HaltLeftRotation = true;
         HaltMovement = true;
+        ButtonFire.gameObject.SetActive(true);
         ButtonZoom.gameObject.SetActive(true);
         ZoomArrow.gameObject.SetActive(true);
         // The negative X scale mirrors the zoom arrow while it pulses.
@@ -306,12 +307,7 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
                 TankEncounter2.gameObject.SetActive(true);
                 SingeltonBase<GAManager>.Instance.LogDesignEvent("Welcome:Play:Battle:Joystick:" + "FireTank" + (1));
                 HaltRotation = false;
-                // ContinuePath frees movement, but OnTank2 just after it sets HaltMovement back to
-                // true, so the order of these two calls decides the final state.
                 ContinuePath();
-
-                OnTank2();
-                IntroduceZoom();
             }
         }
         if (id == 2) {
@@ -406,7 +402,6 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
 			StartCoroutine(WaitTankKill(3));
             ZoomArrow.gameObject.SetActive(false);
             ZoomButton.gameObject.SetActive(false);
-            ButtonFire.gameObject.SetActive(false);
         }
     }
 

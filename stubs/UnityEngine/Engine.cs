@@ -38,8 +38,10 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine and timer, and restarts the clock (a fresh start of the game).</summary>
         public static void Reset()
         {
+            // The scripts in play are disabled first, so that they leave the static events they joined.
+            foreach (MonoBehaviour b in Behaviours()) if (b.awoken && b.enabled) Call(b, "OnDisable");
             foreach (GameObject go in objects) go.destroyed = true;
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
+            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); sights.Clear();
             pendingLevel = null; placed = null;
             Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0; Time.frameCount = 0; Time.timeScale = 1;
             Application.loadedLevelName = null;
@@ -492,6 +494,28 @@ namespace UnityEngine
         {
             foreach (Component c in a.components.ToList()) Call(c, "OnTriggerExit", b.GetComponent<Collider>());
             foreach (Component c in b.components.ToList()) Call(c, "OnTriggerExit", a.GetComponent<Collider>());
+        }
+
+        static readonly Dictionary<GameObject, GameObject> sights = new Dictionary<GameObject, GameObject>();
+
+        /// <summary>Physics is not simulated: from now on a ray cast from from's place or one of its parts' meets seen
+        /// (its collider), while seen is in play; null: it meets nothing.</summary>
+        public static void Sight(GameObject from, GameObject seen) { sights[from] = seen; }
+
+        internal static bool Seen(Vector3 origin, out RaycastHit hit)
+        {
+            hit = default(RaycastHit);
+            foreach (KeyValuePair<GameObject, GameObject> sight in sights)
+            {
+                GameObject seen = sight.Value;
+                if (sight.Key.destroyed || seen == null || seen.destroyed || !seen.activeInHierarchy || seen.collider == null) continue;
+                if (!sight.Key.GetComponentsInChildren<Transform>(true).Any(t => Vector3.Distance(t.position, origin) < 1e-3f)) continue;
+                hit.collider = seen.collider;
+                hit.point = seen.transform.position;
+                hit.distance = Vector3.Distance(origin, hit.point);
+                return true;
+            }
+            return false;
         }
 
         public static void PressKey(KeyCode key) { Input.Press(key); }

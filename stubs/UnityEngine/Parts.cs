@@ -189,14 +189,14 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int mask) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Engine.Seen(origin, out hit); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit hit; return Engine.Seen(origin, out hit); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Engine.Seen(origin, out hit); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Engine.Seen(origin, out hit); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int mask) { return Engine.Seen(origin, out hit); }
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Engine.Seen(ray.origin, out hit); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Engine.Seen(ray.origin, out hit); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { return Engine.Seen(ray.origin, out hit); }
         public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return new RaycastHit[0]; }
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): time, input fed by the host, application, screen, log,
-// PlayerPrefs kept in a file, Resources from the host's prefabs, and physics queries that report no hit.
+// PlayerPrefs kept in a file, Resources from the host's prefabs, and physics queries that report no hit
+// but what the host tells a ray meets (Engine.Sight).
 using System;
 using System.Collections.Generic;
 using System.IO;

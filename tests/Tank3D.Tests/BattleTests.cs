@@ -51,7 +51,7 @@ public class BattleTests
     [Fact]
     public void JoystickTurnsTheTankTowardTheStickWhileTheTurretKeepsItsAim()
     {
-        var tank = Level().transform;
+        var tank = Level(2).transform;
         Commands.Run("stick 1 0");
         Game.Wait(1);
         float turned = tank.eulerAngles.y;

@@ -1,0 +1,116 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+    static void FirstMission()
+    {
+        Game.Start();
+        Application.LoadLevel("LevelScene1");
+        Game.Wait(3);
+    }
+
+    /// <summary>Runs the line, waits for the step's text to be typed out and returns it on one line.</summary>
+    static string Step(string line, float wait = 2.5f)
+    {
+        Commands.Run(line);
+        Game.Wait(wait);
+        return Game.Get<TextMesh>("GameplayTutorial/TutorialPanel/TutorialText").text.Replace("\n", " ");
+    }
+
+    static void Kill(string enemy)
+    {
+        for (int shot = 0; shot < 3; shot++)
+        {
+            Game.Press("FireButton", "OnClick");
+            Commands.Run("hit GuidedRocket(Clone) " + enemy);
+        }
+    }
+
+    static bool Shown(string name) { return Commands.Find(name).activeInHierarchy; }
+
+    [Fact]
+    public void FirstMissionTutorialAdvancesOnEachTriggerUntilTheThirdTankFalls()
+    {
+        FirstMission();
+        Assert.Equal("Use Joystick to maneuvre robot along the arrow trail", Step("wait 0"));
+        Assert.True(Tank3DGamePlayTutorial.HaltTurning);
+        Assert.False(Shown("FireButton"));
+
+        Assert.Equal("Swipe across screen and HOLD to rotate turret around and target enemy robots", Step("trigger PlayerTank TankEncounter0"));
+        Assert.True(Tank3DGamePlayTutorial.HaltMovement);
+        Assert.False(Tank3DGamePlayTutorial.HaltTurning);
+        Assert.Equal("Hit fire button after aiming properly to eliminate enemy robot", Step("sight PlayerTank Enemy1"));
+        Assert.True(Shown("FireButton"));
+
+        Kill("Enemy1");
+        Assert.Equal("Good Job! Continue following the arrow trail", Step("wait 2", 1.5f));
+        Assert.False(Tank3DGamePlayTutorial.HaltMovement);
+        Assert.Equal("Great! now try targeting farther enemy robots by swiping left", Step("trigger PlayerTank TankEncounter2"));
+        Assert.True(Tank3DGamePlayTutorial.HaltMovement);
+        Assert.Equal("Swipe joystick to the left to rotate turret", Step("press ZoomButton OnClick"));
+        Assert.Equal("Aim and hit fire button to eliminate enemy robot", Step("sight PlayerTank Enemy2"));
+        Assert.True(Shown("FireButton"));
+
+        Kill("Enemy2");
+        Assert.Equal("Great Soldier! Now Eliminate the remaining robot as well by aiming and hiting Firing Button", Step("wait 0"));
+        Assert.False(Tank3DGamePlayTutorial.HaltMovement);
+        Assert.True(Shown("FireButton"));
+        Commands.Run("sight PlayerTank Enemy3");
+        Kill("Enemy3");
+        Game.Wait(2);
+        Assert.False(Shown("GameplayTutorial/TutorialPanel"));
+    }
+
+    [Fact]
+    public void TheStickSwingsTheTurretOnlyToTheSideTheStepLeavesFreeWhileTheTankIsHeld()
+    {
+        FirstMission();
+        Transform tank = Commands.Find("PlayerTank").transform, turret = tank.Find("Turret");
+        Commands.Run("stick 1 0");
+        Game.Wait(1);
+        Assert.Equal(0f, tank.eulerAngles.y, 1);
+
+        Commands.Run("trigger PlayerTank TankEncounter0");
+        Game.Wait(1);
+        Assert.Equal(0f, tank.eulerAngles.y, 1);
+        float right = turret.eulerAngles.y;
+        Assert.InRange(right, 30f, 90f);
+        Commands.Run("stick -1 0");
+        Game.Wait(1);
+        Assert.Equal(right, turret.eulerAngles.y, 1);
+
+        Commands.Run("sight PlayerTank Enemy1");
+        Commands.Run("stick 1 0");
+        Game.Wait(1);
+        Assert.Equal(right, turret.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TheZoomButtonNarrowsTheViewAndWidensItBack()
+    {
+        FirstMission();
+        Camera view = Game.Get<Camera>("Main Camera");
+        bool? zoomed = null;
+        System.Action<bool> heard = z => zoomed = z;
+        CameraEffects.OnZoomChanged += heard;
+        Game.Press("ZoomButton", "OnClick");
+        Assert.Equal(true, zoomed);
+        Assert.Equal(30f, view.fieldOfView);
+        Game.Press("ZoomButton", "OnClick");
+        CameraEffects.OnZoomChanged -= heard;
+        Assert.Equal(false, zoomed);
+        Assert.Equal(60f, view.fieldOfView);
+    }
+
+    [Fact]
+    public void LeavingTheFirstMissionEarlyLeavesTheNextLevelsTankFreeToTurn()
+    {
+        FirstMission();
+        Application.LoadLevel("LevelScene2");
+        Game.Wait(0.1f);
+        Commands.Run("stick 1 0");
+        Game.Wait(1);
+        Assert.InRange(Commands.Find("PlayerTank").transform.eulerAngles.y, 30f, 90f);
+    }
+}
