@@ -93,10 +93,12 @@ public static class Commands
     {
         var text = new StringBuilder(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " at " + go.transform.localPosition);
         if (go.transform.localEulerAngles != Vector3.zero) text.Append(" turned ").Append(go.transform.localEulerAngles);
+        if (go.transform.localScale != Vector3.one) text.Append(" scaled ").Append(go.transform.localScale);
         text.Append("\n");
         foreach (Component c in go.GetComponents<Component>())
         {
             text.Append("  ").Append(c.GetType().Name).Append(c is Behaviour && !((Behaviour)c).enabled ? " (disabled)\n" : "\n");
+            if (c is WheelCollider) text.Append("    motorTorque = ").Append(((WheelCollider)c).motorTorque).Append("\n");
             if (!(c is MonoBehaviour)) continue;
             for (Type type = c.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -60,6 +60,8 @@ public static partial class Scenes
         Barrels();
         PowerUps(prefabs, player);
         OpeningCutScene(prefabs, camera);
+        Keyboard(prefabs, player, bot);
+        Hud(player);
     }
 
     static GunController Gun(string name, Transform turret, ConstantForce shell)
@@ -166,5 +168,73 @@ public static partial class Scenes
         wreck.SmokeEffect = smoke;
         wreck.destroyAfterTime = 7.5f;
         return wreck.gameObject;
+    
+    }
+
+    // The keyboard's tank: the arrows drive the tracks' wheels, A and D turn the turret, Space fires the turret's
+    // rocket launcher. The tracks are a part of their own, so the fire buttons' messages to the tank reach BotControl alone.
+    static void Keyboard(Transform prefabs, HealthController player, BotControl bot)
+    {
+        var rocket = Add<ConstantForce>("Rocket", prefabs);
+        rocket.gameObject.AddComponent<RocketScript>();
+        rocket.tag = "Rocket";
+        var tracks = Add<TankController>("Tracks", player.transform);
+        tracks.TankTurret = bot.Top.gameObject;
+        tracks.gunController = bot._Gun;
+        tracks.rocketController = Add<RocketController>("Launcher", bot.Top);
+        tracks.rocketController.rocketConstant = rocket;
+        tracks.rocketController.damage = player.damage;
+        tracks.rocketController.OverrideDamage = true;
+        player.gameObject.AddComponent<KeyBoardController>().Tank = tracks;
+    }
+
+    // The HUD (kills, health and power bars, the refill and power buttons, pause), the result screen it opens and the
+    // level controller that counts the tagged enemies. The HUD's player is the tank; its sniper parts stay off.
+    static void Hud(HealthController player)
+    {
+        Add<tk2dUIManager>("tk2dUIManager");
+        Add<CNThrowableTouchpad>("TouchPad").tag = "_TouchPad";
+        Add<AudioSource>("AudioSource");
+        var hud = Add<HudScript>("Hud");
+        hud.tag = "Hud";
+        hud.hudItems = Add<Transform>("HudItems", hud.transform).gameObject;
+        foreach (string part in new[] { "txtEnemyCount", "enemiesKilledBar", "HealthBar", "PowerBar", "txtCoin", "PauseButton" })
+            Add<Transform>(part, hud.hudItems.transform);
+        hud.gameItems = Add<Transform>("GameItems").gameObject;
+        foreach (string control in new[] { "Joystick", "FireButton", "GunButton" }) GameObject.Find(control).transform.SetParent(hud.gameItems.transform);
+        var sniper = Add<MouseLook>("MouseLook");
+        sniper.gameObject.SetActive(false);
+        hud.store = Add<NewStoreScript>("Store");
+        hud.store.gameObject.SetActive(false);
+        hud.pausePanel = Add<Transform>("PausePanel", hud.transform).gameObject;
+        hud.pausePanel.SetActive(false);
+
+        var pilot = player.gameObject.AddComponent<PlayerScript>();
+        hud.player = pilot;
+        pilot.hudScript = hud;
+        pilot.controlScript = sniper;
+        pilot.radar = Object.FindObjectOfType<Radar>();
+
+        var result = Add<LevelWinFail>("LevelFailComplete");
+        hud.levelFailComplete = result.gameObject;
+        result.HudItems = hud.hudItems;
+        result.GameItems = hud.gameItems;
+        result.ControlScript = sniper;
+        var spark = Add<VictorySparkAnim>("VictorySpark", result.transform);
+        spark.WinTitle = result.WinTitle = Title("WinTitle", result.transform);
+        spark.FailTitle = result.LoseTitle = Title("LoseTitle", result.transform);
+        result.WinTitle.AddComponent<AudioSource>();
+        result.gameObject.SetActive(false);
+
+        Set(Add<Tank3DLevelController>("LevelController"), "hudscript", hud);
+    }
+
+    // A result title: off until the result shows it, shaking the camera as it lands.
+    static GameObject Title(string name, Transform parent)
+    {
+        var title = Add<CameraShake>(name, parent);
+        title.enabled = false;
+        title.gameObject.SetActive(false);
+        return title.gameObject;
     }
 }

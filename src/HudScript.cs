@@ -107,6 +107,7 @@ public class HudScript : MonoBehaviour {
        
         GameObject ThrowablePad = GameObject.FindGameObjectWithTag("_TouchPad");
         ThrowablePad.GetComponent<CNThrowableTouchpad>().SpeedDecay = 0.2f;
+		setPowerValues ();
 		updatePowerCapacity ();
         AdManager.LoadMopub();
         TapdaqAdManagerU4.LoadCP(Constants.Selected_Level);
@@ -261,6 +262,7 @@ public class HudScript : MonoBehaviour {
         if (Constants.getPlayerCoins() >= 1 && player.getHealth()<100)
         {
             Constants.decrementPlayerCoins(1);
+            ServerPreference.AddGold(-1);
             player.setHealth(100);
             UpdateCoin();
             Methods.playSound(plusBtnSound);
@@ -277,6 +279,7 @@ public class HudScript : MonoBehaviour {
         {
             currentPower = 100;
             Constants.decrementPlayerCoins(1);
+            ServerPreference.AddGold(-1);
             updatePowerBar();
             UpdateCoin();
             Methods.playSound(plusBtnSound);
@@ -347,6 +350,7 @@ public class HudScript : MonoBehaviour {
 
     void updatePowerBar()
     {
+        PowerBar.transform.localScale = new Vector3(currentPower / 100, 1f, 1f);
     }
 
     public void updateHealthBar()

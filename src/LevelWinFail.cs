@@ -378,6 +378,7 @@ public class LevelWinFail : MonoBehaviour
 			if (Constants.Selected_Level == 1 && !Tutorial_One) {
 				
 				goldReward = 0;
+				TotalReward.text = "0";
 			}
 
 				
@@ -428,6 +429,7 @@ public class LevelWinFail : MonoBehaviour
 			yield return null;
 		}
 
+		loadingScreen.MoveToPostion(0);
 		// The loading cover is hidden in both branches, including after the error screen has been
 		// shown.
 		ServerCallHandler.SyncMissionComplete (this, EnergyManager.EnergyValue, HealthManager.HealthValue, 3, killPointsToGive, xpToGive, goldToGive, cashToGive, 1, Constants.Selected_Level, (code, msg) => {
@@ -460,9 +462,5 @@ public class LevelWinFail : MonoBehaviour
 
 			loadingScreen.MoveToPostion(1);
 		});
-
-		// Runs right after the sync request is issued, so the loading cover is shown before the
-		// response callback hides it again with position 1.
-		loadingScreen.MoveToPostion(0);
 	}	
 }

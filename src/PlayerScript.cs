@@ -281,6 +281,8 @@ public class PlayerScript : MonoBehaviour {
 		if(OnShieldDisaled != null) OnShieldDisaled();
 	}
 	public void setHealth(float pValue) {
+		HealthManager.DeductHealth(getHealth() - pValue);
+		hudScript.updateHealthBar();
 	}
 	
 	public float getHealth() {

@@ -116,9 +116,9 @@ public class Tank3DLevelController : MonoBehaviour {
     void EnemyDied() {
         enemyCount--;
         hudscript.UpdateEnemyCountAndBar(totalEnemies - enemyCount, totalEnemies);
-        // The level completes when the counter runs out or no "EnemyUnit" or "SAM" objects remain,
+        // The level completes when the counter runs out or no "EnemyTank" or "SAM" objects remain,
         // whichever comes first.
-        if(enemyCount <= 0 || GameObject.FindGameObjectsWithTag("EnemyUnit").Length + GameObject.FindGameObjectsWithTag("SAM").Length == 0) {
+        if(enemyCount <= 0 || GameObject.FindGameObjectsWithTag("EnemyTank").Length + GameObject.FindGameObjectsWithTag("SAM").Length == 0) {
             SingeltonBase<GAManager>.Instance.LogDesignEvent( "Mission" + Tank3DMenuTutorialManager.GetTutorialLevelTrack().ToString() + ":Success");
             this.hudscript.lvlComplete();
         }
