@@ -198,8 +198,9 @@ public static partial class Scenes
         var hud = Add<HudScript>("Hud");
         hud.tag = "Hud";
         hud.hudItems = Add<Transform>("HudItems", hud.transform).gameObject;
-        foreach (string part in new[] { "txtEnemyCount", "enemiesKilledBar", "HealthBar", "PowerBar", "txtCoin", "PauseButton" })
+        foreach (string part in new[] { "txtEnemyCount", "enemiesKilledBar", "PowerBar", "txtCoin", "PauseButton" })
             Add<Transform>(part, hud.hudItems.transform);
+        hud.HealthBar = Add<Transform>("HealthBar", hud.hudItems.transform).gameObject;
         hud.gameItems = Add<Transform>("GameItems").gameObject;
         foreach (string control in new[] { "Joystick", "FireButton", "GunButton" }) GameObject.Find(control).transform.SetParent(hud.gameItems.transform);
         var sniper = Add<MouseLook>("MouseLook");

@@ -292,9 +292,9 @@ public class LevelWinFail : MonoBehaviour
 		Tank3DLevelController m_levelController = FindObjectOfType<Tank3DLevelController>(); 
 		int cashReward = Constants.currentCash;
 		int goldReward = Constants.currentCoin;
-		// Gold gets a bonus equal to the level number. For contracts Selected_Level is negative,
-		// so the bonus lowers gold; with currentCoin 50 and level 3 the total is 53.
-		goldReward += Constants.Selected_Level;
+		// Gold gets a bonus equal to the level number; a contract (a negative level) gets none. With
+		// currentCoin 50 and level 3 the total is 53.
+		if (Constants.Selected_Level > 0) goldReward += Constants.Selected_Level;
 		int killPoints = m_levelController.EnemiesEliminated;
 		
 		// Sent to the server as XP. It is a tenth of the cash, truncated: 125 cash gives 12.

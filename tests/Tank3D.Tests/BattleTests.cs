@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,6 +13,56 @@ public class BattleTests
         Game.Wait(0.1f);
         Assert.Equal("LevelScene" + level, Application.loadedLevelName);
         return Game.Get<HealthController>("PlayerTank");
+    }
+
+    // A mission started as the menu starts it (logged in, the HUD's pause button shown after the first play), with
+    // gold in the wallet.
+    static HealthController Mission(int level, int gold = 0)
+    {
+        Game.Menu(() =>
+        {
+            PlayerPrefs.SetInt("PRE_PLAY_TUTORIAL_DONE", 1);
+            ServerPreference.AddGold(gold);
+        });
+        Constants.Selected_Level = level;
+        Application.LoadLevel("LevelScene" + level);
+        Game.Wait(0.1f);
+        return Game.Get<HealthController>("PlayerTank");
+    }
+
+    // Two of the keyboard's rockets (40 damage each) into the unit.
+    static void Destroy(string unit)
+    {
+        for (int shot = 0; shot < 2; shot++)
+        {
+            Game.Key(KeyCode.Space);
+            Commands.Run("hit Rocket(Clone) " + unit);
+        }
+    }
+
+    // Three of the keyboard's rockets into the player's own tank, and the fail screen's delay.
+    static void Die()
+    {
+        for (int shot = 0; shot < 3; shot++)
+        {
+            Game.Key(KeyCode.Space);
+            Commands.Run("hit Rocket(Clone) PlayerTank");
+        }
+        Game.Wait(3);
+    }
+
+    static float Bar(string name) { return Commands.Find("HudItems/" + name).transform.localScale.x; }
+
+    static string Text(string name) { return Game.Get<TextMesh>(name).text; }
+
+    static string Log(Action act)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
     }
 
     static T[] Spawned<T>(string prefab) where T : Component
@@ -111,5 +163,158 @@ public class BattleTests
         Game.Press("GunButton", "OnClick");
         Commands.Run("hit Shell(Clone) Enemy2");
         Assert.Equal(55f, Game.Get<HealthController>("Enemy2").health);
+    }
+
+    [Fact]
+    public void HudCountsTheTaggedEnemiesKilledAndShowsThePlayersHealth()
+    {
+        Mission(2);
+        Assert.Equal("0/3", Text("txtEnemyCount"));
+        Assert.Equal(0f, Bar("enemiesKilledBar"));
+        Assert.Equal(1f, Bar("HealthBar"));
+
+        Destroy("Enemy1");
+        Game.Key(KeyCode.Space);
+        Commands.Run("hit Rocket(Clone) PlayerTank");
+        Assert.Equal("1/3", Text("txtEnemyCount"));
+        Assert.Equal(1 / 3f, Bar("enemiesKilledBar"), 3);
+        Assert.Equal(0.6f, Bar("HealthBar"), 3);
+    }
+
+    [Fact]
+    public void ArrowKeysDriveTheTracksADTurnTheTurretAndSpaceFiresTheLauncher()
+    {
+        var tank = Mission(2).transform;
+        Game.Key(KeyCode.UpArrow);
+        Assert.Equal(50f, Game.Get<WheelCollider>("PlayerTank/Tracks/leftBack").motorTorque);
+        Game.Key(KeyCode.LeftArrow);
+        Assert.True(Game.Get<WheelCollider>("PlayerTank/Tracks/leftBack").motorTorque < 0);
+        Assert.True(Game.Get<WheelCollider>("PlayerTank/Tracks/rightBack").motorTorque > 0);
+        Game.Key(KeyCode.D);
+        Assert.Equal(0.2f, tank.Find("Turret").localEulerAngles.y, 3);
+
+        Game.Key(KeyCode.Space);
+        RocketScript rocket = Spawned<RocketScript>("Rocket").Single();
+        Assert.Equal(2 * tank.GetComponent<HealthController>().damage, rocket.damage);
+    }
+
+    [Fact]
+    public void LastEnemyDestroyedBanksGoldAndKillPointsAndShowsThem()
+    {
+        Mission(3, gold: 10);
+        Destroy("Enemy1");
+        Destroy("Enemy2");
+        Game.Wait(3);
+        Assert.False(Commands.Find("LevelFailComplete").activeSelf);
+
+        Destroy("Enemy3");
+        Game.Wait(6);
+        Assert.True(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
+        Assert.Equal(13, ServerPreference.GetGold());
+        Assert.Equal(13, Constants.getPlayerCoins());
+        Assert.Equal(3, ServerPreference.GetKP());
+        Assert.Equal("3", Text("LevelFailComplete/TotalReward"));
+        Assert.Equal("+3", Text("LevelFailComplete/earnedKP"));
+        Assert.Equal("3", Text("LevelFailComplete/totalKP"));
+        Assert.Equal(new Vector3(0, -20, 0), Commands.Find("LevelFailComplete/loadingScreen").transform.localPosition);
+    }
+
+    [Fact]
+    public void PlayersTankDestroyedShowsTheFailScreenAndPaysNothing()
+    {
+        Mission(3, gold: 10);
+        Die();
+        Game.Wait(1);
+        Assert.True(Commands.Find("LevelFailComplete/LoseTitle").activeSelf);
+        Assert.False(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
+        Assert.Equal(10, ServerPreference.GetGold());
+        Assert.Equal(0, ServerPreference.GetKP());
+        Assert.Equal("0", Text("LevelFailComplete/TotalReward"));
+    }
+
+    [Fact]
+    public void EscapePausesResumeGoesOnRetryReplaysAndQuitOrNextGoToTheMenuAfterAnAd()
+    {
+        Mission(2);
+        Game.Key(KeyCode.Escape);
+        Assert.True(Commands.Find("Hud/PausePanel").activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Game.Press("Hud", "onPauseNo");
+        Assert.False(Commands.Find("Hud/PausePanel").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        float energy = EnergyManager.EnergyValue;
+        Die();
+        Game.Press("LevelFailComplete", "OnRetry");
+        Assert.Contains("LevelScene2", Game.Wait(1));
+        Assert.Equal(energy - 1, EnergyManager.EnergyValue);
+
+        Game.Key(KeyCode.Escape);
+        Assert.Contains("cross.s.full()", Log(() => Game.Press("Hud", "onPauseYes")));
+        Assert.Contains("Menu", Game.Wait(2));
+        Constants.Selected_Level = 2;
+        Application.LoadLevel("LevelScene2");
+        Game.Wait(0.1f);
+        Die();
+        Assert.Contains("cross.s.full()", Log(() => Game.Press("LevelFailComplete", "OnNext")));
+        Assert.Contains("Menu", Game.Wait(2));
+    }
+
+    [Fact]
+    public void HudRefillsCostACoinAndShieldAirStrikeAndMinesSpendPower()
+    {
+        Mission(2, gold: 5);
+        Game.Press("Hud", "OnAirStrikePressed");
+        Game.Press("Hud", "OnAirStrikePressed");
+        Assert.Equal(0.67f, Bar("PowerBar"), 3);
+        Game.Wait(3);
+        Assert.Equal(20f, Game.Get<HealthController>("Enemy1").health);
+        Game.Press("Hud", "OnInvulPressed");
+        Game.Press("Hud", "OnMinesPressed");
+        Assert.Equal(0.01f, Bar("PowerBar"), 3);
+        Commands.Run("trigger Hud/mine Enemy2");
+        Assert.Equal(30f, Game.Get<HealthController>("Enemy2").health);
+        Game.Press("Hud", "OnAirStrikePressed");
+        Assert.Equal(0.01f, Bar("PowerBar"), 3);
+
+        Game.Press("Hud", "OnPowerUpBtnPressed");
+        Assert.Equal(1f, Bar("PowerBar"));
+        Game.Wait(8);
+        Game.Get<PlayerScript>("PlayerTank").setDamage(30);
+        Game.Press("Hud", "OnHealthBtnPressed");
+        Assert.Equal(100f, HealthManager.HealthValue);
+        Assert.Equal(3, ServerPreference.GetGold());
+        Assert.Equal("3", Text("HudItems/txtCoin"));
+    }
+
+    // Each level's gold is paid on its first win only; a contract earns no level bonus (its level is -1), and the first
+    // level, without its gameplay tutorial, pays none and shows none.
+    [Fact]
+    public void GoldIsTheLevelPaidOnceAndNeverTaken()
+    {
+        Mission(3, gold: 10);
+        int[] levels = { 3, 3, -1, 1 };
+        for (int mission = 0; mission < levels.Length; mission++)
+        {
+            int level = Constants.Selected_Level = levels[mission];
+            Application.LoadLevel("LevelScene" + level);
+            Game.Wait(0.1f);
+            for (int i = 1; i <= 3; i++) Destroy("Enemy" + i);
+            Game.Wait(6);
+            Assert.Equal(13, ServerPreference.GetGold());
+            Assert.Equal(mission == 0 ? "3" : "0", Text("LevelFailComplete/TotalReward"));
+        }
+        Assert.Equal(12, ServerPreference.GetKP());
+    }
+
+    [Fact]
+    public void RetryWithoutEnergyGoesToTheMenuAndSpendsNone()
+    {
+        Mission(2);
+        while (EnergyManager.HasEnoughEnergyToPlay()) EnergyManager.UseEnergy();
+        Die();
+        Game.Press("LevelFailComplete", "OnRetry");
+        Assert.Contains("Menu", Game.Wait(2));
+        Assert.Equal(0f, EnergyManager.EnergyValue);
     }
 }
