@@ -38,6 +38,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine and timer, and restarts the clock (a fresh start of the game).</summary>
         public static void Reset()
         {
+            // The scripts still in play go off first, as on quitting, so they leave the static events they joined.
+            foreach (GameObject go in Live().Where(g => g.transform.parent == null && g.activeInHierarchy)) ActiveChanged(go, false);
             foreach (GameObject go in objects) go.destroyed = true;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
             pendingLevel = null; placed = null;

@@ -4,8 +4,15 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class BattleTests
+public class BattleTests : IDisposable
 {
+    // A mission's end leaves the menu its flags (where the player comes from, a level-up); other tests start clear.
+    public void Dispose()
+    {
+        Constants.isComingFromTutorial = Constants.isComingFromGameplay = Constants.FromNextOrMenu = Constants.ShouldShowLevelUp = false;
+        Constants.Selected_Level = 1;
+    }
+
     static HealthController Level(int level = 1)
     {
         Game.Start();
