@@ -37,24 +37,20 @@ public class BattleTests : IDisposable
         return Game.Get<HealthController>("PlayerTank");
     }
 
-    // Two of the keyboard's rockets (40 damage each) into the unit.
-    static void Destroy(string unit)
+    // The keyboard's rockets (40 damage each) into the unit: two destroy an enemy, three the player's tank.
+    static void Rockets(string unit, int shots = 2)
     {
-        for (int shot = 0; shot < 2; shot++)
+        for (int shot = 0; shot < shots; shot++)
         {
             Game.Key(KeyCode.Space);
             Commands.Run("hit Rocket(Clone) " + unit);
         }
     }
 
-    // Three of the keyboard's rockets into the player's own tank, and the fail screen's delay.
+    // The player's tank destroyed, and the fail screen's delay.
     static void Die()
     {
-        for (int shot = 0; shot < 3; shot++)
-        {
-            Game.Key(KeyCode.Space);
-            Commands.Run("hit Rocket(Clone) PlayerTank");
-        }
+        Rockets("PlayerTank", 3);
         Game.Wait(3);
     }
 
@@ -180,9 +176,8 @@ public class BattleTests : IDisposable
         Assert.Equal(0f, Bar("enemiesKilledBar"));
         Assert.Equal(1f, Bar("HealthBar"));
 
-        Destroy("Enemy1");
-        Game.Key(KeyCode.Space);
-        Commands.Run("hit Rocket(Clone) PlayerTank");
+        Rockets("Enemy1");
+        Rockets("PlayerTank", 1);
         Assert.Equal("1/3", Text("txtEnemyCount"));
         Assert.Equal(1 / 3f, Bar("enemiesKilledBar"), 3);
         Assert.Equal(0.6f, Bar("HealthBar"), 3);
@@ -209,12 +204,12 @@ public class BattleTests : IDisposable
     public void LastEnemyDestroyedBanksGoldAndKillPointsAndShowsThem()
     {
         Mission(3, gold: 10);
-        Destroy("Enemy1");
-        Destroy("Enemy2");
+        Rockets("Enemy1");
+        Rockets("Enemy2");
         Game.Wait(3);
         Assert.False(Commands.Find("LevelFailComplete").activeSelf);
 
-        Destroy("Enemy3");
+        Rockets("Enemy3");
         Game.Wait(6);
         Assert.True(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
         Assert.Equal(13, ServerPreference.GetGold());
@@ -306,7 +301,7 @@ public class BattleTests : IDisposable
             int level = Constants.Selected_Level = levels[mission];
             Application.LoadLevel("LevelScene" + level);
             Game.Wait(0.1f);
-            for (int i = 1; i <= 3; i++) Destroy("Enemy" + i);
+            for (int i = 1; i <= 3; i++) Rockets("Enemy" + i);
             Game.Wait(6);
             Assert.Equal(13, ServerPreference.GetGold());
             Assert.Equal(mission == 0 ? "3" : "0", Text("LevelFailComplete/TotalReward"));
