@@ -10,15 +10,14 @@ public class Tank3DSAMController : MonoBehaviour {
     {
     }
     /// <summary>
-    /// Starts or stops the first child cannon as the player leaves or enters this trigger.
+    /// Starts the first child cannon as the player enters this trigger and stops every cannon as it leaves.
     /// </summary>
     void OnTriggerExit(Collider other)
     {
         if(other.CompareTag("PlayerTank"))
         {
-            Tank3DSAMCannon cannon = GetComponentInChildren<Tank3DSAMCannon>();
-            // Throws if no Tank3DSAMCannon exists among the children.
-            cannon.enabled = false;
+            foreach (Tank3DSAMCannon cannon in GetComponentsInChildren<Tank3DSAMCannon>())
+                cannon.enabled = false;
         }
     }
     void OnTriggerEnter(Collider other)

@@ -250,6 +250,7 @@ namespace UnityEngine
             Each("FixedUpdate");
             Resume(r => r is WaitForFixedUpdate);
             Each("Update");
+            foreach (NavMeshAgent agent in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<NavMeshAgent>()).Where(a => a.enabled)) agent.Step(Time.deltaTime);
             Resume(r => !(r is WaitForFixedUpdate) && !(r is WaitForEndOfFrame));
             RunInvokes();
             Each("LateUpdate");
@@ -486,6 +487,13 @@ namespace UnityEngine
         {
             object arg = trigger ? (object)other.GetComponent<Collider>() : new Collision(other);
             foreach (Component c in to.components.ToList()) Call(c, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg);
+        }
+
+        /// <summary>Delivers the end of a trigger contact (OnTriggerExit) between two objects to both of them.</summary>
+        public static void Leave(GameObject a, GameObject b)
+        {
+            foreach (Component c in a.components.ToList()) Call(c, "OnTriggerExit", b.GetComponent<Collider>());
+            foreach (Component c in b.components.ToList()) Call(c, "OnTriggerExit", a.GetComponent<Collider>());
         }
 
         public static void PressKey(KeyCode key) { Input.Press(key); }

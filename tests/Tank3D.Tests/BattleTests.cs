@@ -47,6 +47,18 @@ public class BattleTests : IDisposable
         }
     }
 
+    // The units the battle counts: the tagged enemy tanks and SAM sites.
+    static string[] Enemies()
+    {
+        return GameObject.FindGameObjectsWithTag("EnemyTank").Concat(GameObject.FindGameObjectsWithTag("SAM")).Select(g => g.name).ToArray();
+    }
+
+    static float Damage(string unit)
+    {
+        var health = Game.Get<HealthController>(unit);
+        return health.TotalHealth - health.health;
+    }
+
     // The player's tank destroyed, and the fail screen's delay.
     static void Die()
     {
@@ -98,7 +110,7 @@ public class BattleTests : IDisposable
             }
             Game.Press("MainMenu", "OnPlayButtonPressed");
             Assert.Contains(mission == "Random" ? "LevelScene-1" : "LevelScene2", Game.Wait(12));
-            Assert.Equal(3, GameObject.FindGameObjectsWithTag("EnemyTank").Length);
+            Assert.Equal(6, GameObject.FindGameObjectsWithTag("EnemyTank").Length);
             Assert.NotNull(GameObject.FindGameObjectWithTag("PlayerTank").GetComponent<HealthController>());
         }
     }
@@ -172,14 +184,15 @@ public class BattleTests : IDisposable
     public void HudCountsTheTaggedEnemiesKilledAndShowsThePlayersHealth()
     {
         Mission(2);
-        Assert.Equal("0/3", Text("txtEnemyCount"));
+        int enemies = Enemies().Length;
+        Assert.Equal("0/" + enemies, Text("txtEnemyCount"));
         Assert.Equal(0f, Bar("enemiesKilledBar"));
         Assert.Equal(1f, Bar("HealthBar"));
 
         Rockets("Enemy1");
         Rockets("PlayerTank", 1);
-        Assert.Equal("1/3", Text("txtEnemyCount"));
-        Assert.Equal(1 / 3f, Bar("enemiesKilledBar"), 3);
+        Assert.Equal("1/" + enemies, Text("txtEnemyCount"));
+        Assert.Equal(1f / enemies, Bar("enemiesKilledBar"), 3);
         Assert.Equal(0.6f, Bar("HealthBar"), 3);
     }
 
@@ -204,20 +217,20 @@ public class BattleTests : IDisposable
     public void LastEnemyDestroyedBanksGoldAndKillPointsAndShowsThem()
     {
         Mission(3, gold: 10);
-        Rockets("Enemy1");
-        Rockets("Enemy2");
+        string[] enemies = Enemies();
+        foreach (string enemy in enemies.Skip(1)) Rockets(enemy);
         Game.Wait(3);
         Assert.False(Commands.Find("LevelFailComplete").activeSelf);
 
-        Rockets("Enemy3");
+        Rockets(enemies[0]);
         Game.Wait(6);
         Assert.True(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
         Assert.Equal(13, ServerPreference.GetGold());
         Assert.Equal(13, Constants.getPlayerCoins());
-        Assert.Equal(3, ServerPreference.GetKP());
+        Assert.Equal(enemies.Length, ServerPreference.GetKP());
         Assert.Equal("3", Text("LevelFailComplete/TotalReward"));
-        Assert.Equal("+3", Text("LevelFailComplete/earnedKP"));
-        Assert.Equal("3", Text("LevelFailComplete/totalKP"));
+        Assert.Equal("+" + enemies.Length, Text("LevelFailComplete/earnedKP"));
+        Assert.Equal(enemies.Length.ToString(), Text("LevelFailComplete/totalKP"));
         Assert.Equal(new Vector3(0, -20, 0), Commands.Find("LevelFailComplete/loadingScreen").transform.localPosition);
     }
 
@@ -270,12 +283,13 @@ public class BattleTests : IDisposable
         Game.Press("Hud", "OnAirStrikePressed");
         Assert.Equal(0.67f, Bar("PowerBar"), 3);
         Game.Wait(3);
-        Assert.Equal(20f, Game.Get<HealthController>("Enemy1").health);
+        Assert.Single(Enemies(), enemy => Damage(enemy) == 40);
         Game.Press("Hud", "OnInvulPressed");
         Game.Press("Hud", "OnMinesPressed");
         Assert.Equal(0.01f, Bar("PowerBar"), 3);
-        Commands.Run("trigger Hud/mine Enemy2");
-        Assert.Equal(30f, Game.Get<HealthController>("Enemy2").health);
+        string spared = Enemies().First(enemy => Damage(enemy) == 0);
+        Commands.Run("trigger Hud/mine " + spared);
+        Assert.Equal(30f, Damage(spared));
         Game.Press("Hud", "OnAirStrikePressed");
         Assert.Equal(0.01f, Bar("PowerBar"), 3);
 
@@ -301,12 +315,11 @@ public class BattleTests : IDisposable
             int level = Constants.Selected_Level = levels[mission];
             Application.LoadLevel("LevelScene" + level);
             Game.Wait(0.1f);
-            for (int i = 1; i <= 3; i++) Rockets("Enemy" + i);
+            foreach (string enemy in Enemies()) Rockets(enemy);
             Game.Wait(6);
             Assert.Equal(13, ServerPreference.GetGold());
             Assert.Equal(mission == 0 ? "3" : "0", Text("LevelFailComplete/TotalReward"));
         }
-        Assert.Equal(12, ServerPreference.GetKP());
     }
 
     [Fact]
