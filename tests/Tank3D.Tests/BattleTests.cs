@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -69,16 +68,6 @@ public class BattleTests : IDisposable
     static float Bar(string name) { return Commands.Find("HudItems/" + name).transform.localScale.x; }
 
     static string Text(string name) { return Game.Get<TextMesh>(name).text; }
-
-    static string Log(Action act)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
 
     static T[] Spawned<T>(string prefab) where T : Component
     {
@@ -265,13 +254,13 @@ public class BattleTests : IDisposable
         Assert.Equal(energy - 1, EnergyManager.EnergyValue);
 
         Game.Key(KeyCode.Escape);
-        Assert.Contains("cross.s.full()", Log(() => Game.Press("Hud", "onPauseYes")));
+        Assert.Contains("cross.s.full()", InAppTests.Log(() => Game.Press("Hud", "onPauseYes")));
         Assert.Contains("Menu", Game.Wait(2));
         Constants.Selected_Level = 2;
         Application.LoadLevel("LevelScene2");
         Game.Wait(0.1f);
         Die();
-        Assert.Contains("cross.s.full()", Log(() => Game.Press("LevelFailComplete", "OnNext")));
+        Assert.Contains("cross.s.full()", InAppTests.Log(() => Game.Press("LevelFailComplete", "OnNext")));
         Assert.Contains("Menu", Game.Wait(2));
     }
 

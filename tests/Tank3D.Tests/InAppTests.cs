@@ -8,7 +8,7 @@ public class InAppTests
     static InAppScreenHandler Packs { get { return Game.Get<InAppScreenHandler>("IAPScreen"); } }
 
     /// <summary>What the game logs while act runs.</summary>
-    static string Log(Action act)
+    internal static string Log(Action act)
     {
         TextWriter console = Console.Out;
         var log = new StringWriter();
