@@ -6,12 +6,10 @@ public static partial class Scenes
 {
     // "GameplayTutorial" (the result screen puts it away by that name): its text panel, the hint arrows and the turret
     // monitor that its steps show, the HUD's zoom button (it zooms the camera), the encounter zones along the trail (the
-    // first in play; the tutorial puts the next two in play) and its target tanks, the level's Enemy1..3. The turret
-    // gets the rocket controller its aim casts its rays from.
-    static void GameplayTutorial(Transform turret, Transform fireButton, Camera camera)
+    // first in play; the tutorial puts the next two in play) and its target tanks, the level's Enemy1..3.
+    static void GameplayTutorial(Transform fireButton, Camera camera)
     {
         if (Application.loadedLevelName != "LevelScene1") return;
-        Add<RocketController>("AimPoint", turret);
         var zoom = Add<NGUIButtonOnClickFire>("ZoomButton");
         zoom.target = camera.gameObject;
         zoom.message = "ToggleZoom";

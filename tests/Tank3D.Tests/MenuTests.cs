@@ -273,8 +273,7 @@ public class MissionTests
         Assert.Equal("Lets get familiar with what we have!", Game.Get<TextMesh>("BeforePlayTutorial/PlayEnforcer/Hint").text);
         Game.Press("MainMenu", "OnPlayButtonPressed");
         Assert.Equal(MainMenu.View.START2, menu.currentView);
-        Game.Wait(9.5f);
-        Assert.Equal("LevelScene1", SwitchScreenScript.Target);
+        Assert.Contains("LevelScene1", Game.Wait(12));
 
         Game.Start(keepPrefs: true);
         Game.Wait(1);

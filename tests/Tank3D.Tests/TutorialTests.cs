@@ -113,4 +113,18 @@ public class TutorialTests
         Game.Wait(1);
         Assert.InRange(Commands.Find("PlayerTank").transform.eulerAngles.y, 30f, 90f);
     }
+
+    [Fact]
+    public void TheFirstPlayLeadsIntoTheTutorialWhichAReplayOfTheMissionLeavesOut()
+    {
+        Game.Menu();
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Game.Press("MainMenu", "OnPlayButtonPressed");
+        Assert.Contains("LevelScene1", Game.Wait(12));
+        Assert.True(Shown("GameplayTutorial"));
+
+        Application.LoadLevel("LevelScene1");
+        Game.Wait(0.1f);
+        Assert.False(Shown("GameplayTutorial"));
+    }
 }
