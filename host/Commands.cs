@@ -39,6 +39,17 @@ public static class Commands
                 joystick.Drag(new Vector3(float.Parse(words[1], culture), float.Parse(words[2], culture), 0));
                 Engine.Frame();
                 return "";
+            case "drag":
+                var invariant = System.Globalization.CultureInfo.InvariantCulture;
+                Vector3 from = Input.mousePosition, by = new Vector3(float.Parse(words[1], invariant), float.Parse(words[2], invariant), 0);
+                for (int i = 0; i <= 10; i++)
+                {
+                    Engine.HoldMouse(true, from + by * (i / 10f));
+                    Engine.Frame();
+                }
+                Engine.HoldMouse(false, from + by);
+                Engine.Frame();
+                return "";
             case "pause":
             case "resume":
                 Engine.Pause(words[0] == "pause");

@@ -16,6 +16,7 @@ public static partial class Scenes
 
     static void BuildLevel()
     {
+        if (SniperLevel()) { BuildSniperLevel(); return; }
         Add<Tank3DSoundManager>("SoundManager");
         var camera = Add<Camera>("Main Camera");
         camera.tag = "MainCamera";

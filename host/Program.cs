@@ -3,6 +3,7 @@
 //   key <KeyCode>             a key press (Escape is the phone's back button)
 //   hit <object> <object>     a collision between two objects (trigger <object> <object> for a trigger)
 //   leave <object> <object>   the two objects' trigger contact ends
+//   drag <dx> <dy>            a finger held on the screen and moved by (dx, dy) pixels over 10 frames, then lifted
 //   stick <x> <y>             holds the on-screen joystick at (x, y), each -1 to 1; stick 0 0 lets go
 //   wait <seconds>            run frames
 //   pause / resume            the app goes to the background / comes back (OnApplicationPause)

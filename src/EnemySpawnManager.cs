@@ -105,6 +105,7 @@ public class EnemySpawnManager : MonoBehaviour {
     /// </summary>
     void Awake()
     {
+        LMC.startLevel(Methods.loadAndGetLevelData(Constants.CURRENT_EPISODE, Constants.Selected_Level));
         if (LMC.isTestMode)
         {
             LMC.currentLevelData = lvlData;

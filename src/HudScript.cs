@@ -87,6 +87,7 @@ public class HudScript : MonoBehaviour {
         AirStrikeScript.OnAirstrikeComplete += OnAirStrikeComplete;
 		EnemyScript.OnEnemyKilled+= OnEnemyKilled;
         NewStoreScript.OnStorePlayPressed += onStoreClosed;
+        EnemySpawnManager.OnLevelCompleted += lvlComplete;
      
     }
 
@@ -97,6 +98,7 @@ public class HudScript : MonoBehaviour {
         AirStrikeScript.OnAirstrikeComplete -= OnAirStrikeComplete;
         EnemyScript.OnEnemyKilled-= OnEnemyKilled;
         NewStoreScript.OnStorePlayPressed -= onStoreClosed;
+        EnemySpawnManager.OnLevelCompleted -= lvlComplete;
     }
 
     void Start()

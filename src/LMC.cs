@@ -42,6 +42,15 @@ public static class LMC
     /// <summary>Units alive in the scene.</summary>
     public static int totalEnemyUnitsInScene;
 
+    /// <summary>A mission starts: its level data, and nothing counted yet.</summary>
+    public static void startLevel(LevelData data)
+    {
+        currentLevelData = data;
+        gameplayOver = false;
+        g_enemiesEscaped = 0;
+        totalEnemyUnitsInScene = 0;
+    }
+
     /// <summary>The kill points a mission is worth: one per enemy it sends; 0 without a mission.</summary>
     public static int calculateKp(LevelData data)
     {

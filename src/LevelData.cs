@@ -14,6 +14,8 @@ public class LevelData
 
     public int episode;
     public int level;
+    /// <summary>A sniper level is played from a post with the sniper's guns; the others are tank battles.</summary>
+    public bool isSniperLevel;
     /// <summary>Enemies per kind: 0 soldier, 1 commando, 2 HUMV, 3 copter, 4 tank.</summary>
     public int[] enemyCount = new int[5];
     public MissionType missionType;

@@ -1,14 +1,16 @@
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 
 /// <summary>
-/// Gives the definition of each mission, made once per episode and level: later levels and episodes send more
-/// and heavier enemies.
+/// Gives the definition of each mission from the level data file (LevelData.json, shipped in the game's assembly):
+/// one entry a level of an episode, saying which levels are sniper levels and what each sends.
 /// </summary>
 public class LevelDataLoader
 {
     private static LevelDataLoader instance;
 
-    private readonly Dictionary<int, LevelData> loaded = new Dictionary<int, LevelData>();
+    private readonly List<LevelData> levels;
 
     public static LevelDataLoader Instance
     {
@@ -22,27 +24,18 @@ public class LevelDataLoader
         }
     }
 
-    /// <summary>Episode and level start at 1; null for any other.</summary>
+    private LevelDataLoader()
+    {
+        using (Stream file = typeof(LevelDataLoader).Assembly.GetManifestResourceStream("LevelData.json"))
+        using (StreamReader reader = new StreamReader(file))
+        {
+            levels = JsonConvert.DeserializeObject<List<LevelData>>(reader.ReadToEnd());
+        }
+    }
+
+    /// <summary>The level's definition; null for a level the file does not hold.</summary>
     public LevelData getLevelData(int episode, int level)
     {
-        if (episode < 1 || level < 1)
-        {
-            return null;
-        }
-        int key = episode * 1000 + level;
-        LevelData data;
-        if (!loaded.TryGetValue(key, out data))
-        {
-            data = new LevelData();
-            data.episode = episode;
-            data.level = level;
-            data.enemyCount[0] = 2 + level;
-            data.enemyCount[1] = level / 2;
-            data.enemyCount[2] = level / 3 + episode - 1;
-            data.enemyCount[3] = (episode - 1) * level / 4;
-            data.enemyCount[4] = (episode + level) / 3;
-            loaded[key] = data;
-        }
-        return data;
+        return levels.Find(data => data.episode == episode && data.level == level);
     }
 }

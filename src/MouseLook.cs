@@ -583,7 +583,7 @@ public class MouseLook : MonoBehaviour
 		}
 		yield return new WaitForSeconds(0.1f);
 		while (Count < 5) {
-			bullets[Count++].gameObject.SetActive(false);
+			bullets[Count++].gameObject.SetActive(true);
 			if(Count==5){
 				yield break;
 			}

@@ -496,6 +496,8 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void PressMouse(int button, Vector3 position) { Input.PressMouse(button, position); }
+        /// <summary>Holds the left button down at that position (a finger on the screen), or lets it go there.</summary>
+        public static void HoldMouse(bool down, Vector3 position) { Input.Hold(down, position); }
 
         /// <summary>The app goes to the background (paused) or comes back: OnApplicationPause to every active script.</summary>
         public static void Pause(bool paused)

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): rendering, audio, animation, particles, physics components and
-// text. Plain: they keep the state they are given and draw, play or simulate nothing.
+// text. Plain: they keep the state they are given and draw, play or simulate nothing; a raycast is real geometry, the
+// nearest of the box colliders it meets.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -36,8 +38,19 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        // The rigidbody the collider moves with: on its object or the nearest parent's.
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                    foreach (Component c in t.gameObject.components) if (c is Rigidbody) return (Rigidbody)c;
+                return null;
+            }
+        }
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } }
+    // A box collider that the scene gives no size (as the missing art's) has no shape, so no ray meets it.
+    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } }
 
     public class Rigidbody : Component
     {
@@ -168,7 +181,7 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Transform transform { get { return collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform; } }
     }
     public struct ContactPoint { public Vector3 point, normal; }
     public class Collision
@@ -189,14 +202,41 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int mask) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = default(RaycastHit); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { hit = default(RaycastHit); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(origin, direction, out hit); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit hit; return Raycast(origin, direction, out hit, distance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int mask) { return Raycast(origin, direction, out hit, distance); }
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int mask) { return Raycast(ray.origin, ray.direction, out hit, distance); }
+
+        /// <summary>The nearest enabled box collider of an active object that the ray enters within distance (a ray
+        /// that starts inside a box does not meet it); every object is on a layer the masks take.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
+        {
+            hit = default(RaycastHit);
+            direction = direction.normalized;
+            foreach (GameObject go in Engine.Live())
+                foreach (BoxCollider box in go.components.OfType<BoxCollider>())
+                {
+                    if (!box.enabled || !go.activeInHierarchy || box.size == Vector3.zero) continue;
+                    // In the box's own space the ray is still a line, and its parameter stays the world distance.
+                    Vector3 o = box.transform.InverseTransformPoint(origin) - box.center;
+                    Vector3 d = box.transform.InverseTransformPoint(origin + direction) - box.center - o;
+                    float near = 0, far = distance;
+                    for (int i = 0; i < 3 && near <= far; i++)
+                    {
+                        float half = box.size[i] / 2;
+                        if (Mathf.Abs(d[i]) < 1e-9f) { if (Mathf.Abs(o[i]) > half) near = far + 1; continue; }
+                        float t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
+                        near = Mathf.Max(near, Mathf.Min(t1, t2));
+                        far = Mathf.Min(far, Mathf.Max(t1, t2));
+                    }
+                    if (near > 0 && near <= far && (hit.collider == null || near < hit.distance))
+                        hit = new RaycastHit { collider = box, distance = near, point = origin + direction * near };
+                }
+            return hit.collider != null;
+        }
         public static RaycastHit[] RaycastAll(Ray ray, float distance) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return new RaycastHit[0]; }
         public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }

@@ -31,7 +31,10 @@ namespace UnityEngine
         // A press is down (and held) for the next frame, and up on the frame after.
         internal static void Press(KeyCode key) { keys[key] = Time.frameCount + 1; }
         internal static void PressMouse(int button, Vector3 position) { buttons[button] = Time.frameCount + 1; mousePosition = position; }
-        internal static void Clear() { keys.Clear(); buttons.Clear(); }
+        internal static void Clear() { keys.Clear(); buttons.Clear(); held = false; }
+        // The left button held down (a finger on the screen) until let go, wherever the pointer is moved meanwhile.
+        static bool held;
+        internal static void Hold(bool down, Vector3 position) { held = down; mousePosition = position; }
 
         static bool At(int? frame, int offset) { return frame.HasValue && Time.frameCount == frame.Value + offset; }
         static int? Of<T>(Dictionary<T, int> d, T k) { int f; return d.TryGetValue(k, out f) ? f : (int?)null; }
@@ -39,7 +42,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return At(Of(keys, key), 0); }
         public static bool GetKeyUp(KeyCode key) { return At(Of(keys, key), 1); }
         public static bool GetMouseButtonDown(int button) { return At(Of(buttons, button), 0); }
-        public static bool GetMouseButton(int button) { return At(Of(buttons, button), 0); }
+        public static bool GetMouseButton(int button) { return button == 0 && held || At(Of(buttons, button), 0); }
         public static bool GetMouseButtonUp(int button) { return At(Of(buttons, button), 1); }
     }
 
