@@ -127,7 +127,7 @@ public class MenuTests
 
 public class MissionTests
 {
-    static MainMenu ToMissionScreen(float energy)
+    internal static MainMenu ToMissionScreen(float energy)
     {
         var menu = Game.Menu(() =>
         {

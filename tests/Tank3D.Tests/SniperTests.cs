@@ -59,15 +59,7 @@ public class SniperTests : IDisposable
     [Fact]
     public void SniperLevelOfTheMissionGridSpawnsItsWaveOverTheLevelTime()
     {
-        Game.Menu(() =>
-        {
-            PlayerPrefs.SetInt("PRE_PLAY_TUTORIAL_DONE", 1);
-            ServerPreference.AddXP(300);
-        });
-        Game.Press("MainMenu", "OnPlayButtonPressed");
-        Game.Wait(1);
-        Game.Press("MainMenu", "OnPlayButtonPressed");
-        Game.Wait(1);
+        MissionTests.ToMissionScreen(3);
         Game.Press("Level3", "OnSerialHuntPressed");
         Game.Press("MainMenu", "OnPlayButtonPressed");
         Assert.Contains("LevelScene3", Game.Wait(12));
