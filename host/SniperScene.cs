@@ -17,6 +17,7 @@ public static partial class Scenes
 
     static void BuildSniperLevel()
     {
+        // The sounds: the HUD's, the level's music, the reloads.
         Add<Tank3DSoundManager>("SoundManager");
         Add<AudioSource>("AudioSource");
         var sounds = Add<Transform>("AudioContainer");
