@@ -292,9 +292,9 @@ public class LevelWinFail : MonoBehaviour
 		Tank3DLevelController m_levelController = FindObjectOfType<Tank3DLevelController>(); 
 		int cashReward = Constants.currentCash;
 		int goldReward = Constants.currentCoin;
-		// Gold gets a bonus equal to the level number. For contracts Selected_Level is negative,
-		// so the bonus lowers gold; with currentCoin 50 and level 3 the total is 53.
-		goldReward += Constants.Selected_Level;
+		// Gold gets a bonus equal to the level number; a contract (a negative level) gets none. With
+		// currentCoin 50 and level 3 the total is 53.
+		if (Constants.Selected_Level > 0) goldReward += Constants.Selected_Level;
 		int killPoints = m_levelController.EnemiesEliminated;
 		
 		// Sent to the server as XP. It is a tenth of the cash, truncated: 125 cash gives 12.
@@ -378,6 +378,7 @@ public class LevelWinFail : MonoBehaviour
 			if (Constants.Selected_Level == 1 && !Tutorial_One) {
 				
 				goldReward = 0;
+				TotalReward.text = "0";
 			}
 
 				
@@ -428,6 +429,7 @@ public class LevelWinFail : MonoBehaviour
 			yield return null;
 		}
 
+		loadingScreen.MoveToPostion(0);
 		// The loading cover is hidden in both branches, including after the error screen has been
 		// shown.
 		ServerCallHandler.SyncMissionComplete (this, EnergyManager.EnergyValue, HealthManager.HealthValue, 3, killPointsToGive, xpToGive, goldToGive, cashToGive, 1, Constants.Selected_Level, (code, msg) => {
@@ -460,9 +462,5 @@ public class LevelWinFail : MonoBehaviour
 
 			loadingScreen.MoveToPostion(1);
 		});
-
-		// Runs right after the sync request is issued, so the loading cover is shown before the
-		// response callback hides it again with position 1.
-		loadingScreen.MoveToPostion(0);
 	}	
 }
