@@ -195,6 +195,26 @@ public static partial class Scenes
     // level controller that counts the tagged enemies. The HUD's player is the tank; its sniper parts stay off.
     static void Hud(HealthController player)
     {
+        var sniper = Add<MouseLook>("MouseLook");
+        sniper.gameObject.SetActive(false);
+        var gameItems = Add<Transform>("GameItems").gameObject;
+        foreach (string control in new[] { "Joystick", "FireButton", "GunButton" }) GameObject.Find(control).transform.SetParent(gameItems.transform);
+        var hud = HudAndResult(sniper, gameItems);
+
+        var pilot = player.gameObject.AddComponent<PlayerScript>();
+        hud.player = pilot;
+        pilot.hudScript = hud;
+        pilot.controlScript = sniper;
+        pilot.radar = Object.FindObjectOfType<Radar>();
+
+        Set(Add<Tank3DLevelController>("LevelController"), "hudscript", hud);
+    }
+
+    // What the tank battle's and the sniper's HUDs share: the HUD with its bars and counts (parts named after its
+    // fields), the store and pause panel, and the result screen, which turns off the HUD, the game's controls and the
+    // sniper's scope.
+    static HudScript HudAndResult(MouseLook sniper, GameObject gameItems)
+    {
         Add<tk2dUIManager>("tk2dUIManager");
         Add<CNThrowableTouchpad>("TouchPad").tag = "_TouchPad";
         Add<AudioSource>("AudioSource");
@@ -204,20 +224,11 @@ public static partial class Scenes
         foreach (string part in new[] { "txtEnemyCount", "enemiesKilledBar", "PowerBar", "txtCoin", "PauseButton" })
             Add<Transform>(part, hud.hudItems.transform);
         hud.HealthBar = Add<Transform>("HealthBar", hud.hudItems.transform).gameObject;
-        hud.gameItems = Add<Transform>("GameItems").gameObject;
-        foreach (string control in new[] { "Joystick", "FireButton", "GunButton" }) GameObject.Find(control).transform.SetParent(hud.gameItems.transform);
-        var sniper = Add<MouseLook>("MouseLook");
-        sniper.gameObject.SetActive(false);
+        hud.gameItems = gameItems;
         hud.store = Add<NewStoreScript>("Store");
         hud.store.gameObject.SetActive(false);
         hud.pausePanel = Add<Transform>("PausePanel", hud.transform).gameObject;
         hud.pausePanel.SetActive(false);
-
-        var pilot = player.gameObject.AddComponent<PlayerScript>();
-        hud.player = pilot;
-        pilot.hudScript = hud;
-        pilot.controlScript = sniper;
-        pilot.radar = Object.FindObjectOfType<Radar>();
 
         var result = Add<LevelWinFail>("LevelFailComplete");
         hud.levelFailComplete = result.gameObject;
@@ -229,8 +240,7 @@ public static partial class Scenes
         spark.FailTitle = result.LoseTitle = Title("LoseTitle", result.transform);
         result.WinTitle.AddComponent<AudioSource>();
         result.gameObject.SetActive(false);
-
-        Set(Add<Tank3DLevelController>("LevelController"), "hudscript", hud);
+        return hud;
     }
 
     // A result title: off until the result shows it, shaking the camera as it lands.

@@ -17,9 +17,8 @@ public static partial class Scenes
 
     static void BuildSniperLevel()
     {
-        // The sounds: the HUD's, the level's music, the reloads.
+        // The sounds: the HUD's, the reloads.
         Add<Tank3DSoundManager>("SoundManager");
-        Add<AudioSource>("AudioSource");
         var sounds = Add<Transform>("AudioContainer");
         Add<AudioSource>("SniperReload", sounds);
         Add<AudioSource>("AutoReload", sounds);
@@ -85,6 +84,7 @@ public static partial class Scenes
         sway.localPosition = new Vector3(0, 1, 0);
         var look = Add<MouseLook>("Sniper", sway);
         look.gameObject.AddComponent<Camera>();
+        look.tag = "MainCamera";
         look.CameraParent = sway.gameObject;
         look.noZoomSensitivity = 50;
         look.zoomSensitivity = 25;
@@ -120,35 +120,18 @@ public static partial class Scenes
         return look;
     }
 
-    // The HUD ("Hud"-tagged) with its kill and escape counts, health bar, aim and scope overlays, panels and the
-    // result screen.
+    // The HUD with the sniper's parts: the escape count, the aim and the scope's overlay, the head-shot banner and the
+    // tutorial panel.
     static HudScript SniperHud(PlayerScript player, MouseLook look)
     {
-        var hud = Add<HudScript>("Hud");
-        hud.tag = "Hud";
+        var hud = HudAndResult(look, Add<Transform>("GameItems").gameObject);
         hud.player = player;
-        hud.hudItems = Add<Transform>("HudItems", hud.transform).gameObject;
-        hud.gameItems = Add<Transform>("GameItems", hud.transform).gameObject;
-        hud.txtEnemyCount = Add<TextMesh>("EnemyCount", hud.hudItems.transform);
-        hud.txtEscapeCount = Add<TextMesh>("EscapeCount", hud.hudItems.transform);
-        hud.txtEscapeCount.gameObject.SetActive(false);
-        hud.enemiesKilledBar = Add<Transform>("KillBar", hud.hudItems.transform).gameObject;
-        hud.HealthBar = Add<Transform>("HealthBar", hud.hudItems.transform).gameObject;
-        hud.hBarSprite = hud.HealthBar.AddComponent<tk2dSprite>();
-        hud.aim = Add<Transform>("Aim", hud.gameItems.transform).gameObject;
-        hud.zoomScope = Add<Transform>("ZoomScope", hud.gameItems.transform).gameObject;
-        hud.headShot = Blank("HeadShot", hud.transform);
+        hud.txtEscapeCount = Add<TextMesh>("txtEscapeCount", hud.hudItems.transform);
+        hud.aim = Blank("aim", hud.gameItems.transform);
+        hud.zoomScope = Blank("zoomScope", hud.gameItems.transform);
+        hud.headShot = Blank("headShot", hud.transform);
         hud.TutorialPanel = Blank("TutorialPanel", hud.transform);
-        hud.pausePanel = Blank("PausePanel", hud.transform);
-        foreach (GameObject off in new[] { hud.zoomScope, hud.headShot, hud.TutorialPanel, hud.pausePanel }) off.SetActive(false);
-        hud.store = Add<NewStoreScript>("Store");
-        hud.store.gameObject.SetActive(false);
-        Add<CNThrowableTouchpad>("TouchPad").tag = "_TouchPad";
-        Add<tk2dUIManager>("UIManager");
-        var result = Add<LevelWinFail>("LevelWinFail");
-        result.ControlScript = look;
-        result.gameObject.SetActive(false);
-        hud.levelFailComplete = result.gameObject;
+        foreach (GameObject off in new[] { hud.txtEscapeCount.gameObject, hud.zoomScope, hud.headShot, hud.TutorialPanel }) off.SetActive(false);
         return hud;
     }
 

@@ -295,7 +295,7 @@ public class LevelWinFail : MonoBehaviour
 		// Gold gets a bonus equal to the level number; a contract (a negative level) gets none. With
 		// currentCoin 50 and level 3 the total is 53.
 		if (Constants.Selected_Level > 0) goldReward += Constants.Selected_Level;
-		int killPoints = m_levelController.EnemiesEliminated;
+		int killPoints = m_levelController != null ? m_levelController.EnemiesEliminated : Constants.getLevelKP();
 		
 		// Sent to the server as XP. It is a tenth of the cash, truncated: 125 cash gives 12.
 		int FacebookRewardsString = (int)(cashReward * 0.1f) ;

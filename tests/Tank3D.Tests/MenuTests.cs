@@ -127,13 +127,13 @@ public class MenuTests
 
 public class MissionTests
 {
-    internal static MainMenu ToMissionScreen(float energy)
+    internal static MainMenu ToMissionScreen(float energy, int xp = 300)
     {
         var menu = Game.Menu(() =>
         {
             PlayerPrefs.SetInt("PRE_PLAY_TUTORIAL_DONE", 1);
             PlayerPrefs.SetFloat("ENERGY_VALUE", energy);
-            ServerPreference.AddXP(300);
+            ServerPreference.AddXP(xp);
         });
         Game.Press("MainMenu", "OnPlayButtonPressed");
         Game.Wait(1);

@@ -4,17 +4,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The sniper levels of the mission grid: level 3 (stand and deliver: 4 soldiers and 2 commandos over 60 s
-/// after a 3 s delay) and level 4 (escort: 8 units, lost at the third escape), with gun 1 (damage 20, a clip of 5).</summary>
-public class SniperTests : IDisposable
+/// <summary>The sniper levels of the mission grid: level 4 (stand and deliver: 4 soldiers and 2 commandos over 60 s
+/// after a 3 s delay) and level 5 (escort: 8 units, lost at the third escape), with gun 1 (damage 20, a clip of 5).</summary>
+public class SniperTests
 {
-    // Each test's level is left as the game leaves a level, so its scripts let go of the game's static events.
-    public void Dispose()
-    {
-        Application.LoadLevel("LoadingScene");
-        Engine.Frame();
-    }
-
     static MouseLook Sniper(int level)
     {
         Game.Menu();
@@ -59,10 +52,10 @@ public class SniperTests : IDisposable
     [Fact]
     public void SniperLevelOfTheMissionGridSpawnsItsWaveOverTheLevelTime()
     {
-        MissionTests.ToMissionScreen(3);
-        Game.Press("Level3", "OnSerialHuntPressed");
+        MissionTests.ToMissionScreen(3, xp: 600);
+        Game.Press("Level4", "OnSerialHuntPressed");
         Game.Press("MainMenu", "OnPlayButtonPressed");
-        Assert.Contains("LevelScene3", Game.Wait(12));
+        Assert.Contains("LevelScene4", Game.Wait(12));
         Assert.Equal("6", Text("Objective"));
 
         Game.Press("Sniper", "OnBeginPressed");
@@ -80,18 +73,18 @@ public class SniperTests : IDisposable
     [Fact]
     public void DragAimsZoomNarrowsTheViewAndAnEmptyClipReloads()
     {
-        var look = Sniper(3);
+        var look = Sniper(4);
         Commands.Run("drag 30 -10");
         Assert.Equal(30, look.transform.localEulerAngles.y, 1);
         Assert.Equal(10, look.transform.localEulerAngles.x, 1);
         Game.Press("Sniper", "ToggleZoom");
         Assert.True(look.camera.fieldOfView < 60);
-        Assert.True(Commands.Find("ZoomScope").activeSelf);
+        Assert.True(Commands.Find("zoomScope").activeSelf);
         Commands.Run("drag 10 0");
         Assert.Equal(35, look.transform.localEulerAngles.y, 1);
         Game.Press("Sniper", "ToggleZoom");
         Assert.Equal(60, look.camera.fieldOfView);
-        Assert.False(Commands.Find("ZoomScope").activeSelf);
+        Assert.False(Commands.Find("zoomScope").activeSelf);
 
         for (int shot = 1; shot <= 5; shot++)
         {
@@ -113,20 +106,20 @@ public class SniperTests : IDisposable
     [Fact]
     public void AHeadShotKillsWhatTakesTwoBodyShotsAndEachKillCounts()
     {
-        var look = Sniper(3);
+        var look = Sniper(4);
         var seen = new HashSet<EnemyScript>();
         int headShots = Constants.HeadShots;
         Shoot(look, Next(seen), 2.3f);
         Assert.Equal(headShots + 1, Constants.HeadShots);
         Assert.Equal(5, LMC.g_enemyUnitsRemaining);
-        Assert.Equal("1/6", Text("EnemyCount"));
+        Assert.Equal("1/6", Text("txtEnemyCount"));
 
         var unit = Next(seen);
         Shoot(look, unit, 1);
         Assert.Equal(5, LMC.g_enemyUnitsRemaining);
         Shoot(look, unit, 1);
         Assert.Equal(4, LMC.g_enemyUnitsRemaining);
-        Assert.Equal("2/6", Text("EnemyCount"));
+        Assert.Equal("2/6", Text("txtEnemyCount"));
         Assert.Equal(2, Constants.getLevelKP());
         Assert.Equal(headShots + 1, Constants.HeadShots);
     }
@@ -134,7 +127,7 @@ public class SniperTests : IDisposable
     [Fact]
     public void TheLevelCompletesOnceEveryUnitOfTheWaveIsKilled()
     {
-        var look = Sniper(3);
+        var look = Sniper(4);
         var seen = new HashSet<EnemyScript>();
         for (int kill = 1; kill <= 6; kill++)
         {
@@ -146,9 +139,10 @@ public class SniperTests : IDisposable
             Shoot(look, Next(seen), 2.3f);
         }
         Game.Wait(12);
-        Assert.True(Commands.Find("LevelWinFail").activeSelf);
+        Assert.True(Commands.Find("LevelFailComplete").activeSelf);
         Assert.False(Constants.isGameOver);
-        Assert.True(Commands.Find("LevelWinFail/WinTitle").activeSelf);
+        Assert.True(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
+        Assert.Equal("+6", Text("earnedKP"));
         Game.Wait(10);
         Assert.Empty(Units());
     }
@@ -156,7 +150,7 @@ public class SniperTests : IDisposable
     [Fact]
     public void EnemyRocketsHurtThePlayerButNotWhileTheShieldIsUp()
     {
-        var look = Sniper(3);
+        var look = Sniper(4);
         var seen = new HashSet<EnemyScript>();
         EnemyScript unit;
         while (!((unit = Next(seen)) is EnemyCommandoScript)) Shoot(look, unit, 2.3f);
@@ -175,14 +169,14 @@ public class SniperTests : IDisposable
     [Fact]
     public void EscortUnitsThatReachTheirExitAreCountedAndTheThirdEscapeLoses()
     {
-        Sniper(4);
+        Sniper(5);
         while (LMC.g_enemiesEscaped < 1) Game.Wait(0.1f);
-        Assert.Equal("Escaped(1/3)", Text("EscapeCount"));
+        Assert.Equal("Escaped(1/3)", Text("txtEscapeCount"));
         Assert.False(Constants.isGameOver);
         while (LMC.g_enemiesEscaped < 3) Game.Wait(0.1f);
-        Assert.Equal("Escaped(3/3)", Text("EscapeCount"));
+        Assert.Equal("Escaped(3/3)", Text("txtEscapeCount"));
         Assert.Equal(0, HealthManager.HealthValue);
         Assert.True(Constants.isGameOver);
-        Assert.True(Commands.Find("LevelWinFail").activeSelf);
+        Assert.True(Commands.Find("LevelFailComplete").activeSelf);
     }
 }
