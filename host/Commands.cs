@@ -32,15 +32,22 @@ public static class Commands
                 Engine.Leave(Find(words[1]), Find(words[2]));
                 Engine.Frame();
                 return "";
-            case "sight":
-                Engine.Sight(Find(words[1]), words.Length > 2 ? Find(words[2]) : null);
-                Engine.Frame();
-                return "";
             case "stick":
                 var culture = System.Globalization.CultureInfo.InvariantCulture;
                 var joystick = UnityEngine.Object.FindObjectOfType<CNJoystick>();
                 if (joystick == null) throw new ArgumentException("no joystick in this scene");
                 joystick.Drag(new Vector3(float.Parse(words[1], culture), float.Parse(words[2], culture), 0));
+                Engine.Frame();
+                return "";
+            case "drag":
+                var invariant = System.Globalization.CultureInfo.InvariantCulture;
+                Vector3 from = Input.mousePosition, by = new Vector3(float.Parse(words[1], invariant), float.Parse(words[2], invariant), 0);
+                for (int i = 0; i <= 10; i++)
+                {
+                    Engine.HoldMouse(true, from + by * (i / 10f));
+                    Engine.Frame();
+                }
+                Engine.HoldMouse(false, from + by);
                 Engine.Frame();
                 return "";
             case "pause":

@@ -6,7 +6,8 @@ public static partial class Scenes
 {
     // "GameplayTutorial" (the result screen puts it away by that name): its text panel, the hint arrows and the turret
     // monitor that its steps show, the HUD's zoom button (it zooms the camera), the encounter zones along the trail (the
-    // first in play; the tutorial puts the next two in play) and its target tanks, the level's Enemy1..3.
+    // first in play; the tutorial puts the next two in play) and its target tanks, the level's Enemy1..3, each with a
+    // body (a box on its hull) that the turret's aim meets.
     static void GameplayTutorial(Transform fireButton, Camera camera)
     {
         if (Application.loadedLevelName != "LevelScene1") return;
@@ -46,8 +47,14 @@ public static partial class Scenes
         tutorial.TankEncounter3 = zones[3].transform;
         zones[1].gameObject.SetActive(false);
         zones[2].gameObject.SetActive(false);
-        tutorial.Tank1 = GameObject.Find("Enemy1").transform;
-        tutorial.Tank2 = GameObject.Find("Enemy2").transform;
-        tutorial.Tank3 = GameObject.Find("Enemy3").transform;
+        Transform[] tanks = new Transform[3];
+        for (int i = 0; i < tanks.Length; i++)
+        {
+            tanks[i] = GameObject.Find("Enemy" + (i + 1)).transform;
+            Add<BoxCollider>("Body", tanks[i].parent).size = new Vector3(4, 3, 6);
+        }
+        tutorial.Tank1 = tanks[0];
+        tutorial.Tank2 = tanks[1];
+        tutorial.Tank3 = tanks[2];
     }
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
             // The scripts still in play go off first, as on quitting, so they leave the static events they joined.
             foreach (GameObject go in Live().Where(g => g.transform.parent == null && g.activeInHierarchy)) ActiveChanged(go, false);
             foreach (GameObject go in objects) go.destroyed = true;
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear(); sights.Clear();
+            objects.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
             pendingLevel = null; placed = null;
             Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0; Time.frameCount = 0; Time.timeScale = 1;
             Application.loadedLevelName = null;
@@ -496,30 +496,10 @@ namespace UnityEngine
             foreach (Component c in b.components.ToList()) Call(c, "OnTriggerExit", a.GetComponent<Collider>());
         }
 
-        static readonly Dictionary<GameObject, GameObject> sights = new Dictionary<GameObject, GameObject>();
-
-        /// <summary>Physics is not simulated: from now on a ray cast from from's place or one of its parts' meets seen
-        /// (its collider), while seen is in play; null: it meets nothing.</summary>
-        public static void Sight(GameObject from, GameObject seen) { sights[from] = seen; }
-
-        internal static bool Seen(Vector3 origin, out RaycastHit hit)
-        {
-            hit = default(RaycastHit);
-            foreach (KeyValuePair<GameObject, GameObject> sight in sights)
-            {
-                GameObject seen = sight.Value;
-                if (sight.Key.destroyed || seen == null || seen.destroyed || !seen.activeInHierarchy || seen.collider == null) continue;
-                if (!sight.Key.GetComponentsInChildren<Transform>(true).Any(t => Vector3.Distance(t.position, origin) < 1e-3f)) continue;
-                hit.collider = seen.collider;
-                hit.point = seen.transform.position;
-                hit.distance = Vector3.Distance(origin, hit.point);
-                return true;
-            }
-            return false;
-        }
-
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void PressMouse(int button, Vector3 position) { Input.PressMouse(button, position); }
+        /// <summary>Holds the left button down at that position (a finger on the screen), or lets it go there.</summary>
+        public static void HoldMouse(bool down, Vector3 position) { Input.Hold(down, position); }
 
         /// <summary>The app goes to the background (paused) or comes back: OnApplicationPause to every active script.</summary>
         public static void Pause(bool paused)

@@ -18,6 +18,15 @@ public class TutorialTests
         return Game.Get<TextMesh>("GameplayTutorial/TutorialPanel/TutorialText").text.Replace("\n", " ");
     }
 
+    /// <summary>Swings the turret right until the aim locks on the step's tank (the step then holds it) and gives the
+    /// next step's text.</summary>
+    static string Aim()
+    {
+        string text = Step("stick 1 0", 7);
+        Commands.Run("stick 0 0");
+        return text;
+    }
+
     static void Kill(string enemy)
     {
         for (int shot = 0; shot < 3; shot++)
@@ -40,7 +49,7 @@ public class TutorialTests
         Assert.Equal("Swipe across screen and HOLD to rotate turret around and target enemy robots", Step("trigger PlayerTank TankEncounter0"));
         Assert.True(Tank3DGamePlayTutorial.HaltMovement);
         Assert.False(Tank3DGamePlayTutorial.HaltTurning);
-        Assert.Equal("Hit fire button after aiming properly to eliminate enemy robot", Step("sight PlayerTank Enemy1"));
+        Assert.Equal("Hit fire button after aiming properly to eliminate enemy robot", Aim());
         Assert.True(Shown("FireButton"));
 
         Kill("Enemy1");
@@ -49,14 +58,13 @@ public class TutorialTests
         Assert.Equal("Great! now try targeting farther enemy robots by swiping left", Step("trigger PlayerTank TankEncounter2"));
         Assert.True(Tank3DGamePlayTutorial.HaltMovement);
         Assert.Equal("Swipe joystick to the left to rotate turret", Step("press ZoomButton OnClick"));
-        Assert.Equal("Aim and hit fire button to eliminate enemy robot", Step("sight PlayerTank Enemy2"));
+        Assert.Equal("Aim and hit fire button to eliminate enemy robot", Aim());
         Assert.True(Shown("FireButton"));
 
         Kill("Enemy2");
         Assert.Equal("Great Soldier! Now Eliminate the remaining robot as well by aiming and hiting Firing Button", Step("wait 0"));
         Assert.False(Tank3DGamePlayTutorial.HaltMovement);
         Assert.True(Shown("FireButton"));
-        Commands.Run("sight PlayerTank Enemy3");
         Kill("Enemy3");
         Game.Wait(2);
         Assert.False(Shown("GameplayTutorial/TutorialPanel"));
@@ -80,10 +88,11 @@ public class TutorialTests
         Game.Wait(1);
         Assert.Equal(right, turret.eulerAngles.y, 1);
 
-        Commands.Run("sight PlayerTank Enemy1");
+        Aim();
+        float locked = turret.eulerAngles.y;
         Commands.Run("stick 1 0");
         Game.Wait(1);
-        Assert.Equal(right, turret.eulerAngles.y, 1);
+        Assert.Equal(locked, turret.eulerAngles.y, 1);
     }
 
     [Fact]
