@@ -33,6 +33,7 @@ public static partial class Scenes
         player.guns = look.Guns;
         player.HUDItems = hud.hudItems;
         player.GameItems = hud.gameItems;
+        DialogTutorial(hud, player);
         player.shield = Add<Transform>("Shield", player.transform).gameObject;
         player.shield.transform.localScale = Vector3.zero;
 

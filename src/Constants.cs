@@ -171,6 +171,8 @@ public static class Constants
     public static int kill_count_copter;
     public static int totalSpawn;
     public static bool ZoomPressed;
+    // The dialog tutorial's awaited actions: the zoom control pressed to zoom back out, a shot fired, a dragon's attack.
+    public static bool ZoomControllerPressed, PlayerHasFired, FlyingDragonAttackStart, FireDragonAttackStart;
     public static bool isGotHit;
 
     /// <summary>The kill points earned so far on the level being played: one a unit killed.</summary>

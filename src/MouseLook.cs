@@ -413,6 +413,7 @@ public class MouseLook : MonoBehaviour
 			LeanTween.moveLocalY(Guns,0,0.01f);
 			currentSensitivity = noZoomSensitivity;
 			isZoomed = false;
+			Constants.ZoomControllerPressed = true;
 			camera.fieldOfView = defaultFOV;
 			hud.aim.SetActive(true);
 			hud.zoomScope.SetActive(false);
@@ -631,6 +632,7 @@ public class MouseLook : MonoBehaviour
 						isDown = true;
 						canFire = false;
 						Constants.Bullet_Fired++;
+						Constants.PlayerHasFired = true;
 						if (currentMuzzle != null) {
 							StartCoroutine(animateMuzzle());
 						}

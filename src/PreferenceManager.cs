@@ -180,6 +180,8 @@ public static class PreferenceManager
     public static int getAirGunRate4() { return PlayerPrefs.GetInt(GUN_RATE + 4, 0); }
     public static bool getLevel3TutorialShowin() { return GetFlag(LEVEL3_TUTORIAL, false); }
     public static bool getLevel5TutorialShowin() { return GetFlag(LEVEL5_TUTORIAL, false); }
+    public static void setLevel3TutorialShown() { SetFlag(LEVEL3_TUTORIAL, true); }
+    public static void setLevel5TutorialShown() { SetFlag(LEVEL5_TUTORIAL, true); }
     private const string GUN_RATE = "GUN_RATE_";
     private const string LEVEL3_TUTORIAL = "LEVEL3_TUTORIAL_SHOWN";
     private const string LEVEL5_TUTORIAL = "LEVEL5_TUTORIAL_SHOWN";

@@ -122,11 +122,13 @@ public class TutorialScript : MonoBehaviour {
 
 	void OnEnable()
 	{
-		
+		HudScript.OnShieldPressed += OnAirStrikePressed;
+		HudScript.OnRefillBtnPressed += OnRefillPressed;
+		if (!PreferenceManager.getGameTutorialShowin())
+			ShowWelcome();
 	}
 	void OnDisable()
 	{
-		// Only unsubscriptions exist here; the shown OnEnable adds none.
 		HudScript.OnShieldPressed -= OnAirStrikePressed;
 		HudScript.OnRefillBtnPressed -=OnRefillPressed;
 	}
@@ -240,6 +242,7 @@ public class TutorialScript : MonoBehaviour {
 	{
 		hud.onPauseNo();
 		ShootAgainDialogue.SetActive(false);
+		spawnEnemiesForTutorial();
 	}
 
 	public void OnLevel3WarningPressed()

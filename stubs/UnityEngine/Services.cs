@@ -32,9 +32,10 @@ namespace UnityEngine
         internal static void Press(KeyCode key) { keys[key] = Time.frameCount + 1; }
         internal static void PressMouse(int button, Vector3 position) { buttons[button] = Time.frameCount + 1; mousePosition = position; }
         internal static void Clear() { keys.Clear(); buttons.Clear(); held = false; }
-        // The left button held down (a finger on the screen) until let go, wherever the pointer is moved meanwhile.
+        // The left button held down (a finger on the screen) until let go, wherever the pointer is moved meanwhile;
+        // letting go is the button's up on the next frame.
         static bool held;
-        internal static void Hold(bool down, Vector3 position) { held = down; mousePosition = position; }
+        internal static void Hold(bool down, Vector3 position) { if (held && !down) buttons[0] = Time.frameCount; held = down; mousePosition = position; }
 
         static bool At(int? frame, int offset) { return frame.HasValue && Time.frameCount == frame.Value + offset; }
         static int? Of<T>(Dictionary<T, int> d, T k) { int f; return d.TryGetValue(k, out f) ? f : (int?)null; }

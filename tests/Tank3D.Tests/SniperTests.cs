@@ -10,7 +10,7 @@ public class SniperTests
 {
     static MouseLook Sniper(int level)
     {
-        Game.Menu();
+        Game.Menu(PreferenceManager.setGameTutorialShown);
         Constants.CURRENT_EPISODE = 1;
         Constants.Selected_Level = level;
         Application.LoadLevel("LevelScene" + level);
@@ -53,6 +53,7 @@ public class SniperTests
     public void SniperLevelOfTheMissionGridSpawnsItsWaveOverTheLevelTime()
     {
         MissionTests.ToMissionScreen(3, xp: 600);
+        PreferenceManager.setGameTutorialShown();
         Game.Press("Level4", "OnSerialHuntPressed");
         Game.Press("MainMenu", "OnPlayButtonPressed");
         Assert.Contains("LevelScene4", Game.Wait(12));

@@ -136,4 +136,65 @@ public class TutorialTests
         Game.Wait(0.1f);
         Assert.False(Shown("GameplayTutorial"));
     }
+
+    /// <summary>Starts sniper level 4 from the menu with 1000 gold (a refill costs one) and presses Begin.</summary>
+    static void SniperLevel(bool tutorialShown = false)
+    {
+        Game.Menu(() => { if (tutorialShown) PreferenceManager.setGameTutorialShown(); });
+        Game.Press("TestPanel", "AddGold");
+        // What the sniper's earlier zooms and shots in this test process left; a started game has them clear.
+        Constants.ZoomPressed = Constants.ZoomControllerPressed = Constants.PlayerHasFired = false;
+        Constants.CURRENT_EPISODE = 1;
+        Constants.Selected_Level = 4;
+        Application.LoadLevel("LevelScene4");
+        Game.Wait(0.1f);
+        Game.Press("Sniper", "OnBeginPressed");
+        Game.Wait(1);
+    }
+
+    /// <summary>Does what the dialog waits for; true when it went and the next one came up (after wait seconds).</summary>
+    static bool Next(string dialog, string line, string next, float wait)
+    {
+        bool was = Shown(dialog);
+        Commands.Run(line);
+        Game.Wait(wait);
+        return was && !Shown(dialog) && Shown(next);
+    }
+
+    [Fact]
+    public void DialogTutorialOpensEachDialogOnTheAwaitedActionAndEndsMarkedShown()
+    {
+        SniperLevel();
+        var welcome = Game.Get<AnimateTweenUsingPositionArray>("welcomeDialog");
+        Assert.True(Game.Shown(welcome));
+        Assert.Equal(0, Time.timeScale);
+        Game.Press("Hud/TutorialPanel", "OnWelcomeContinuePressed");
+        Game.Wait(2.1f);
+        Assert.False(Game.Shown(welcome));
+        Assert.True(Next("moveDialog", "press Hud/TutorialPanel OnTouchContinuePressed", "navigationDialogue", 2.1f));
+        Assert.True(Next("navigationDialogue", "drag 10 0", "ZoomDialogue", 1.6f));
+        Assert.True(Next("ZoomDialogue", "press Sniper ToggleZoom", "ZoomInOutDialogue", 0.6f));
+        Assert.True(Next("ZoomInOutDialogue", "press Sniper ToggleZoom", "FireDialogue", 1.1f));
+        Assert.True(Next("FireDialogue", "key Space", "ShootAgainDialogue", 0.6f));
+        Assert.True(Next("ShootAgainDialogue", "press Hud/TutorialPanel onShootAgainPressed", "airstrikeDialog", 5.1f));
+        Assert.True(Next("airstrikeDialog", "press Hud/TutorialPanel OnAirstrikeContinuePressed", "airstrikeArrow", 0));
+        Assert.True(Next("airstrikeArrow", "press Hud OnInvulPressed", "refillDialog", 8.1f));
+        Assert.True(Next("refillDialog", "press Hud/TutorialPanel OnRefillContinuePressed", "refillArrow", 0));
+        Assert.True(Next("refillArrow", "press Hud OnPowerUpBtnPressed", "instructionArrow", 10.1f));
+        Assert.False(PreferenceManager.getGameTutorialShowin());
+        Assert.True(Next("instructionArrow", "press Hud/TutorialPanel OnRojerThat", "tutorialCompleteDialog", 3.1f));
+        Assert.True(PreferenceManager.getGameTutorialShowin());
+        Game.Press("Hud/TutorialPanel", "onTutorialContinuePressed");
+        Assert.False(Shown("Hud/TutorialPanel"));
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void OnceShownTheDialogTutorialDoesNotWelcomeAgain()
+    {
+        SniperLevel(tutorialShown: true);
+        Assert.True(Shown("Hud/TutorialPanel"));
+        Assert.False(Game.Shown(Game.Get<AnimateTweenUsingPositionArray>("welcomeDialog")));
+        Assert.Equal(1, Time.timeScale);
+    }
 }
