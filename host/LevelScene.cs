@@ -36,6 +36,8 @@ public static partial class Scenes
         var player = Add<HealthController>("PlayerTank");
         player.tag = "PlayerTank";
         player.damage = 20;
+        // The tank's body, which the enemy tanks' rays meet (their sight of it, their route past it).
+        player.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 3, 7);
         player.HealthBarSlider = Add<Transform>("Slider", Add<Transform>("HealthBar", player.transform)).gameObject;
         player.gameObject.AddComponent<TankParticleEffectsController>();
         var bot = player.gameObject.AddComponent<BotControl>();
@@ -336,9 +338,9 @@ public static partial class Scenes
         flyer.ReloadTime = 5;
     }
 
-    // Enemy<i> on its hull: the hull drives on its agent and fires the turret's launcher, the AI rides on the
-    // tagged enemy (the second is told to hide) and the aim's "follow" point moves to the hull, whose flag shows a
-    // rival country.
+    // Enemy<i> on its hull: the hull drives on its agent and fires the turret's launcher (a rocket deals twice its
+    // 5), the AI rides on the tagged enemy (the second is told to hide) and the aim's "follow" point moves to the
+    // hull, whose flag shows a rival country.
     static void EnemyTank(int i)
     {
         Transform enemy = GameObject.Find("Enemy" + i).transform;
@@ -347,7 +349,9 @@ public static partial class Scenes
         enemy.SetParent(hull.transform);
         enemy.Find("follow").SetParent(hull.transform, false);
         var turret = Add<Transform>("Turret", hull.transform);
-        hull.gameObject.AddComponent<EnemyBotControl>()._Rocket = new[] { Launcher("Launcher", turret) };
+        var launcher = Launcher("Launcher", turret);
+        launcher.damage = 5;
+        hull.gameObject.AddComponent<EnemyBotControl>()._Rocket = new[] { launcher };
         var ai = enemy.gameObject.AddComponent<EnemyTankAI>();
         ai.turret = turret.gameObject;
         ai._Diff_Level = i;

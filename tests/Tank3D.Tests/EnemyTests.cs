@@ -42,11 +42,14 @@ public class EnemyTests
         Assert.Equal(player.x, ring.x, 3);
         Assert.InRange(player.z - ring.z, tank.TargetPosNearBound, tank.TargetPosFarBound);
 
+        // The player's tank stands on its way there, so within a second it takes another ring point.
+        Vector3[] safe = UnityEngine.Object.FindObjectsOfType<SafePoints>().Select(p => p.transform.position).ToArray();
+        Assert.True(WaitFor(() => hull.destination != ring, 1.1f));
+        Assert.DoesNotContain(hull.destination, safe);
+
         // Told to hide, it heads for a safe point on arriving, once.
         Assert.True(tank.Hide);
-        Vector3[] safe = UnityEngine.Object.FindObjectsOfType<SafePoints>().Select(p => p.transform.position).ToArray();
-        Assert.True(WaitFor(() => hull.destination != ring, 60));
-        Assert.Contains(hull.destination, safe);
+        Assert.True(WaitFor(() => safe.Contains(hull.destination), 60));
         Assert.False(tank.Hide);
 
         Game.Get<HealthController>("Enemy2").getHitWithDamage(1000);
@@ -54,6 +57,20 @@ public class EnemyTests
         Vector3 dead = hull.transform.position;
         Game.Wait(10);
         Assert.Equal(dead, hull.transform.position);
+    }
+
+    [Fact]
+    public void EnemyTanksTurnTheirTurretToThePlayerAndFireShellsThatHurtIt()
+    {
+        Transform player = Level();
+        Transform launcher = Commands.Find("EnemyTank1/Turret/Launcher").transform;
+        Assert.True(WaitFor(() => Shots("EnemyTank1/Turret/Launcher") == 1, 10));
+        Assert.InRange(Vector3.Angle(launcher.forward, player.position - launcher.position), 0f, 2f);
+
+        // The launcher deals 5, a rocket twice that.
+        GameObject shell = Engine.Objects().Single(g => g.name == "EnemyShell(Clone)" && g.transform.position == launcher.position);
+        Engine.Hit(shell, player.gameObject, false);
+        Assert.Equal(90, player.GetComponent<HealthController>().health);
     }
 
     [Fact]
