@@ -479,21 +479,22 @@ namespace UnityEngine
         /// <summary>Delivers a collision, or a trigger when trigger is set, between two objects to both of them.</summary>
         public static void Hit(GameObject a, GameObject b, bool trigger)
         {
-            Deliver(a, b, trigger);
-            Deliver(b, a, trigger);
-        }
-
-        static void Deliver(GameObject to, GameObject other, bool trigger)
-        {
-            object arg = trigger ? (object)other.GetComponent<Collider>() : new Collision(other);
-            foreach (Component c in to.components.ToList()) Call(c, trigger ? "OnTriggerEnter" : "OnCollisionEnter", arg);
+            string message = trigger ? "OnTriggerEnter" : "OnCollisionEnter";
+            Deliver(a, b, message);
+            Deliver(b, a, message);
         }
 
         /// <summary>Delivers the end of a trigger contact (OnTriggerExit) between two objects to both of them.</summary>
         public static void Leave(GameObject a, GameObject b)
         {
-            foreach (Component c in a.components.ToList()) Call(c, "OnTriggerExit", b.GetComponent<Collider>());
-            foreach (Component c in b.components.ToList()) Call(c, "OnTriggerExit", a.GetComponent<Collider>());
+            Deliver(a, b, "OnTriggerExit");
+            Deliver(b, a, "OnTriggerExit");
+        }
+
+        static void Deliver(GameObject to, GameObject other, string message)
+        {
+            object arg = message == "OnCollisionEnter" ? new Collision(other) : (object)other.GetComponent<Collider>();
+            foreach (Component c in to.components.ToList()) Call(c, message, arg);
         }
 
         public static void PressKey(KeyCode key) { Input.Press(key); }

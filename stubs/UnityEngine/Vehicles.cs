@@ -40,8 +40,7 @@ namespace UnityEngine
 
         internal void Step(float deltaTime)
         {
-            float left = remainingDistance;
-            if (left > stoppingDistance) transform.position += (destination - transform.position) / left * Mathf.Min(speed * deltaTime, left);
+            if (remainingDistance > stoppingDistance) transform.position = Vector3.MoveTowards(transform.position, destination, speed * deltaTime);
         }
     }
 
