@@ -33,15 +33,13 @@ public static class Commands
                 Engine.Frame();
                 return "";
             case "stick":
-                var culture = System.Globalization.CultureInfo.InvariantCulture;
                 var joystick = UnityEngine.Object.FindObjectOfType<CNJoystick>();
                 if (joystick == null) throw new ArgumentException("no joystick in this scene");
-                joystick.Drag(new Vector3(float.Parse(words[1], culture), float.Parse(words[2], culture), 0));
+                joystick.Drag(new Vector3(Number(words[1]), Number(words[2]), 0));
                 Engine.Frame();
                 return "";
             case "drag":
-                var invariant = System.Globalization.CultureInfo.InvariantCulture;
-                Vector3 from = Input.mousePosition, by = new Vector3(float.Parse(words[1], invariant), float.Parse(words[2], invariant), 0);
+                Vector3 from = Input.mousePosition, by = new Vector3(Number(words[1]), Number(words[2]), 0);
                 for (int i = 0; i <= 10; i++)
                 {
                     Engine.HoldMouse(true, from + by * (i / 10f));
@@ -56,7 +54,7 @@ public static class Commands
                 Engine.Frame();
                 return "";
             case "wait":
-                Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                Engine.Run(Number(words[1]));
                 return "";
             case "show":
                 return words.Length > 1 ? ShowObject(Find(string.Join(" ", words.Skip(1)))) : ShowScene();
@@ -64,6 +62,8 @@ public static class Commands
                 return "unknown command: " + words[0] + "\n";
         }
     }
+
+    static float Number(string word) { return float.Parse(word, System.Globalization.CultureInfo.InvariantCulture); }
 
     /// <summary>The live object of that name, active or not (a path a/b/c reaches a child).</summary>
     public static GameObject Find(string name)
