@@ -64,7 +64,7 @@ public static partial class Scenes
         Barrels();
         PowerUps(prefabs, player);
         OpeningCutScene(prefabs, camera);
-        EnemyUnits();
+        EnemyUnits(prefabs);
         Keyboard(prefabs, player, bot);
         Hud(player);
         GameplayTutorial(fire.transform, camera);
@@ -80,7 +80,7 @@ public static partial class Scenes
 
     // An enemy the battle counts: tagged, in sight of the player's turret, with a health bar (and the aim sprite
     // beside it), the "follow" point that the aim locks on and the AIController child that a hit consults.
-    static void Enemy(string name, Vector3 position)
+    static GameObject Enemy(string name, Vector3 position)
     {
         var enemy = Add<HealthController>(name);
         enemy.tag = "EnemyTank";
@@ -93,6 +93,7 @@ public static partial class Scenes
         Add<Transform>("Aim", bar);
         Add<Transform>("follow", enemy.transform);
         Add<AIController>("AIController", enemy.transform);
+        return enemy.gameObject;
     }
 
     // A barrel group that a tank or a rocket sets off in a chain, and the effects manager whose BarrelExplosion (a
@@ -174,7 +175,6 @@ public static partial class Scenes
         wreck.SmokeEffect = smoke;
         wreck.destroyAfterTime = 7.5f;
         return wreck.gameObject;
-    
     }
 
     // The keyboard's tank: the arrows drive the tracks' wheels, A and D turn the turret, Space fires the turret's
@@ -260,9 +260,9 @@ public static partial class Scenes
     // The enemy units: the three enemies become tanks on their hulls (agent, rocket turret, the AI that the
     // difficulty manager tunes, the rival's flag), with safe points to hide at; a SAM site, a land turret, a
     // wandering and a patrolling ship, a helicopter, a jeep, and three robots that the battle counts as enemies.
-    static void EnemyUnits()
+    static void EnemyUnits(Transform prefabs)
     {
-        enemyShell = Add<ConstantForce>("EnemyShell", Commands.Find("Prefabs").transform);
+        enemyShell = Add<ConstantForce>("EnemyShell", prefabs);
         enemyShell.gameObject.AddComponent<RocketScript>();
         enemyShell.tag = "Rocket";
 
@@ -364,8 +364,7 @@ public static partial class Scenes
     // A robot: an enemy as the battle counts it, walking on its agent at its stride's pace.
     static GameObject Robot(string name, Vector3 position)
     {
-        Enemy(name, position);
-        GameObject robot = GameObject.Find(name);
+        GameObject robot = Enemy(name, position);
         robot.AddComponent<NavMeshAgent>().speed = 1.5f;
         return robot;
     }
