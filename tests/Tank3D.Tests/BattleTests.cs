@@ -14,9 +14,7 @@ public class BattleTests : IDisposable
 
     static HealthController Level(int level = 1)
     {
-        Game.Start();
-        Application.LoadLevel("LevelScene" + level);
-        Game.Wait(0.1f);
+        Game.Level(level, 0.1f);
         Assert.Equal("LevelScene" + level, Application.loadedLevelName);
         return Game.Get<HealthController>("PlayerTank");
     }
@@ -66,8 +64,6 @@ public class BattleTests : IDisposable
     }
 
     static float Bar(string name) { return Commands.Find("HudItems/" + name).transform.localScale.x; }
-
-    static string Text(string name) { return Game.Get<TextMesh>(name).text; }
 
     static T[] Spawned<T>(string prefab) where T : Component
     {
@@ -174,13 +170,13 @@ public class BattleTests : IDisposable
     {
         Mission(2);
         int enemies = Enemies().Length;
-        Assert.Equal("0/" + enemies, Text("txtEnemyCount"));
+        Assert.Equal("0/" + enemies, Game.Text("txtEnemyCount"));
         Assert.Equal(0f, Bar("enemiesKilledBar"));
         Assert.Equal(1f, Bar("HealthBar"));
 
         Rockets("Enemy1");
         Rockets("PlayerTank", 1);
-        Assert.Equal("1/" + enemies, Text("txtEnemyCount"));
+        Assert.Equal("1/" + enemies, Game.Text("txtEnemyCount"));
         Assert.Equal(1f / enemies, Bar("enemiesKilledBar"), 3);
         Assert.Equal(0.6f, Bar("HealthBar"), 3);
     }
@@ -217,9 +213,9 @@ public class BattleTests : IDisposable
         Assert.Equal(13, ServerPreference.GetGold());
         Assert.Equal(13, Constants.getPlayerCoins());
         Assert.Equal(enemies.Length, ServerPreference.GetKP());
-        Assert.Equal("3", Text("LevelFailComplete/TotalReward"));
-        Assert.Equal("+" + enemies.Length, Text("LevelFailComplete/earnedKP"));
-        Assert.Equal(enemies.Length.ToString(), Text("LevelFailComplete/totalKP"));
+        Assert.Equal("3", Game.Text("LevelFailComplete/TotalReward"));
+        Assert.Equal("+" + enemies.Length, Game.Text("LevelFailComplete/earnedKP"));
+        Assert.Equal(enemies.Length.ToString(), Game.Text("LevelFailComplete/totalKP"));
         Assert.Equal(new Vector3(0, -20, 0), Commands.Find("LevelFailComplete/loadingScreen").transform.localPosition);
     }
 
@@ -233,7 +229,7 @@ public class BattleTests : IDisposable
         Assert.False(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
         Assert.Equal(10, ServerPreference.GetGold());
         Assert.Equal(0, ServerPreference.GetKP());
-        Assert.Equal("0", Text("LevelFailComplete/TotalReward"));
+        Assert.Equal("0", Game.Text("LevelFailComplete/TotalReward"));
     }
 
     [Fact]
@@ -289,7 +285,7 @@ public class BattleTests : IDisposable
         Game.Press("Hud", "OnHealthBtnPressed");
         Assert.Equal(100f, HealthManager.HealthValue);
         Assert.Equal(3, ServerPreference.GetGold());
-        Assert.Equal("3", Text("HudItems/txtCoin"));
+        Assert.Equal("3", Game.Text("HudItems/txtCoin"));
     }
 
     // Each level's gold is paid on its first win only; a contract earns no level bonus (its level is -1), and the first
@@ -307,7 +303,7 @@ public class BattleTests : IDisposable
             foreach (string enemy in Enemies()) Rockets(enemy);
             Game.Wait(6);
             Assert.Equal(13, ServerPreference.GetGold());
-            Assert.Equal(mission == 0 ? "3" : "0", Text("LevelFailComplete/TotalReward"));
+            Assert.Equal(mission == 0 ? "3" : "0", Game.Text("LevelFailComplete/TotalReward"));
         }
     }
 

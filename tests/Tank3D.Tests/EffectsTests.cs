@@ -8,13 +8,6 @@ using Xunit;
 /// holds them, else placed through the engine stand-in as a level scene holds them.</summary>
 public class EffectsTests
 {
-    static void Level(int level)
-    {
-        Game.Start();
-        Application.LoadLevel("LevelScene" + level);
-        Engine.Frame();
-    }
-
     static int Count(string name) { return Engine.Objects().Count(g => g.name == name); }
 
     static GameObject Make(string name, Transform parent = null, string tag = "Untagged")
@@ -53,7 +46,7 @@ public class EffectsTests
     [Fact]
     public void OpeningCutSceneWrecksTheNearestTanksThenHandsOverAfter18Seconds()
     {
-        Level(1);
+        Game.Level(1, Engine.FrameTime);
         var scene = Game.Get<Cinematics>("Cinematics");
         var far = (GameObject)UnityEngine.Object.Instantiate(scene.Tanks[1], new Vector3(0, 0, 900), Quaternion.identity);
         scene.Tanks = new[] { far }.Concat(scene.Tanks).ToArray();
@@ -83,7 +76,7 @@ public class EffectsTests
     [Fact]
     public void APowerUpTouchedIsAppliedAndReclaimedAndOneLeftAgesOut()
     {
-        Level(2);
+        Game.Level(2, Engine.FrameTime);
         int shields = 0;
         Action picked = () => shields++;
         PowerUpManager.OnShiledPickedEvent += picked;
@@ -108,7 +101,7 @@ public class EffectsTests
     [Fact]
     public void PowerUpsActOnTheTankAndTheTimedOnesWearOff()
     {
-        Level(2);
+        Game.Level(2, Engine.FrameTime);
         Game.Wait(0.1f);
         var tank = Game.Get<HealthController>("PlayerTank");
         var powers = tank.GetComponent<PowerUpManager>();
@@ -134,7 +127,7 @@ public class EffectsTests
     [Fact]
     public void ATankHittingABarrelSetsItsGroupOffInAChain()
     {
-        Level(1);
+        Game.Level(1, Engine.FrameTime);
         Game.Wait(0.1f);
         var group = Game.Get<ExplosionManager>("Barrels");
         Commands.Run("hit PlayerTank Barrels/Barrel2");

@@ -48,4 +48,14 @@ public static class Game
     public static void Press(string obj, string method) { Commands.Run("press " + obj + " " + method); }
 
     public static T Get<T>(string obj) where T : Component { return Commands.Find(obj).GetComponent<T>(); }
+
+    public static string Text(string obj) { return Get<TextMesh>(obj).text; }
+
+    /// <summary>A fresh start straight into a level scene, run for that many seconds.</summary>
+    public static void Level(int level, float seconds)
+    {
+        Start();
+        Application.LoadLevel("LevelScene" + level);
+        Wait(seconds);
+    }
 }

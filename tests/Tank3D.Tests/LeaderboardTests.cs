@@ -32,26 +32,24 @@ public class LeaderboardTests : IDisposable
         return (double)typeof(LeaderboardViewHandler).GetField("remaningSecs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(board);
     }
 
-    static string Text(string obj) { return Game.Get<TextMesh>(obj).text; }
-
     [Fact]
     public void MenuLoadsTheMonthlyLeaderboard()
     {
         var menu = Game.Menu(() => ServerPreference.AddKP(700));
         WaitFor(() => menu.position.text != "");
         Assert.Equal("TOP\n1%", menu.position.text);
-        Assert.Equal("1 PARTICIPANTS", Text("Leaderboard/participants"));
+        Assert.Equal("1 PARTICIPANTS", Game.Text("Leaderboard/participants"));
         // Bar1 is the anchor; Bar2 is the top 1% bracket's.
         Assert.True(Game.Get<Transform>("Leaderboard/Bar2/Self").gameObject.activeSelf);
-        Assert.Equal("700", Text("Leaderboard/Bar2/Self/KillVal"));
-        Assert.Equal("0", Text("Leaderboard/Bar6/Other/KillVal"));
+        Assert.Equal("700", Game.Text("Leaderboard/Bar2/Self/KillVal"));
+        Assert.Equal("0", Game.Text("Leaderboard/Bar6/Other/KillVal"));
         var board = Game.Get<LeaderboardViewHandler>("Leaderboard");
         Assert.Equal(Constants.MonthlyTimer, Remaining(board), 2.0);
-        string clock = Text("Leaderboard/timer");
+        string clock = Game.Text("Leaderboard/timer");
         Assert.EndsWith(" MINUTES REMAINING.", clock);
         // The clock redraws on the minute of the screen's own start, so two minutes hold a redraw a minute after the load.
         Game.Wait(120);
-        Assert.NotEqual(clock, Text("Leaderboard/timer"));
+        Assert.NotEqual(clock, Game.Text("Leaderboard/timer"));
     }
 
     [Fact]
@@ -80,16 +78,16 @@ public class LeaderboardTests : IDisposable
     {
         Game.Menu();
         var popup = Game.Get<AnimateTweenUsingPositionArray>("rewardPopUp");
-        WaitFor(() => Text("rewardPopUp/Title") != "");
+        WaitFor(() => Game.Text("rewardPopUp/Title") != "");
         Game.Wait(1);
         Assert.True(Game.Shown(popup));
-        Assert.Equal("MONTHLY REWARD", Text("rewardPopUp/Title"));
+        Assert.Equal("MONTHLY REWARD", Game.Text("rewardPopUp/Title"));
         Assert.True(Game.Get<Transform>("rewardPopUp/CashGold").gameObject.activeSelf);
-        Assert.Equal("50", Text("rewardPopUp/CashGold/Gold"));
-        Assert.Equal("5,000", Text("rewardPopUp/CashGold/Cash"));
+        Assert.Equal("50", Game.Text("rewardPopUp/CashGold/Gold"));
+        Assert.Equal("5,000", Game.Text("rewardPopUp/CashGold/Cash"));
         Game.Press("rewardPopUp", "OnOKPressed");
         Game.Wait(1);
-        Assert.Equal("NEW MONTH", Text("rewardPopUp/Title"));
+        Assert.Equal("NEW MONTH", Game.Text("rewardPopUp/Title"));
         Assert.False(Game.Get<Transform>("rewardPopUp/CashGold").gameObject.activeSelf);
         Game.Press("rewardPopUp", "OnOKPressed");
         Game.Wait(1);
@@ -126,10 +124,10 @@ public class LeaderboardTests : IDisposable
         menu.SetupTopBarLeaderboardPosition(brackets);
         Assert.Equal("TOP\n5%", menu.position.text);
         board.SetupLeaderboard(brackets, 9999, null, 3, new List<LeaderBoardNewsBo>());
-        Assert.Equal("5,000", Text("Leaderboard/Bar2/Other/KillVal"));
-        Assert.Equal("3,000", Text("Leaderboard/Bar3/Self/KillVal"));
-        Assert.Equal("500", Text("Leaderboard/Bar5/Other/KillVal"));
-        Assert.Equal("0", Text("Leaderboard/Bar6/Other/KillVal"));
+        Assert.Equal("5,000", Game.Text("Leaderboard/Bar2/Other/KillVal"));
+        Assert.Equal("3,000", Game.Text("Leaderboard/Bar3/Self/KillVal"));
+        Assert.Equal("500", Game.Text("Leaderboard/Bar5/Other/KillVal"));
+        Assert.Equal("0", Game.Text("Leaderboard/Bar6/Other/KillVal"));
         Assert.Equal(-70, Game.Get<Transform>("Leaderboard/Bar2").localPosition.y, 3);
         Assert.Equal(-190, Game.Get<Transform>("Leaderboard/Bar3").localPosition.y, 3);
 
@@ -138,7 +136,7 @@ public class LeaderboardTests : IDisposable
         Assert.Equal("TOP\n100%", menu.position.text);
         board.SetupLeaderboard(brackets, 9999, null, 3, new List<LeaderBoardNewsBo>());
         Assert.False(Game.Get<Transform>("Leaderboard/Bar3/Self").gameObject.activeSelf);
-        Assert.Equal("100", Text("Leaderboard/Bar6/Self/KillVal"));
+        Assert.Equal("100", Game.Text("Leaderboard/Bar6/Self/KillVal"));
         Assert.Equal(-140, Game.Get<Transform>("Leaderboard/Bar3").localPosition.y, 3);
     }
 
@@ -149,9 +147,9 @@ public class LeaderboardTests : IDisposable
         WaitFor(() => menu.position.text != "");
         var board = Game.Get<LeaderboardViewHandler>("Leaderboard");
         board.SetupLeaderboard(new LeaderBoard(), 86460, null, 2, new List<LeaderBoardNewsBo>());
-        Assert.Equal("1 DAYS, 1 MINUTES REMAINING.", Text("Leaderboard/timer"));
+        Assert.Equal("1 DAYS, 1 MINUTES REMAINING.", Game.Text("Leaderboard/timer"));
         board.SetupLeaderboard(new LeaderBoard(), 61, null, 2, new List<LeaderBoardNewsBo>());
-        Assert.Equal("1 MINUTES REMAINING.", Text("Leaderboard/timer"));
+        Assert.Equal("1 MINUTES REMAINING.", Game.Text("Leaderboard/timer"));
         WaitFor(() => Remaining(board) > 0 && Math.Abs(Remaining(board) - Constants.WeeklyTimer) < 1);
     }
 
@@ -163,7 +161,7 @@ public class LeaderboardTests : IDisposable
         var popup = Game.Get<RewardPopupHandler>("rewardPopUp");
         popup.SetUp(new LeaderBoardNewsBo { newscategory = 3, gold = 40 }, () => { });
         Assert.True(Game.Get<Transform>("rewardPopUp/RP").gameObject.activeSelf);
-        Assert.Equal("40", Text("rewardPopUp/RP/RP"));
+        Assert.Equal("40", Game.Text("rewardPopUp/RP/RP"));
         popup.SetUp(new LeaderBoardNewsBo { newscategory = 1, gold = 10, cash = 20, itemid = 4 }, () => { });
         Assert.False(Game.Get<Transform>("rewardPopUp/RP").gameObject.activeSelf);
         Assert.True(Game.Get<Transform>("rewardPopUp/CashGoldGun").gameObject.activeSelf);
@@ -171,6 +169,6 @@ public class LeaderboardTests : IDisposable
         Assert.True(Constants.getIsGunUnLocked(4));
         popup.SetUp(new LeaderBoardNewsBo { newscategory = 1, cash = 300 }, () => { });
         Assert.True(Game.Get<Transform>("rewardPopUp/Cash").gameObject.activeSelf);
-        Assert.Equal("300", Text("rewardPopUp/Cash/Cash"));
+        Assert.Equal("300", Game.Text("rewardPopUp/Cash/Cash"));
     }
 }

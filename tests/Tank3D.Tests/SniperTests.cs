@@ -47,8 +47,6 @@ public class SniperTests
         Game.Press("Guns/Gun1", "EnableFire");
     }
 
-    static string Text(string name) { return Game.Get<TextMesh>(name).text; }
-
     [Fact]
     public void SniperLevelOfTheMissionGridSpawnsItsWaveOverTheLevelTime()
     {
@@ -57,7 +55,7 @@ public class SniperTests
         Game.Press("Level4", "OnSerialHuntPressed");
         Game.Press("MainMenu", "OnPlayButtonPressed");
         Assert.Contains("LevelScene4", Game.Wait(12));
-        Assert.Equal("6", Text("Objective"));
+        Assert.Equal("6", Game.Text("Objective"));
 
         Game.Press("Sniper", "OnBeginPressed");
         Game.Wait(2.9f);
@@ -91,7 +89,7 @@ public class SniperTests
         {
             Commands.Run("key Space");
             Game.Press("Guns/Gun1", "EnableFire");
-            Assert.Equal((5 - shot).ToString(), Text("Bullets"));
+            Assert.Equal((5 - shot).ToString(), Game.Text("Bullets"));
         }
         Commands.Run("key Space");
         Assert.Equal(5, Constants.Bullet_Fired);
@@ -99,7 +97,7 @@ public class SniperTests
         Assert.Equal(2, Enumerable.Range(1, 5).Count(i => Commands.Find("Ammo/Bullet" + i).activeSelf));
         Game.Wait(1.5f);
         Assert.Equal(0, Constants.Bullet_Fired);
-        Assert.Equal("5", Text("Bullets"));
+        Assert.Equal("5", Game.Text("Bullets"));
         Assert.False(Commands.Find("Ammo/Reload").activeSelf);
         Assert.True(Enumerable.Range(1, 5).All(i => Commands.Find("Ammo/Bullet" + i).activeSelf));
     }
@@ -113,14 +111,14 @@ public class SniperTests
         Shoot(look, Next(seen), 2.3f);
         Assert.Equal(headShots + 1, Constants.HeadShots);
         Assert.Equal(5, LMC.g_enemyUnitsRemaining);
-        Assert.Equal("1/6", Text("txtEnemyCount"));
+        Assert.Equal("1/6", Game.Text("txtEnemyCount"));
 
         var unit = Next(seen);
         Shoot(look, unit, 1);
         Assert.Equal(5, LMC.g_enemyUnitsRemaining);
         Shoot(look, unit, 1);
         Assert.Equal(4, LMC.g_enemyUnitsRemaining);
-        Assert.Equal("2/6", Text("txtEnemyCount"));
+        Assert.Equal("2/6", Game.Text("txtEnemyCount"));
         Assert.Equal(2, Constants.getLevelKP());
         Assert.Equal(headShots + 1, Constants.HeadShots);
     }
@@ -143,7 +141,7 @@ public class SniperTests
         Assert.True(Commands.Find("LevelFailComplete").activeSelf);
         Assert.False(Constants.isGameOver);
         Assert.True(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
-        Assert.Equal("+6", Text("earnedKP"));
+        Assert.Equal("+6", Game.Text("earnedKP"));
         Game.Wait(10);
         Assert.Empty(Units());
     }
@@ -172,10 +170,10 @@ public class SniperTests
     {
         Sniper(5);
         while (LMC.g_enemiesEscaped < 1) Game.Wait(0.1f);
-        Assert.Equal("Escaped(1/3)", Text("txtEscapeCount"));
+        Assert.Equal("Escaped(1/3)", Game.Text("txtEscapeCount"));
         Assert.False(Constants.isGameOver);
         while (LMC.g_enemiesEscaped < 3) Game.Wait(0.1f);
-        Assert.Equal("Escaped(3/3)", Text("txtEscapeCount"));
+        Assert.Equal("Escaped(3/3)", Game.Text("txtEscapeCount"));
         Assert.Equal(0, HealthManager.HealthValue);
         Assert.True(Constants.isGameOver);
         Assert.True(Commands.Find("LevelFailComplete").activeSelf);

@@ -3,13 +3,6 @@ using Xunit;
 
 public class TutorialTests
 {
-    static void FirstMission()
-    {
-        Game.Start();
-        Application.LoadLevel("LevelScene1");
-        Game.Wait(3);
-    }
-
     /// <summary>Runs the line, waits for the step's text to be typed out and returns it on one line.</summary>
     static string Step(string line, float wait = 2.5f)
     {
@@ -41,7 +34,7 @@ public class TutorialTests
     [Fact]
     public void FirstMissionTutorialAdvancesOnEachTriggerUntilTheThirdTankFalls()
     {
-        FirstMission();
+        Game.Level(1, 3);
         Assert.Equal("Use Joystick to maneuvre robot along the arrow trail", Step("wait 0"));
         Assert.True(Tank3DGamePlayTutorial.HaltTurning);
         Assert.False(Shown("FireButton"));
@@ -73,7 +66,7 @@ public class TutorialTests
     [Fact]
     public void TheStickSwingsTheTurretOnlyToTheSideTheStepLeavesFreeWhileTheTankIsHeld()
     {
-        FirstMission();
+        Game.Level(1, 3);
         Transform tank = Commands.Find("PlayerTank").transform, turret = tank.Find("Turret");
         Commands.Run("stick 1 0");
         Game.Wait(1);
@@ -98,7 +91,7 @@ public class TutorialTests
     [Fact]
     public void TheZoomButtonNarrowsTheViewAndWidensItBack()
     {
-        FirstMission();
+        Game.Level(1, 3);
         Camera view = Game.Get<Camera>("Main Camera");
         bool? zoomed = null;
         System.Action<bool> heard = z => zoomed = z;
@@ -115,7 +108,7 @@ public class TutorialTests
     [Fact]
     public void LeavingTheFirstMissionEarlyLeavesTheNextLevelsTankFreeToTurn()
     {
-        FirstMission();
+        Game.Level(1, 3);
         Application.LoadLevel("LevelScene2");
         Game.Wait(0.1f);
         Commands.Run("stick 1 0");
