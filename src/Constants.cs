@@ -51,7 +51,6 @@ public static class Constants
     public static bool BeginPressed;
     public static bool hasPlayedWithPromo;
     public static bool retryWithPromoTank;
-    public static int currentCash;
     public static int currentCoin;
     public static int Level_XP;
     public static string Level_Message = "";
@@ -95,6 +94,7 @@ public static class Constants
     public static void reset()
     {
         Bullet_Fired = 0;
+        killBonus = 0;
         StoreFromMenu = true;
     }
 
@@ -164,7 +164,7 @@ public static class Constants
         text.text = to.ToString();
     }
 
-    // A sniper level's tally: the bonus its kills earn and the kills of each kind; totalSpawn counts units sent.
+    // A sniper level's tally: the bonus its kills earn (the mission's cash reward) and the kills of each kind; totalSpawn counts units sent.
     public static int killBonus;
     public static int kill_count_soldier;
     public static int kill_count_tank;

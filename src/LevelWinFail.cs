@@ -290,7 +290,7 @@ public class LevelWinFail : MonoBehaviour
 		}
 		
 		Tank3DLevelController m_levelController = FindObjectOfType<Tank3DLevelController>(); 
-		int cashReward = Constants.currentCash;
+		int cashReward = Constants.killBonus;
 		int goldReward = Constants.currentCoin;
 		// Gold gets a bonus equal to the level number; a contract (a negative level) gets none. With
 		// currentCoin 50 and level 3 the total is 53.

@@ -9,7 +9,6 @@ public static class PreferenceManager
     private const string SELECTED_GUN = "SELECTED_GUN";
     private const string PROMO_SHOWN = "PROMO_SHOWN";
     private const string PROMO_TIMER = "PROMO_TIMER";
-    private const string LATEST_LEVEL = "LATEST_LEVEL";
     private const string RANDOM_LEVEL = "RANDOM_LEVEL_NUMBER";
     private const string SOUND = "SOUND_STATUS";
     private const string MUSIC = "MUSIC_STATUS";
@@ -70,8 +69,8 @@ public static class PreferenceManager
         return long.TryParse(PlayerPrefs.GetString(PROMO_TIMER, ""), out ticks) ? new DateTime(ticks) : DateTime.MinValue;
     }
 
-    /// <summary>The highest mission level reached.</summary>
-    public static int getLevelNumber() { return PlayerPrefs.GetInt(LATEST_LEVEL, 1); }
+    /// <summary>The player's level: the XP level that the menu shows and that opens the missions.</summary>
+    public static int getLevelNumber() { return getXP_LEVEL(); }
     public static int latestLevel { get { return getLevelNumber(); } }
 
     /// <summary>The number of the random contract being played.</summary>

@@ -118,6 +118,12 @@ namespace UnityEngine
         public void SendMessage(string method, object value, SendMessageOptions options)
         {
             bool received = false;
+            // As in Unity, a message without a value calls no method that takes one.
+            if (value == null && components.Any(c => c is MonoBehaviour && Engine.Find(c.GetType(), method)?.GetParameters().Length == 1))
+            {
+                Debug.LogError("SendMessage " + method + " needs an argument!");
+                return;
+            }
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour) received |= Engine.Call(c, method, value);
             if (!received && options == SendMessageOptions.RequireReceiver)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): time, input fed by the host, application, screen, log,
-// PlayerPrefs kept in a file, Resources from the host's prefabs, and physics queries that report no hit.
+// PlayerPrefs kept in a file and Resources from the host's prefabs.
 using System;
 using System.Collections.Generic;
 using System.IO;

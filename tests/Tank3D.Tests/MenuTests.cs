@@ -217,7 +217,7 @@ public class MissionTests
         {
             var menu = Game.Menu(() =>
             {
-                PlayerPrefs.SetInt("LATEST_LEVEL", 7);
+                ServerPreference.AddXP(2200);
                 PlayerPrefs.SetInt("RATE_US_COUNTER", i);
                 Constants.isComingFromGameplay = true;
             });
@@ -233,7 +233,7 @@ public class MissionTests
         {
             var menu = Game.Menu(() =>
             {
-                PlayerPrefs.SetInt("LATEST_LEVEL", 7);
+                ServerPreference.AddXP(2200);
                 Constants.isComingFromGameplay = true;
             });
             Game.Key(KeyCode.Escape);

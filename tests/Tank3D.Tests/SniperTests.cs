@@ -124,9 +124,10 @@ public class SniperTests
     }
 
     [Fact]
-    public void TheLevelCompletesOnceEveryUnitOfTheWaveIsKilled()
+    public void TheLevelCompletesOnceEveryUnitOfTheWaveIsKilledAndBanksItsKillsAsCash()
     {
         var look = Sniper(4);
+        int cash = ServerPreference.GetCash(), xp = ServerPreference.GetXP();
         var seen = new HashSet<EnemyScript>();
         for (int kill = 1; kill <= 6; kill++)
         {
@@ -142,6 +143,10 @@ public class SniperTests
         Assert.False(Constants.isGameOver);
         Assert.True(Commands.Find("LevelFailComplete/WinTitle").activeSelf);
         Assert.Equal("+6", Game.Text("earnedKP"));
+        int reward = int.Parse(Game.Text("CashReward"));
+        Assert.True(reward > 0);
+        Assert.Equal(cash + reward, ServerPreference.GetCash());
+        Assert.Equal(xp + reward / 10, ServerPreference.GetXP());
         Game.Wait(10);
         Assert.Empty(Units());
     }
