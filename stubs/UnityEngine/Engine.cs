@@ -208,13 +208,7 @@ namespace UnityEngine
             if (!(c is MonoBehaviour) || c.destroyed) return false;
             MethodInfo m = Find(c.GetType(), method);
             if (m == null) return false;
-            ParameterInfo[] ps = m.GetParameters();
-            object[] args = null;
-            if (ps.Length == 1)
-            {
-                Type pt = ps[0].ParameterType;
-                args = new[] { arg != null || !pt.IsValueType ? arg : Activator.CreateInstance(pt) };
-            }
+            object[] args = m.GetParameters().Length == 1 ? new[] { arg } : null;
             try
             {
                 object result = m.Invoke(c, args);
