@@ -320,9 +320,9 @@ public class EnemyController : MonoBehaviour {
 				BulletTimer = 0;
 				FireBullets();
 			}
-			// RocketRate is compared directly as seconds between rockets, so a value of 1 gives
-			// one rocket per second.
-			if(RocketTimer >= RocketRate)
+			// RocketRate is rockets per second too, so its inverse is the gap: 1 gives one rocket
+			// per second.
+			if(RocketTimer >= 1/RocketRate)
 			{
 				Debug.LogError ("fire");
 				RocketTimer=0;

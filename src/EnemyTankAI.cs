@@ -116,6 +116,7 @@ public class EnemyTankAI : MonoBehaviour {
 			if(_sp.isSafe)
 				safe.Add(_sp);
 		}
+		enfPoints = GameObject.FindObjectsOfType<EnforcedPoint>();
 	}
 	
 	// Update is called once per frame
@@ -350,8 +351,8 @@ public class EnemyTankAI : MonoBehaviour {
 	}
 	private void RandomMovement()
 	{
-		// Random start index; the loop keeps drawing indices until one samples onto the NavMesh,
-		// so it never ends while no point is reachable.
+		// Random start index; the loop walks on from it until a point samples onto the NavMesh,
+		// and past the last point it wraps to 0 without one, as CircularMovement does.
 		currIndex = UnityEngine.Random.Range(0,posCount);
 		while(!TargetFound)
 		{
@@ -365,7 +366,7 @@ public class EnemyTankAI : MonoBehaviour {
 			TargetFound = NavMesh.SamplePosition(TargetPosition, out navHit, 6.0f, -1);
 			agent.SetDestination(navHit.position);
 			TargetPositionIndex = currIndex;
-			currIndex = UnityEngine.Random.Range(0,posCount);
+			currIndex++;
 		}
 		TargetFound = false;
 	}
@@ -421,7 +422,7 @@ public class EnemyTankAI : MonoBehaviour {
 		direction = PlayerTank.transform.position - transform.parent.position;				
 		direction = direction / direction.magnitude;	//normalizing direction vector
 		Physics.Raycast(transform.position, direction, out hit);
-		Debug.DrawLine(transform.position, (gameObject.transform.position + direction) * 200.0f);
+		Debug.DrawLine(transform.position, gameObject.transform.position + direction * 200.0f);
 		if(hit.collider != null)
 		{
 			if(hit.collider.CompareTag("PlayerTank"))
@@ -435,7 +436,7 @@ public class EnemyTankAI : MonoBehaviour {
 		{
 			int nAttackWhileMoving = UnityEngine.Random.Range(0,2);
 			if(nAttackWhileMoving == 1)attackWhileMoving = true;
-			else attackWhileMoving = true;
+			else attackWhileMoving = false;
 			Attack();
 			AttackCurrTimer = 0.0f;
 		}

@@ -418,13 +418,13 @@ public class FlyingBot : MonoBehaviour
 			// Stops walk animation while firing; Navigate multiplies the blend values by this.
 			AnimationMultiplier = 0;						
 			// BulletRate is a rate, so the interval is its inverse: 0.1 gives one bullet every 10
-			// seconds. RocketRate is used directly as an interval in seconds.
+			// seconds. RocketRate is a rate too.
 			if (BulletElapsed >= (1 / BulletRate)) {
 				BulletElapsed = 0;
 				FireBullets ();
 			}
 			
-			if (RocketElapsed >= RocketRate) {
+			if (RocketElapsed >= (1 / RocketRate)) {
 				RocketElapsed = 0;
 				FireRocket ();
 			}

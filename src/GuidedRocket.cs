@@ -132,7 +132,7 @@ public class GuidedRocket : MonoBehaviour {
 		Debug.LogError("Current1 :" +item.transform.root.gameObject);
 		float angle = Vector3.Angle(transform.forward,item.transform.position-transform.position);
 		// set delta to 30
-		if(angle>30) {	
+		if(angle<=30) {	
 		if(item.transform.root.gameObject.name == "Transformer" || item.transform.root.gameObject.name == "EnemyTank" || item.transform.root.gameObject.name== "EnemyBot-1")	{
 		suitableTargetList.Add(item.transform.root.gameObject);
 		Debug.LogError ("Current :" + item.transform.root.gameObject);

@@ -33,6 +33,8 @@ public class LandTurretController : TurretController {
 	{
 		if(target == null)
 			target = GameObject.FindGameObjectWithTag("PlayerTank");
+		if(target == null)
+			return;
 
 		foreach(GameObject g in Barrels)
 			g.transform.LookAt(target.transform.position);

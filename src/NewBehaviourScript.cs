@@ -327,8 +327,8 @@ public class NewBehaviourScript : MonoBehaviour {
 			}
 
 
-			// RocketRate is compared as seconds between rockets, not as a rate.
-			if(rocketTimer >= RocketRate)
+			// RocketRate is rockets per second, so its inverse is the gap, as for BulletRate.
+			if(rocketTimer >= 1/RocketRate)
 			{
 				Debug.LogError("fire");				
 				rocketTimer =0;

@@ -129,7 +129,7 @@ public class RocketController : MonoBehaviour {
 						) {
 		float initY = rocket.localEulerAngles.y;
 		while (target && rocket) {
-			if(Mathf.DeltaAngle(initY,rocket.localEulerAngles.y)<150) {
+			if(Mathf.Abs(Mathf.DeltaAngle(initY,rocket.localEulerAngles.y))<150) {
 				Quaternion newRotation = Quaternion.LookRotation( (target.position - rocket.position).normalized );
 				// The blend factor is deltaTime*15, so at 60 fps each frame moves a quarter of the
 				// way toward the target.
@@ -157,17 +157,16 @@ public class RocketController : MonoBehaviour {
 	
 	public void fireBullets ()
 	{
-		// Overwrites rocketSpeed, so homing rockets fired later move 2 units a second instead of
-		// 100.
-		rocketSpeed = 20;
+		// The cannon's own speed; rocketSpeed stays for the rockets fired later.
+		float bulletSpeed = 20;
 		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
-		rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
+		rocketPrefab.relativeForce = new Vector3(0,0,bulletSpeed);
 		float xVel, yVel;
 		Quaternion rot = transform.rotation;
 		Vector3 euler = rot.eulerAngles;
 		xVel = Mathf.Sin(euler.y*3.14f/180);
 		yVel = Mathf.Cos(transform.rotation.eulerAngles.y*3.14f/180);
-		rocketPrefab.rigidbody.velocity = new Vector3(xVel*rocketSpeed, 0, yVel*rocketSpeed);
+		rocketPrefab.rigidbody.velocity = new Vector3(xVel*bulletSpeed, 0, yVel*bulletSpeed);
 		rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
 		rocket.damage = damage;
 		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);

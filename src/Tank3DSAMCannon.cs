@@ -33,7 +33,11 @@ public class Tank3DSAMCannon : MonoBehaviour {
     void OnEnable()
     {
         // Started by name so the routine belongs to this component; enabling the cannon is what
-        // triggers a shot.
+        // triggers a shot. A shot still in flight keeps its routine, which hands on the turn; one
+        // waiting between shots gives way to the new one.
+        if (IsFiring)
+            return;
+        StopCoroutine("FireRoutine");
         StartCoroutine("FireRoutine");
     }
     void OnDisable()

@@ -196,6 +196,13 @@ public class BattleTests : IDisposable
         Game.Key(KeyCode.Space);
         RocketScript rocket = Spawned<RocketScript>("Rocket").Single();
         Assert.Equal(2 * tank.GetComponent<HealthController>().damage, rocket.damage);
+
+        // The tracks' cannon shot flies at its own speed; the launcher's next rocket at the launcher's.
+        Game.Press("PlayerTank/Tracks", "FireCannon");
+        Game.Key(KeyCode.Space);
+        ConstantForce[] fired = Spawned<ConstantForce>("Rocket");
+        Assert.Equal(3, fired.Length);
+        Assert.Equal(fired[0].relativeForce, fired[2].relativeForce);
     }
 
     [Fact]

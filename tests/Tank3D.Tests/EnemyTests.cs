@@ -60,6 +60,24 @@ public class EnemyTests
     }
 
     [Fact]
+    public void EnemyTanksDriveTheEnforcedPathPointByPointThenTheirPattern()
+    {
+        Game.Start();
+        Application.LoadLevel("LevelScene1");
+        Engine.Frame();
+        // The level's path, placed before the tanks start.
+        Vector3[] path = { new Vector3(30, 0, 40), new Vector3(50, 0, 40) };
+        Engine.Place(() => { foreach (Vector3 point in path) new GameObject("EnforcedPoint").AddComponent<EnforcedPoint>().transform.position = point; });
+        var tank = Game.Get<EnemyTankAI>("Enemy3");
+        NavMeshAgent hull = Game.Get<NavMeshAgent>("EnemyTank3");
+        tank.enforceTPath = true;
+        Game.Wait(0.1f);
+        Assert.Equal(path[0], hull.destination);
+        Assert.True(WaitFor(() => hull.destination == path[1], 30));
+        Assert.True(WaitFor(() => !tank.enforceTPath, 30));
+    }
+
+    [Fact]
     public void EnemyTanksTurnTheirTurretToThePlayerAndFireShellsThatHurtIt()
     {
         Transform player = Level();
@@ -108,6 +126,15 @@ public class EnemyTests
         Commands.Run("leave PlayerTank SAM1");
         Game.Wait(20);
         Assert.All(cannons, c => Assert.False(c.IsFiring || c.enabled));
+
+        // Back in the zone while the first cannon's shot climbs: that shot goes on and no second one starts with it.
+        Commands.Run("trigger PlayerTank SAM1");
+        Game.Wait(0.5f);
+        Commands.Run("leave PlayerTank SAM1");
+        Commands.Run("trigger PlayerTank SAM1");
+        Vector3 site = cannons[0].transform.position;
+        Assert.Single(Engine.Objects(), g => g.name == "EnemyShell(Clone)" && g.transform.position.x == site.x && g.transform.position.z == site.z);
+        Assert.True(WaitFor(() => cannons[1].IsFiring, 10));
     }
 
     [Fact]
@@ -123,6 +150,11 @@ public class EnemyTests
         Game.Wait(turret.ROF);
         Assert.Equal(1, Shots("LandTurret/Gun"));
         Assert.Equal(1, Shots("LandTurret/Launcher1"));
+
+        // With the player's tank gone the turret has nothing to aim at, and fires on.
+        UnityEngine.Object.Destroy(player.gameObject);
+        Assert.DoesNotContain("LandTurretController", InAppTests.Log(() => Game.Wait(turret.ROF)));
+        Assert.Equal(2, Shots("LandTurret/Gun"));
     }
 
     [Fact]
