@@ -21,7 +21,7 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
     public Transform TankEncounter0;
     /// <summary>
     /// Static so other scripts can read them without a reference; they outlive this object, which
-    /// is why OnDisable clears some of them.
+    /// is why OnDisable clears them.
     /// </summary>
     public static bool HaltMovement, HaltRotation, HaltLeftRotation, HaltTurretRotation, HaltRightRotation, HaltTurning;
     public Transform ArrowAnimator;
@@ -56,12 +56,12 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
         Tank3DEncounter.OnTankEncounter -= OnTankEncounter;
         CameraEffects.OnZoomChanged -= OnZoomChanged;
         PowerUpManager.OnShiledPickedEvent-= OnShieldPicked;
-        // HaltRightRotation keeps whatever value it last had.
         HaltMovement = false;
         HaltTurning = false;
         HaltRotation = false;
         HaltLeftRotation = false;
         HaltTurretRotation = false;
+        HaltRightRotation = false;
     }
     /// <summary>
     /// Running Start as a coroutine lets the intro play with timed pauses before the first hint
@@ -176,7 +176,7 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
         }
         if (id == 1) {
             TankEncounter1.gameObject.SetActive(false);
-            HealthController hc = Tank1.GetComponentInChildren<HealthController>();
+            HealthController hc = Tank1 ? Tank1.GetComponentInChildren<HealthController>() : null;
             if (hc != null) {
                 // Looks up the controller a second time after the null check; the tutorial skips
                 // the left/right rotation lesson only while Tank1 still has health.
@@ -388,8 +388,8 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
             ZoomButton.gameObject.SetActive(false);
   
         }
-        // Zoomed-out branch: frees movement and rotation and starts the watcher for the third
-        // tank.
+        // Zoomed-out branch: frees movement and rotation, starts the watcher for the third tank
+        // and ends the zoom lesson.
         if (!isZoomed) {
             FireButton.gameObject.SetActive(false);
             HaltMovement = false;
@@ -402,6 +402,7 @@ public class Tank3DGamePlayTutorial : MonoBehaviour {
 			StartCoroutine(WaitTankKill(3));
             ZoomArrow.gameObject.SetActive(false);
             ZoomButton.gameObject.SetActive(false);
+            ZoomDone = true;
         }
     }
 

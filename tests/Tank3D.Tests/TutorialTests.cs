@@ -58,6 +58,11 @@ public class TutorialTests
         Assert.Equal("Great Soldier! Now Eliminate the remaining robot as well by aiming and hiting Firing Button", Step("wait 0"));
         Assert.False(Tank3DGamePlayTutorial.HaltMovement);
         Assert.True(Shown("FireButton"));
+        // The zoom lesson is over: zooming out and in again leaves the last step as it is.
+        Step("press ZoomButton OnClick");
+        Assert.Equal("Great Soldier! Now Eliminate the remaining robot as well by aiming and hiting Firing Button", Step("press ZoomButton OnClick"));
+        Assert.False(Tank3DGamePlayTutorial.HaltMovement);
+        Assert.True(Shown("FireButton"));
         Kill("Enemy3");
         Game.Wait(2);
         Assert.False(Shown("GameplayTutorial/TutorialPanel"));
@@ -114,6 +119,7 @@ public class TutorialTests
         Commands.Run("stick 1 0");
         Game.Wait(1);
         Assert.InRange(Commands.Find("PlayerTank").transform.eulerAngles.y, 30f, 90f);
+        Assert.False(Tank3DGamePlayTutorial.HaltRightRotation);
     }
 
     [Fact]
