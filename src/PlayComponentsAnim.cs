@@ -100,14 +100,15 @@ public class PlayComponentsAnim : MonoBehaviour {
 
 		LeanTween.scale(ButtonUpComp[i].gameObject, Vector3.one*5, 0.005f);
 		ButtonUpComp[i].gameObject.SetActive(true);
-		// This callback runs after the loop ends and reads the shared field i, so it relies on i
-		// not changing during the 0.2s tween.
-		LeanTween.scale(ButtonUpComp[i].gameObject, Vector3.one, 0.2f).setOnComplete(()=>{
+		// The callback runs after the loop ends, so it shakes the piece kept here, not the one at the
+		// shared i that a press's collapse changes meanwhile.
+		AnimateTweenUsingPositionArray shaken = ButtonUpComp[i];
+		LeanTween.scale(shaken.gameObject, Vector3.one, 0.2f).setOnComplete(()=>{
 			FindObjectOfType<Tank3DSoundManager>().Play(Tank3DSoundManager.Sound.ObjectHit);		//Play sound!
 			// The camera is looked up each time by the MainCamera tag, so a scene without that tag
 			// fails here.
-			ButtonUpComp[i].GetComponent<CameraShake>().camTransform =  GameObject.FindGameObjectWithTag("MainCamera").transform;		//Shake Camera
-			ButtonUpComp[i].GetComponent<CameraShake>().enabled = true;							//enable Camera Shake Effect
+			shaken.GetComponent<CameraShake>().camTransform =  GameObject.FindGameObjectWithTag("MainCamera").transform;		//Shake Camera
+			shaken.GetComponent<CameraShake>().enabled = true;							//enable Camera Shake Effect
 			
 		});
 		

@@ -9,7 +9,7 @@ public class RotateFan : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Turns 100 degrees every frame, so the speed depends on the frame rate.
-		transform.Rotate(Vector3.up * 100);
+		// Turns 100 degrees a second, whatever the frame rate.
+		transform.Rotate(Vector3.up * 100 * Time.deltaTime);
 	}
 }

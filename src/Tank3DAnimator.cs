@@ -20,7 +20,8 @@ public class Tank3DAnimator : MonoBehaviour {
     }
     void OnDisable()
     {
-        // Leaves all arrows visible when the component is disabled.
+        // Ends this loop (OnEnable starts a new one) and leaves all arrows visible.
+        StopAllCoroutines();
         foreach (Transform element in Arrows) {
             if(element != null){
                 element.gameObject.SetActive(true);

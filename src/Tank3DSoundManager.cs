@@ -155,11 +155,17 @@ public class Tank3DSoundManager : MonoBehaviour {
             }
             if(sound == Sound.Garage)
             {
+                // Also ends a DelayedPlay still waiting, this script's only coroutine.
+                StopAllCoroutines();
                 Garage.Stop();
             }		
             if(sound == Sound.TankMove)
             {
                 TankMove.Stop();
+            }
+            if(sound == Sound.Purchase)
+            {
+                Purchase.Stop();
             }
             if(sound == Sound.GunFire)
             {

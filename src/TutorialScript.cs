@@ -221,8 +221,7 @@ public class TutorialScript : MonoBehaviour {
 	{
 		CanCheckZoomController = true;
 		ZoomInOutDialogue.SetActive(true);
-		// Uses ArrowZoom's y as the base while moving ArrowZoomOut.
-		LeanTween.moveY(ArrowZoomOut,ArrowZoom.transform.position.y-5,0.5f).setLoopPingPong();
+		LeanTween.moveY(ArrowZoomOut,ArrowZoomOut.transform.position.y-5,0.5f).setLoopPingPong();
 	}
 	public void ShowFireDialogue()
 	{
