@@ -242,9 +242,7 @@ public class HudScript : MonoBehaviour {
     {
         if (currentPower >= pMinesPower)
         {
-            // The amount subtracted here is pAirstrikePower, while the check above compares
-            // against pMinesPower.
-            currentPower -= pAirstrikePower;
+            currentPower -= pMinesPower;
             updatePowerBar();
             mine.deployMines();
             Methods.playSound(minePlotSound);
@@ -363,8 +361,12 @@ public class HudScript : MonoBehaviour {
        HealthBar.transform.localScale = new Vector3(hp ,1f,1f);
        Debug.LogError("The percentage of health is " + hp);
 
-        // The colour only ever moves to yellow or red and never goes back to another colour.
-        // Values above 0.25 and up to 0.3, or at 0.6 and above, keep whatever colour was last set.
+        // At 0.6 and above the bar is untinted again; values above 0.25 and up to 0.3 keep
+        // whatever colour was last set.
+        if (hp >= 0.6f)
+        {
+            hBarSprite.color = Color.white;
+        }
         if (hp < 0.6f && hp > 0.3f)
         {
                 hBarSprite.color = Color.yellow;
@@ -379,6 +381,10 @@ public class HudScript : MonoBehaviour {
     public void updateHealthBar(float hp)
     {
         HealthBar.transform.localScale = new Vector3(hp, 1f, 1f);
+        if (hp >= 0.6f)
+        {
+            hBarSprite.color = Color.white;
+        }
         if (hp < 0.6f && hp > 0.3f)
         {
             hBarSprite.color = Color.yellow;

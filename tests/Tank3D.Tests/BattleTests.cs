@@ -288,6 +288,20 @@ public class BattleTests : IDisposable
         Assert.Equal("3", Game.Text("HudItems/txtCoin"));
     }
 
+    // Mines upgraded past level 12 cost 99 of the power; the air strike still costs 33.
+    [Fact]
+    public void MinesSpendTheirOwnCost()
+    {
+        Mission(2);
+        PlayerPrefs.SetInt("MINES_LEVEL", 13);
+        Application.LoadLevel("LevelScene2");
+        Game.Wait(0.1f);
+        Game.Press("Hud", "OnMinesPressed");
+        Assert.Equal(0.01f, Bar("PowerBar"), 3);
+        Game.Press("Hud", "OnAirStrikePressed");
+        Assert.Equal(0.01f, Bar("PowerBar"), 3);
+    }
+
     // Each level's gold is paid on its first win only; a contract earns no level bonus (its level is -1), and the first
     // level, without its gameplay tutorial, pays none and shows none.
     [Fact]
