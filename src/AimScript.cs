@@ -17,14 +17,15 @@ public class AimScript : MonoBehaviour {
 	void Update () {
 	
 	
-		if(Input.GetMouseButtonDown(0))
+		if(Input.GetMouseButtonDown(0)) {
 			isMouseDown = true;
+			curPos = Input.mousePosition;
+		}
 		if(Input.GetMouseButtonUp(0))
 			isMouseDown = false;
 		
 		if(isMouseDown){
-			// On the first frame, prevPos holds the position from the last drag, so the view can
-			// jump.
+			// A press starts the drag where it is, so its first frame does not move the view.
 			prevPos = curPos;
 			curPos = Input.mousePosition;
 			differenceVect = prevPos - curPos;

@@ -15,6 +15,7 @@ public class LevelSwitchHandler : MonoBehaviour
     public void setStartingPosition()
     {
         LevelData data = LMC.currentLevelData;
+        if (data == null) return;
         Transform post = data.missionType == LevelData.MissionType.PointAtoB
             ? PABPositions[data.PABLevelPosition] : SADPositions[data.SADLevelPosition];
         startPosition = post.position;

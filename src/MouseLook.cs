@@ -259,7 +259,7 @@ public class MouseLook : MonoBehaviour
 	
 	void Start(){
 	
-		totalEnemyCount = Methods.calculateSum (LMC.currentLevelData.enemyCount);
+		totalEnemyCount = LMC.calculateKp (LMC.currentLevelData);
 		LevelSwitcher.setStartingPosition ();
 		if (LMC.currentLevelData != null) {
 			beginScreenObjective.text=LMC.calculateKp (LMC.currentLevelData)+"";
@@ -617,11 +617,11 @@ public class MouseLook : MonoBehaviour
 	}
 
 	private void playReloadSound(){
-		if (CurrentGun >= 0 && CurrentGun <= 3 || CurrentGun >= 12 &&  CurrentGun <= 15) {
+		if (GunSelected >= 0 && GunSelected <= 3 || GunSelected >= 12 &&  GunSelected <= 15) {
 			Methods.playSound(Constants.getAudioFromContainer("SniperReload"));
-		} else if (CurrentGun >= 4 && CurrentGun <= 7 || CurrentGun >= 16 && CurrentGun <= 19) {
+		} else if (GunSelected >= 4 && GunSelected <= 7 || GunSelected >= 16 && GunSelected <= 19) {
 			Methods.playSound(Constants.getAudioFromContainer("AutoReload"));
-		} else if (CurrentGun >= 8 && CurrentGun <= 11 || CurrentGun >= 20 && CurrentGun <= 23) {
+		} else if (GunSelected >= 8 && GunSelected <= 11 || GunSelected >= 20 && GunSelected <= 23) {
 			Methods.playSound(Constants.getAudioFromContainer("SniperReload"));
 		}
 	}

@@ -93,9 +93,8 @@ public abstract class TouchHandler : MonoBehaviour
 	public GameObject[] GetTouchedGameObjs(Vector3 tapPosition)
 	{
 		if (cam!=null) {
-			// Casts from the raw screen position along world forward, not through the camera, so
-			// the result depends on how screen and world space line up.
-			RaycastHit[] hits = Physics.RaycastAll(tapPosition,Vector3.forward,cam.far);
+			// Casts through the camera from the tap, as GetTouchedGameObj does.
+			RaycastHit[] hits = Physics.RaycastAll(cam.ScreenPointToRay(tapPosition),cam.far);
 			
 			if (hits.Length > 0) {
 				GameObject[] goTouched=new GameObject[hits.Length];
@@ -147,10 +146,9 @@ public abstract class TouchHandler : MonoBehaviour
 		}
 		else if(!Input.GetMouseButton(0)){
 			if (touchStarted ||touchIsMoving) {
-				// State is reset before OnTouchEnd runs, so touchType is already TouchNormal when
-				// the end callback receives it.
-				ResetAllVarOnTouchEnd();
+				// OnTouchEnd receives this touch's type before the state is reset.
 				OnTouchEnd(currMousePos,duration,touchType);
+				ResetAllVarOnTouchEnd();
 			}
 		}
 	}

@@ -119,9 +119,9 @@ public class TurretAimScript : MonoBehaviour
             Vector3 fwd = gameObject.transform.TransformDirection(Vector3.forward);
             if (Physics.Raycast(_RocketCont.gameObject.transform.position, fwd, out hit))
             {
-                // Matching is by parent, so any collider under the same parent counts. Both the
-                // hit and tank need a parent.
-                if (hit.collider.transform.parent.gameObject == tank.transform.parent.gameObject)
+                // Matching is by parent, so any collider under the same parent counts. A hit with no
+                // parent (the ground) is no match; tank needs a parent.
+                if (hit.collider.transform.parent != null && hit.collider.transform.parent.gameObject == tank.transform.parent.gameObject)
                 {
                     screenPos = MainCameraObject.WorldToScreenPoint(hit.collider.gameObject.transform.position);
                     targetRetireTime = 0f;
@@ -163,8 +163,8 @@ public class TurretAimScript : MonoBehaviour
     /// <param name="go">Go.</param>
 	public void SetAim(GameObject go)
 	{		
-		// A non-null go gets the sprite placed over it and a lock on its follow child. Null moves
-		// the sprite far off screen and unlocks.
+		// A non-null go gets the sprite placed over it and a lock on its follow child. Null sets
+		// the small scale, moves the sprite far off screen and unlocks.
 		if (go)
 		{
             Vector3 v = MainCameraObject.WorldToScreenPoint(go.transform.position);
@@ -201,7 +201,7 @@ public class TurretAimScript : MonoBehaviour
             setScale(go);
 		}
 		else {
-            AimSprite.transform.localPosition = AimspriteSmall;
+            AimSprite.transform.localScale = AimspriteSmall;
             AimSprite.transform.localPosition = new Vector3(-60000f, -10000f, 0f) ;
             isLocked = false;
         }
@@ -263,7 +263,7 @@ public class TurretAimScript : MonoBehaviour
             if (!visible)
             {
                 _helicopters = GameObject.FindGameObjectsWithTag("EnemyTank");
-                if (_helicopters == null) _helicopters = GameObject.FindGameObjectsWithTag("EnemyUnit");
+                if (_helicopters.Length == 0) _helicopters = GameObject.FindGameObjectsWithTag("EnemyUnit");
                 }
             helicopters.Clear();
             helicopters.AddRange(_helicopters);
