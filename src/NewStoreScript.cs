@@ -80,6 +80,7 @@ public class NewStoreScript : MonoBehaviour
     private int DelayedUpdateId;
     private int DelayedGunId;
 	private int UpdateId;
+	private Action inAppCanceled;
 
 	public static event Action OnStorePlayPressed;
 	public static event Action OnGunUpgraded;
@@ -459,10 +460,10 @@ public class NewStoreScript : MonoBehaviour
 			gaEvent += ":Turret";
 			break;
 		case 1:
-			gaEvent += ":Barrel";
+			gaEvent += ":Armor";
 			break;
 		case 2:
-			gaEvent += ":Armor";
+			gaEvent += ":Barrel";
 			break;
 		case 3:
 			gaEvent += ":Engine";
@@ -508,10 +509,10 @@ public class NewStoreScript : MonoBehaviour
 			gaEvent += ":Turret";
 			break;
 		case 1:
-			gaEvent += ":Barrel";
+			gaEvent += ":Armor";
 			break;
 		case 2:
-			gaEvent += ":Armor";
+			gaEvent += ":Barrel";
 			break;
 		case 3:
 			gaEvent += ":Engine";
@@ -626,7 +627,7 @@ public class NewStoreScript : MonoBehaviour
 				StabilityText1.gameObject.GetComponent<ScaleAnimation>().enabled=true;
 			}
 			PreferenceManager.upgradeAirGunStabilityLevel(gunIndex,1);
-			gaEvent += ":Barrel";
+			gaEvent += ":Armor";
 			OnStability();
 			break;
 		case 2:
@@ -634,7 +635,7 @@ public class NewStoreScript : MonoBehaviour
 				PreferenceManager.upgradeAirGunZoom (gunIndex, StepCountZoom ());
 				ZoomText1.gameObject.GetComponent<ScaleAnimation>().enabled=true;}
 			PreferenceManager.upgradeAirGunZoomLevel(gunIndex,1);
-			gaEvent += ":Armor";
+			gaEvent += ":Barrel";
 			OnZoom();
 			break;
 		case 3:
@@ -697,10 +698,10 @@ public class NewStoreScript : MonoBehaviour
 	
 	private bool checkUpgradeAchievements(int index)
 	{
-		if(PreferenceManager.getAirGunCapacityLevel(index)==9
-		   &&PreferenceManager.getAirGunDamageLevel(index)==9
-		   &&PreferenceManager.getAirGunZoomLevel(index)==9
-		   &&PreferenceManager.getAirGunStabilityLevel(index)==9)
+		if(PreferenceManager.getAirGunCapacityLevel(index)==10
+		   &&PreferenceManager.getAirGunDamageLevel(index)==10
+		   &&PreferenceManager.getAirGunZoomLevel(index)==10
+		   &&PreferenceManager.getAirGunStabilityLevel(index)==10)
 		{
 			return true;
 		}
@@ -765,10 +766,14 @@ public class NewStoreScript : MonoBehaviour
 	void setDownSpriteRifle(int ActiveIndex)
 	{
 		DownSpritesRifle[ActiveIndex].SetActive(true);					
-		DownSpritesRifle[(ActiveIndex+1)%5].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+2)%5].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+3)%5].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+4)%5].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+1)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+2)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+3)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+4)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+5)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+6)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+7)%9].SetActive(false);
+		DownSpritesRifle[(ActiveIndex+8)%9].SetActive(false);
 	}
 	
 	void setDownSpriteSpecial(int ActiveIndex)
@@ -777,6 +782,10 @@ public class NewStoreScript : MonoBehaviour
 		DownSpritesSpecial[(ActiveIndex+1)%8].SetActive(false);
 		DownSpritesSpecial[(ActiveIndex+2)%8].SetActive(false);
 		DownSpritesSpecial[(ActiveIndex+3)%8].SetActive(false);
+		DownSpritesSpecial[(ActiveIndex+4)%8].SetActive(false);
+		DownSpritesSpecial[(ActiveIndex+5)%8].SetActive(false);
+		DownSpritesSpecial[(ActiveIndex+6)%8].SetActive(false);
+		DownSpritesSpecial[(ActiveIndex+7)%8].SetActive(false);
 	}
 	
 	void CheckGunStatus(int index)
@@ -829,7 +838,7 @@ public class NewStoreScript : MonoBehaviour
 
 		int timeLeftInSeconds = (int) (PreferenceManager.getPromoTimer() - DateTime.Now).TotalSeconds;
 
-		if(Constants.discountedWeaponInfo != null && timeLeftInSeconds>0)
+		if(Constants.discountedWeaponInfo != null && Constants.discountedWeaponInfo.id==gunMoveCounter+1 && timeLeftInSeconds>0)
 		{
 			GunPrice.text = Constants.discountedWeaponInfo.discountedbuyingAmount.ToString();
 		}else
@@ -1351,7 +1360,8 @@ public class NewStoreScript : MonoBehaviour
 				}
 			}
 
-			InAppHandler.InAppCanceled += delegate {
+			InAppHandler.InAppCanceled -= inAppCanceled;
+			inAppCanceled = delegate {
 				IAPScreen.MoveToPostion(0, false, 0.0f,()=>
 				{
 					if(isGoldPurchase)
@@ -1362,6 +1372,7 @@ public class NewStoreScript : MonoBehaviour
 					}
 				});
 			};
+			InAppHandler.InAppCanceled += inAppCanceled;
 		}
 		
 	}

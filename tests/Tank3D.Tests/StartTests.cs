@@ -53,4 +53,13 @@ public class StartTests
         Assert.Equal(2, STATCONSTANTS.gunPurchasePriceType[1]);
         Assert.Equal("SIG", Constants.discountedWeaponInfo.name);
     }
+
+    [Fact]
+    public void EachCatalogueWeaponKeepsItsOwnSlot()
+    {
+        Game.Menu();
+        Assert.Equal("AK 47", Game.Get<NewStoreScript>("StorePrefab").GunNames[5].text);
+        Assert.Equal(1000, STATCONSTANTS.gunCashGoldPrice[5]);
+        Assert.All(STATCONSTANTS.gunNames, name => Assert.NotNull(name));
+    }
 }

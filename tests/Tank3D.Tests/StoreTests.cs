@@ -158,6 +158,20 @@ public class StoreTests
     }
 
     [Fact]
+    public void AfterAnAttributesLastUpgradeTheNextIsChargedAtItsOwnLevel()
+    {
+        Garage(() =>
+        {
+            ServerPreference.AddGold(100);
+            PreferenceManager.upgradeAirGunDamageLevel(0, 9);
+            PreferenceManager.upgradeAirGunStabilityLevel(0, 3);
+        });
+        Upgrade("OnDamage", "OnUpgradeWithCoins");
+        Upgrade("OnStability", "OnUpgradeWithCoins");
+        Assert.Equal(100 - 38 - 17, ServerPreference.GetGold());
+    }
+
+    [Fact]
     public void AnUpgradeIsChargedToTheSavedWalletBehindTheWaitScreen()
     {
         var store = Garage(() => ServerPreference.AddGold(20));
