@@ -143,12 +143,12 @@ public class EnemyController : MonoBehaviour {
 
 	void Update() 
 	{		
-		// The agent is pointed at destination every frame, even after death: the point
-		// AssignDestination chose or the one OnTriggerStay last wrote.
-		NavAgent.SetDestination (destination);
-
 		if (!Alive)
 						return;
+
+		// The agent is pointed at destination every frame while the bot lives: the point
+		// AssignDestination chose or the one OnTriggerStay last wrote.
+		NavAgent.SetDestination (destination);
 
 		Navigate ();
 		Vector3 pos = this.transform.position;
@@ -413,6 +413,7 @@ public class EnemyController : MonoBehaviour {
 								renderer.material.color = Color.gray;
 				}
 		GroundBotAnimator.enabled = false;
+		NavAgent.enabled = false;
 
 
 		foreach (Transform child in PhysicsObjects) {

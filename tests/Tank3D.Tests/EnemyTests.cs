@@ -197,7 +197,11 @@ public class EnemyTests
         Transform[][] parts = robots.Select(r => Commands.Find(r).GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("Part")).ToArray()).ToArray();
         foreach (string robot in robots) Game.Get<HealthController>(robot).getHitWithDamage(1000);
         Assert.All(parts.SelectMany(p => p), part => Assert.True(part.parent == null && part.GetComponent<Rigidbody>() != null));
-        Game.Wait(5.1f);
+        // The dead ground robot walks no further.
+        Vector3 dead = Commands.Find("Robot1").transform.position;
+        Game.Wait(1);
+        Assert.Equal(dead, Commands.Find("Robot1").transform.position);
+        Game.Wait(4.1f);
         Assert.DoesNotContain(Engine.Objects(), g => robots.Contains(g.name) || g.name.StartsWith("Part"));
     }
 
