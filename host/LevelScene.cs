@@ -320,6 +320,8 @@ public static partial class Scenes
         ground.Top = Add<Transform>("Top", ground.transform);
         ground.FireController = Weapons(Add<TurretControllerTransformer>("Guns", ground.Top));
         ground.PhysicsObjects = Parts<Transform>(ground.transform, "Part", 2);
+        ground.NavigationSampleMin = 20;
+        ground.NavigationSampleMax = 40;
 
         var roamer = Robot("Robot2", new Vector3(40, 0, -60)).AddComponent<NewBehaviourScript>();
         roamer.Top = Add<Transform>("Top", roamer.transform);

@@ -77,7 +77,7 @@ public class EnemyController : MonoBehaviour {
 	public float Uplift = 10;
 
 	private float FireTimer;
-	bool OnFeet=false;
+	bool OnFeet=true;
 	public bool FlyingMode { get; set; }
 
 	[Tooltip ("Interval in seconds between bot's firing")]
@@ -188,11 +188,11 @@ public class EnemyController : MonoBehaviour {
 		                                     this.transform.position.y,
 		                                     Player.transform.position.z);
 
-		Vector3    point2 =playerPosition;
+		Vector3    point2 =playerPosition + new Vector3(point.x, 0f, point.y) * distance;
 		NavMeshHit _Hit;
 
-		// The sample is taken at the player's ground position with a 1 unit radius, so a player
-		// standing off the mesh leaves _Target and the agent's path unchanged.
+		// The sample is taken at a random point round the player, at most distance away, with a 1
+		// unit radius, so a point off the mesh leaves _Target and the agent's path unchanged.
 		if (NavMesh.SamplePosition(point2, out _Hit, 1.0f, NavMesh.AllAreas))
 		{
 			_Target = _Hit.position;
@@ -216,12 +216,15 @@ public class EnemyController : MonoBehaviour {
 			forward = 0;
 			turn = 0;
 		}
-		// Only the part of the desired velocity along the bot's facing drives the walk blend, so
-		// sideways demand turns the bot instead of walking it.
-		forward = Vector3.Project(NavAgent.desiredVelocity, transform.forward).magnitude; 
-		// The signed turn angle comes back in radians, so a 90 degree turn to the right gives
-		// about 1.57 before the multiplier below.
-		turn    = FindAngle(transform.forward, NavAgent.desiredVelocity, transform.up);					
+		else
+		{
+			// Only the part of the desired velocity along the bot's facing drives the walk blend,
+			// so sideways demand turns the bot instead of walking it.
+			forward = Vector3.Project(NavAgent.desiredVelocity, transform.forward).magnitude; 
+			// The signed turn angle comes back in radians, so a 90 degree turn to the right gives
+			// about 1.57 before the multiplier below.
+			turn    = FindAngle(transform.forward, NavAgent.desiredVelocity, transform.up);					
+		}
 
 		float turnMultiplier = 5f; // Allows to decrease or increase the speed of turning Bot
 		turn*= turnMultiplier;
@@ -256,7 +259,8 @@ public class EnemyController : MonoBehaviour {
 
 	IEnumerator RunRoutine(){ 
 		
-		// The agent and animator are re-enabled only once OnFeet is true.
+		// The agent and animator are re-enabled only once OnFeet is true; this bot never flies, so
+		// it always is.
 		while (!OnFeet) {	
 			yield return null;
 		}
@@ -320,9 +324,9 @@ public class EnemyController : MonoBehaviour {
 				BulletTimer = 0;
 				FireBullets();
 			}
-			// RocketRate is compared directly as seconds between rockets, so a value of 1 gives
-			// one rocket per second.
-			if(RocketTimer >= RocketRate)
+			// RocketRate is in rockets per second too, so a value of 1 gives one rocket per
+			// second and 2 gives two.
+			if(RocketTimer >= 1/RocketRate)
 			{
 				Debug.LogError ("fire");
 				RocketTimer=0;

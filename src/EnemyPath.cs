@@ -20,9 +20,9 @@ public class EnemyPath : MonoBehaviour
     }
 
 
-	void Start ()
+	void Awake ()
 	{
-		// Path stays null until Start runs, so GetRandomPoint before then has no array to index.
+		// Filled in Awake, before any Start, so a caller's Start can already draw a point.
 		Path = GetComponentsInChildren<EnemyMovePoint> ();
 	}
 	

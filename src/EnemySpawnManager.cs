@@ -111,7 +111,7 @@ public class EnemySpawnManager : MonoBehaviour {
             LMC.currentLevelData = lvlData;
         }
 
-        sadLvlManager = new SADLevelManager(LMC.currentLevelData);
+        levelManagerScript = sadLvlManager = new SADLevelManager(LMC.currentLevelData);
 
         LMC.g_enemyUnitsRemaining = sadLvlManager.getTotalEnemies();
 

@@ -165,14 +165,13 @@ public class FlyingBot : MonoBehaviour
 		
 	void Update ()
 	{	
-		// The destination is reset to the player every frame, before the alive check, so a
-		// waypoint from AssignDestination only lasts until the next Update.
-		_Target = playerTarget.transform.position; ;
-		NavAgent.SetDestination (_Target);
-		
 		if (!Alive) {
 			return;
 		}
+		// While alive the destination is reset to the player every frame, so a waypoint from
+		// AssignDestination only lasts until the next Update.
+		_Target = playerTarget.transform.position; ;
+		NavAgent.SetDestination (_Target);
 		Navigate ();
 		// if distance is low, assign new target
 		Vector3 currentPosition = this.transform.position;
@@ -203,9 +202,9 @@ public class FlyingBot : MonoBehaviour
 	{
 		GameObject point = GameObject.FindGameObjectWithTag("PlayerTank");
 		Vector2 SampleDirection=Random.insideUnitCircle;
-		// The offset is a fixed diagonal, so the random circle direction goes unused. With radius
-		// 500 to 700, the sample lands 7071 to 9899 units from the tank.
-		Vector3 SampleDirection3D=new Vector3(10,0,10);
+		// The random circle direction, flat on the ground, so the sample lands on any side of the
+		// tank, at most the radius (500 to 700) away.
+		Vector3 SampleDirection3D=new Vector3(SampleDirection.x,0,SampleDirection.y);
 		float Sampleradius=Random.Range(NavigationSampleMin,NavigationSampleMax);
 		Vector3 samplePostion=new Vector3(point.transform.position.x, transform.position.y, point.transform.position.z);
 		Vector3 FinalPosition=samplePostion+SampleDirection3D*Sampleradius;
@@ -232,14 +231,12 @@ public class FlyingBot : MonoBehaviour
 		if (LookAtPlayer) {
 			speed = 0;
 			horizontalRotation = 0;
+		} else {
+			// Forward speed and signed turn in radians feed the blend tree; the turn is scaled by 5
+			// to widen its range.
+			speed = Vector3.Project (NavAgent.desiredVelocity, transform.forward).magnitude;
+			horizontalRotation = FindAngle (transform.forward, NavAgent.desiredVelocity, transform.up);
 		}
-		
-		// Forward speed and signed turn in radians feed the blend tree; the turn is scaled by 5 to
-		// widen its range.
-		speed = Vector3.Project (NavAgent.desiredVelocity, transform.forward).magnitude;
-		
-		
-		horizontalRotation = FindAngle (transform.forward, NavAgent.desiredVelocity, transform.up);
 		
 		float multiplier = 5;
 		horizontalRotation *= multiplier;
@@ -324,7 +321,7 @@ public class FlyingBot : MonoBehaviour
 		while (!FlyingMode) {
 			yield return null;
 		}
-		EnableThursters (false);
+		EnableThursters (true);
 		
 		while (FlyingMode) {
 			if (!LookAtPlayer) {
@@ -334,14 +331,14 @@ public class FlyingBot : MonoBehaviour
 			}
 			if (Mathf.Abs (transform.position.y - Altitude) > HeightThreshold) {
 				
-				// Climbing happens through the agent's base offset, and the same step repeats
-				// whether the bot is above or below Altitude.
-				NavAgent.baseOffset += Uplift * Time.deltaTime;
+				// Climbing happens through the agent's base offset, stepping toward Altitude from
+				// above or below.
+				NavAgent.baseOffset += Mathf.Sign (Altitude - transform.position.y) * Uplift * Time.deltaTime;
 			}
 			yield return new WaitForEndOfFrame ();
 			
 		}
-		EnableThursters (true);
+		EnableThursters (false);
 		while (Mathf.Abs (transform.position.y - DefaultHeight) > HeightThreshold) {
 			NavAgent.baseOffset -= Uplift * Time.deltaTime;
 			yield return null;
@@ -417,14 +414,14 @@ public class FlyingBot : MonoBehaviour
 			
 			// Stops walk animation while firing; Navigate multiplies the blend values by this.
 			AnimationMultiplier = 0;						
-			// BulletRate is a rate, so the interval is its inverse: 0.1 gives one bullet every 10
-			// seconds. RocketRate is used directly as an interval in seconds.
+			// Both rates are per second, so the intervals are their inverses: a BulletRate of 0.1
+			// gives one bullet every 10 seconds.
 			if (BulletElapsed >= (1 / BulletRate)) {
 				BulletElapsed = 0;
 				FireBullets ();
 			}
 			
-			if (RocketElapsed >= RocketRate) {
+			if (RocketElapsed >= (1 / RocketRate)) {
 				RocketElapsed = 0;
 				FireRocket ();
 			}
@@ -543,6 +540,7 @@ public class FlyingBot : MonoBehaviour
 		GroundBotAnimator.enabled = false;
 		
 		TransitionBotAnimator.enabled = false;	
+		NavAgent.enabled = false;
 
 		foreach (Transform t in PhysicsObjects) {
 			// Only visible pieces are thrown; inactive ones stay in the hierarchy and are

@@ -28,8 +28,12 @@ public class LookAtMoveDirection : MonoBehaviour {
 			}
 		PrevPos=CurrPos;
 		CurrPos=transform.position;
-		Quaternion rot=Quaternion.LookRotation(CurrPos-PrevPos);
-		transform.rotation=Quaternion.Euler(rot.eulerAngles);
+		// Standing still gives no direction, so the heading is kept.
+		if(CurrPos!=PrevPos)
+		{
+			Quaternion rot=Quaternion.LookRotation(CurrPos-PrevPos);
+			transform.rotation=Quaternion.Euler(rot.eulerAngles);
+		}
 		}else
 			bounceScript.enabled=true;
 	}

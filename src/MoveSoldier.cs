@@ -39,8 +39,8 @@ public class MoveSoldier : MonoBehaviour
         player = GameObject.FindGameObjectWithTag("PlayerTank");
         LaScript = GetComponentInChildren<LookAtScript>();
 
-        // GetComponentsInChildren includes parentTargets itself, so the parent also counts as a
-        // candidate point.
+        // GetComponentsInChildren includes parentTargets itself; the parent is no point and is
+        // passed over below.
         Targets = parentTargets.GetComponentsInChildren<Transform>();
         Ai = GetComponentInChildren<AIController>();
         animator = GetComponentInChildren<Animator>();
@@ -56,14 +56,18 @@ public class MoveSoldier : MonoBehaviour
         {
             temp3 = Vector3.Distance(target.position, transform.position);
             
-            // Keeps the nearest point in temp1 and the previous nearest in temp2; both start at
-            // Targets[0].
-            if (Vector3.Distance(target.position, transform.position) < Vector3.Distance(temp1.position, transform.position))
+            // Keeps the nearest point in temp1 and the second nearest in temp2; both start at
+            // Targets[0], the parent, which any point replaces.
+            if (target == parentTargets)
+                continue;
+            if (temp1 == parentTargets || temp3 < Vector3.Distance(temp1.position, transform.position))
             {
                 temp2 = temp1;
                 temp1 = target;
 
             }
+            else if (temp2 == parentTargets || temp3 < Vector3.Distance(temp2.position, transform.position))
+                temp2 = target;
 			
         }
         target1 = temp1;
