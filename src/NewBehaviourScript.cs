@@ -421,6 +421,7 @@ public class NewBehaviourScript : MonoBehaviour {
 		}
 		
 		GroundBotAnimator.enabled = false;
+		NavAgent.enabled = false;
 		
 		foreach(Transform physicsObject in PhysicsObjects)
 		{

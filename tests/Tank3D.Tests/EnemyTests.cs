@@ -229,10 +229,10 @@ public class EnemyTests
         Transform[][] parts = robots.Select(r => Commands.Find(r).GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("Part")).ToArray()).ToArray();
         foreach (string robot in robots) Game.Get<HealthController>(robot).getHitWithDamage(1000);
         Assert.All(parts.SelectMany(p => p), part => Assert.True(part.parent == null && part.GetComponent<Rigidbody>() != null));
-        // The dead ground robot walks no further.
-        Vector3 dead = Commands.Find("Robot1").transform.position;
+        // The dead robots walk no further.
+        Vector3[] dead = robots.Select(r => Commands.Find(r).transform.position).ToArray();
         Game.Wait(1);
-        Assert.Equal(dead, Commands.Find("Robot1").transform.position);
+        Assert.Equal(dead, robots.Select(r => Commands.Find(r).transform.position));
         Game.Wait(4.1f);
         Assert.DoesNotContain(Engine.Objects(), g => robots.Contains(g.name) || g.name.StartsWith("Part"));
     }
