@@ -766,26 +766,15 @@ public class NewStoreScript : MonoBehaviour
 	void setDownSpriteRifle(int ActiveIndex)
 	{
 		DownSpritesRifle[ActiveIndex].SetActive(true);					
-		DownSpritesRifle[(ActiveIndex+1)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+2)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+3)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+4)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+5)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+6)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+7)%9].SetActive(false);
-		DownSpritesRifle[(ActiveIndex+8)%9].SetActive(false);
+		for (int i = 1; i < 9; i++)
+			DownSpritesRifle[(ActiveIndex+i)%9].SetActive(false);
 	}
 	
 	void setDownSpriteSpecial(int ActiveIndex)
 	{
 		DownSpritesSpecial[ActiveIndex].SetActive(true);					
-		DownSpritesSpecial[(ActiveIndex+1)%8].SetActive(false);
-		DownSpritesSpecial[(ActiveIndex+2)%8].SetActive(false);
-		DownSpritesSpecial[(ActiveIndex+3)%8].SetActive(false);
-		DownSpritesSpecial[(ActiveIndex+4)%8].SetActive(false);
-		DownSpritesSpecial[(ActiveIndex+5)%8].SetActive(false);
-		DownSpritesSpecial[(ActiveIndex+6)%8].SetActive(false);
-		DownSpritesSpecial[(ActiveIndex+7)%8].SetActive(false);
+		for (int i = 1; i < 8; i++)
+			DownSpritesSpecial[(ActiveIndex+i)%8].SetActive(false);
 	}
 	
 	void CheckGunStatus(int index)
