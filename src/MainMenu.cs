@@ -329,9 +329,7 @@ public class MainMenu : MonoBehaviour
 		{
 			if (!PreferenceManager.HasRatedUs)
 			{
-				int num = (PreferenceManager.RateUsCounter % 3);
-
-				if (num == 0)
+				if (PreferenceManager.RateUsCounter % 3 == 0)
 				{
 					RateUs.MoveToPostion(0, false);
 					SetIgnoreInput(true);
@@ -514,9 +512,9 @@ public class MainMenu : MonoBehaviour
 		}
 	}
 
-	public void ShowConnectingScreen(string mesage)
+	public void ShowConnectingScreen(string message)
 	{
-		messageToShowOnConnectionScreen = mesage;
+		messageToShowOnConnectionScreen = message;
 		ConnectingScreen.MoveToPostion(0);
 		isOnConnectingScreen = true;
 	}
@@ -881,7 +879,6 @@ public class MainMenu : MonoBehaviour
 		FindObjectOfType<Tank3DSoundManager>().Play(Tank3DSoundManager.Sound.Garage);
 		workshopTouchHandler.workShopCam.GetComponent<AnimateTweenUsingPositionRotationArray>().MoveToPostion(0, false, 0, () =>
 																											 {
-																												 var go = GameObject.Find("PlayerTank");
 																											 });
 	}
 	private void ReduceEnergyWithAnim()
@@ -892,7 +889,7 @@ public class MainMenu : MonoBehaviour
 		// MakeEnergyBarDisappear point at the same bar. Energy must be at least 1 here, or the
 		// index goes negative.
 		mEnergyBar.updateBar(EnergyManager.EnergyValue-1);
-		GameObject g = (GameObject)energyBars[(int)EnergyManager.EnergyValue - 1].transform.GetChild(0).gameObject;
+		GameObject g = energyBars[(int)EnergyManager.EnergyValue - 1].transform.GetChild(0).gameObject;
 		
 		g.SetActive(true);
 		sparks.SetActive(true);
@@ -1059,8 +1056,8 @@ public class MainMenu : MonoBehaviour
 			Main2.MoveToPostion(0, false, 0.5f, ()=> { enableFire(); });
 			StoreTitle.MoveToPostion(1, false);
 			OffersButtons.MoveToPostion(1, false);
-			NewStoreScript s = StorePrefab.GetComponent<NewStoreScript>();
-			s.ChangeGun(PreferenceManager.getSelectedGun());
+			NewStoreScript store = StorePrefab.GetComponent<NewStoreScript>();
+			store.ChangeGun(PreferenceManager.getSelectedGun());
 			CategoryUpgradeSection.MoveToPostion(0, false, 0.6f);
 			if (Constants.isComingFromTutorial)
 			{
@@ -1078,8 +1075,8 @@ public class MainMenu : MonoBehaviour
 			CategoryUpgradeSection.MoveToPostion(1, false);
 			GunsModel.MoveToPostion(1, false);
 			Main2.MoveToPostion(0, false, 0.5f, ()=> { enableFire(); });
-			NewStoreScript s = StorePrefab.GetComponent<NewStoreScript>();
-			s.ChangeGun(PreferenceManager.getSelectedGun());
+			NewStoreScript store = StorePrefab.GetComponent<NewStoreScript>();
+			store.ChangeGun(PreferenceManager.getSelectedGun());
 			CategoryUpgradeSection.MoveToPostion(0, false, 0.6f);
 			workshopTouchHandler.rigidbody.isKinematic = true;
 			workshopTouchHandler.enabled = false;
