@@ -196,29 +196,29 @@ public class LeaderboardViewHandler : MonoBehaviour
 		killValues[3] = board.Top50Percent;
 		killValues[4] = 0L;
 
-		int val;
+		int playerBar;
 		if(userPoints >= board.Top1Percent)
 		{
-			val = 1;
+			playerBar = 1;
 		}
 		else if( userPoints >= board.Top5Percent)
 		{
-			val = 2;
+			playerBar = 2;
 		}
 		else if( userPoints >= board.Top20Percent)
 		{
-			val = 3;
+			playerBar = 3;
 		}
 		else if( userPoints >= board.Top50Percent)
 		{
-			val = 4;
+			playerBar = 4;
 		}
 		else
 		{
-			val = 5;
+			playerBar = 5;
 		}
 
-		SetUpbars(val);
+		SetUpbars(playerBar);
 		SetupRewards(rewards, type);
 
 		// type 3 is monthly and type 2 weekly. Any other value falls back to daily as the action
