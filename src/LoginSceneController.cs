@@ -124,7 +124,7 @@ public class LoginSceneController : MonoBehaviour
     {
         if (ItemUpgradeManager.getIsUpgradePending())
         {
-            ItemUpgradeManager.UpgradeItems(this, (ServerConstants.ResponceStatusCodes arg1, string arg2) => { });
+            ItemUpgradeManager.UpgradeItems(this, (ServerConstants.ResponceStatusCodes code, string msg) => { });
         }
     }
 
