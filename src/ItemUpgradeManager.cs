@@ -41,14 +41,14 @@ public static class ItemUpgradeManager
             return;
         }
         string key = BACKUP + gun + "_";
-        PlayerPrefs.SetFloat(key + "DAMAGE", (float)PreferenceManager.getAirGunDamage(gun));
-        PlayerPrefs.SetFloat(key + "STABILITY", (float)PreferenceManager.getAirGunStability(gun));
-        PlayerPrefs.SetFloat(key + "ZOOM", (float)PreferenceManager.getAirGunZoom(gun));
-        PlayerPrefs.SetFloat(key + "CAPACITY", (float)PreferenceManager.getAirGunCapacity(gun));
-        PlayerPrefs.SetInt(key + "DAMAGE_LEVEL", (int)PreferenceManager.getAirGunDamageLevel(gun));
-        PlayerPrefs.SetInt(key + "STABILITY_LEVEL", (int)PreferenceManager.getAirGunStabilityLevel(gun));
-        PlayerPrefs.SetInt(key + "ZOOM_LEVEL", (int)PreferenceManager.getAirGunZoomLevel(gun));
-        PlayerPrefs.SetInt(key + "CAPACITY_LEVEL", (int)PreferenceManager.getAirGunCapacityLevel(gun));
+        PlayerPrefs.SetFloat(key + "DAMAGE", PreferenceManager.getAirGunDamage(gun));
+        PlayerPrefs.SetFloat(key + "STABILITY", PreferenceManager.getAirGunStability(gun));
+        PlayerPrefs.SetFloat(key + "ZOOM", PreferenceManager.getAirGunZoom(gun));
+        PlayerPrefs.SetFloat(key + "CAPACITY", PreferenceManager.getAirGunCapacity(gun));
+        PlayerPrefs.SetInt(key + "DAMAGE_LEVEL", PreferenceManager.getAirGunDamageLevel(gun));
+        PlayerPrefs.SetInt(key + "STABILITY_LEVEL", PreferenceManager.getAirGunStabilityLevel(gun));
+        PlayerPrefs.SetInt(key + "ZOOM_LEVEL", PreferenceManager.getAirGunZoomLevel(gun));
+        PlayerPrefs.SetInt(key + "CAPACITY_LEVEL", PreferenceManager.getAirGunCapacityLevel(gun));
         guns.Add(gun);
         PlayerPrefs.SetString(BACKUP_GUNS, string.Join(",", guns));
     }
@@ -62,14 +62,14 @@ public static class ItemUpgradeManager
         foreach (int gun in BackedUpGuns())
         {
             string key = BACKUP + gun + "_";
-            PreferenceManager.upgradeAirGunDamage(gun, PlayerPrefs.GetFloat(key + "DAMAGE") - (float)PreferenceManager.getAirGunDamage(gun));
-            PreferenceManager.upgradeAirGunStability(gun, PlayerPrefs.GetFloat(key + "STABILITY") - (float)PreferenceManager.getAirGunStability(gun));
-            PreferenceManager.upgradeAirGunZoom(gun, PlayerPrefs.GetFloat(key + "ZOOM") - (float)PreferenceManager.getAirGunZoom(gun));
-            PreferenceManager.upgradeAirGunCapacity(gun, PlayerPrefs.GetFloat(key + "CAPACITY") - (float)PreferenceManager.getAirGunCapacity(gun));
-            PreferenceManager.upgradeAirGunDamageLevel(gun, PlayerPrefs.GetInt(key + "DAMAGE_LEVEL") - (int)PreferenceManager.getAirGunDamageLevel(gun));
-            PreferenceManager.upgradeAirGunStabilityLevel(gun, PlayerPrefs.GetInt(key + "STABILITY_LEVEL") - (int)PreferenceManager.getAirGunStabilityLevel(gun));
-            PreferenceManager.upgradeAirGunZoomLevel(gun, PlayerPrefs.GetInt(key + "ZOOM_LEVEL") - (int)PreferenceManager.getAirGunZoomLevel(gun));
-            PreferenceManager.upgradeAirGunCapacityLevel(gun, PlayerPrefs.GetInt(key + "CAPACITY_LEVEL") - (int)PreferenceManager.getAirGunCapacityLevel(gun));
+            PreferenceManager.upgradeAirGunDamage(gun, PlayerPrefs.GetFloat(key + "DAMAGE") - PreferenceManager.getAirGunDamage(gun));
+            PreferenceManager.upgradeAirGunStability(gun, PlayerPrefs.GetFloat(key + "STABILITY") - PreferenceManager.getAirGunStability(gun));
+            PreferenceManager.upgradeAirGunZoom(gun, PlayerPrefs.GetFloat(key + "ZOOM") - PreferenceManager.getAirGunZoom(gun));
+            PreferenceManager.upgradeAirGunCapacity(gun, PlayerPrefs.GetFloat(key + "CAPACITY") - PreferenceManager.getAirGunCapacity(gun));
+            PreferenceManager.upgradeAirGunDamageLevel(gun, PlayerPrefs.GetInt(key + "DAMAGE_LEVEL") - PreferenceManager.getAirGunDamageLevel(gun));
+            PreferenceManager.upgradeAirGunStabilityLevel(gun, PlayerPrefs.GetInt(key + "STABILITY_LEVEL") - PreferenceManager.getAirGunStabilityLevel(gun));
+            PreferenceManager.upgradeAirGunZoomLevel(gun, PlayerPrefs.GetInt(key + "ZOOM_LEVEL") - PreferenceManager.getAirGunZoomLevel(gun));
+            PreferenceManager.upgradeAirGunCapacityLevel(gun, PlayerPrefs.GetInt(key + "CAPACITY_LEVEL") - PreferenceManager.getAirGunCapacityLevel(gun));
         }
         Clear();
         Constants.setPlayerCash(ServerPreference.GetCash());

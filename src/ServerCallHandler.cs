@@ -324,10 +324,10 @@ public class ServerCallHandler : MonoBehaviour {
 		STATCONSTANTS.gunNames=new string[list.Count];
 		
         for (int weaponIndex = 0; weaponIndex < list.Count; weaponIndex++) {
-            STATCONSTANTS.gunCashGoldPrice[(int)list[weaponIndex].id - 1] = (int)list[weaponIndex].buyingAmount;
-			STATCONSTANTS.gunPurchasePriceType[(int)list[weaponIndex].id - 1] = (int)list[weaponIndex].cash_god;
-			STATCONSTANTS.gunNames[(int)list[weaponIndex].id - 1] = list[weaponIndex].name;
-            if (ServerPreference.GetIsWeaponPurchased((int)list[weaponIndex].id)) {
+            STATCONSTANTS.gunCashGoldPrice[list[weaponIndex].id - 1] = (int)list[weaponIndex].buyingAmount;
+			STATCONSTANTS.gunPurchasePriceType[list[weaponIndex].id - 1] = list[weaponIndex].cash_god;
+			STATCONSTANTS.gunNames[list[weaponIndex].id - 1] = list[weaponIndex].name;
+            if (ServerPreference.GetIsWeaponPurchased(list[weaponIndex].id)) {
                 list[weaponIndex].count = 1;
             } else {
                 list[weaponIndex].count = 0;

@@ -58,23 +58,23 @@ public class TankUpgradesFillerBar : FillerBar
         {
             case STATCONSTANTS.TANK_UPGRADES.TURRET:
                 known = ReadRange(STATCONSTANTS.GunMinDamage, STATCONSTANTS.GunMaxDamage, gun);
-                current = known ? (float)PreferenceManager.getAirGunDamage(gun) : 0;
-                level = known ? (int)PreferenceManager.getAirGunDamageLevel(gun) : 0;
+                current = known ? PreferenceManager.getAirGunDamage(gun) : 0;
+                level = known ? PreferenceManager.getAirGunDamageLevel(gun) : 0;
                 break;
             case STATCONSTANTS.TANK_UPGRADES.ARMOR:
                 known = ReadRange(STATCONSTANTS.GunMinArmor, STATCONSTANTS.GunMaxArmor, gun);
-                current = known ? (float)PreferenceManager.getAirGunStability(gun) : 0;
-                level = known ? (int)PreferenceManager.getAirGunStabilityLevel(gun) : 0;
+                current = known ? PreferenceManager.getAirGunStability(gun) : 0;
+                level = known ? PreferenceManager.getAirGunStabilityLevel(gun) : 0;
                 break;
             case STATCONSTANTS.TANK_UPGRADES.BARREL:
                 known = ReadRange(STATCONSTANTS.GunMinBarrel, STATCONSTANTS.GunMaxBarrel, gun);
-                current = known ? (float)PreferenceManager.getAirGunZoom(gun) : 0;
-                level = known ? (int)PreferenceManager.getAirGunZoomLevel(gun) : 0;
+                current = known ? PreferenceManager.getAirGunZoom(gun) : 0;
+                level = known ? PreferenceManager.getAirGunZoomLevel(gun) : 0;
                 break;
             default:
                 known = ReadRange(STATCONSTANTS.GunMinEngine, STATCONSTANTS.GunMaxEngine, gun);
-                current = known ? (float)PreferenceManager.getAirGunCapacity(gun) : 0;
-                level = known ? (int)PreferenceManager.getAirGunCapacityLevel(gun) : 0;
+                current = known ? PreferenceManager.getAirGunCapacity(gun) : 0;
+                level = known ? PreferenceManager.getAirGunCapacityLevel(gun) : 0;
                 break;
         }
         if (!known)
