@@ -1303,19 +1303,19 @@ public class NewStoreScript : MonoBehaviour
 			if(isGoldPurchase)
 			{
 				Constants.CashSelected=false;
-				if(Constants.getPlayerCoins() +15 >= itemPrice)
+				if(Constants.getPlayerCoins() +InAppHandler.Coins1 >= itemPrice)
 					IAPScreen.SendMessage("Offer1Selected");
-				else if(Constants.getPlayerCoins() +30 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins2 >= itemPrice)
 					IAPScreen.SendMessage("Offer2Selected");
-				else if(Constants.getPlayerCoins() +80 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins3 >= itemPrice)
 					IAPScreen.SendMessage("Offer3Selected");
-				else if(Constants.getPlayerCoins() +165 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins4 >= itemPrice)
 					IAPScreen.SendMessage("Offer4Selected");
-				else if(Constants.getPlayerCoins() +250 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins5 >= itemPrice)
 					IAPScreen.SendMessage("Offer5Selected");
-				else if(Constants.getPlayerCoins() +520 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins6 >= itemPrice)
 					IAPScreen.SendMessage("Offer6Selected");
-				else if(Constants.getPlayerCoins() +900 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins7 >= itemPrice)
 					IAPScreen.SendMessage("Offer6aSelected");
 				else
 				{
@@ -1327,19 +1327,19 @@ public class NewStoreScript : MonoBehaviour
 				
 			}else{
 				Constants.CashSelected=true;
-				if(Constants.getPlayerCash() + 3750 >= itemPrice)
+				if(Constants.getPlayerCash() + InAppHandler.Cash1 >= itemPrice)
 					IAPScreen.SendMessage("Offer7Selected");
-				else if(Constants.getPlayerCash() + 7500 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash2 >= itemPrice)
 					IAPScreen.SendMessage("Offer8Selected");
-				else if(Constants.getPlayerCash() + 20000 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash3 >= itemPrice)
 					IAPScreen.SendMessage("Offer9Selected");
-				else if(Constants.getPlayerCash() + 41250 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash4 >= itemPrice)
 					IAPScreen.SendMessage("Offer10Selected");
-				else if(Constants.getPlayerCash() + 62500 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash5 >= itemPrice)
 					IAPScreen.SendMessage("Offer11Selected");
-				else if(Constants.getPlayerCash() + 130000 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash6 >= itemPrice)
 					IAPScreen.SendMessage("Offer12Selected");
-				else if(Constants.getPlayerCash() + 225000 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash7 >= itemPrice)
 					IAPScreen.SendMessage("Offer12aSelected");
 				else
 				{
