@@ -1474,9 +1474,9 @@ public class NewStoreScript : MonoBehaviour
 	
 	public void updateReloadProgressBar(int id)
 	{
-		float r0 = STATCONSTANTS.GunMinReloadTime[id-1];
-		float r1 = STATCONSTANTS.GunMaxReloadTime[id-1];
-		float val = 1.0f - (r0-getReloadTime(id))/(r0-r1);
+		float minReload = STATCONSTANTS.GunMinReloadTime[id-1];
+		float maxReload = STATCONSTANTS.GunMaxReloadTime[id-1];
+		float val = 1.0f - (minReload-getReloadTime(id))/(minReload-maxReload);
 		gunUpgradeBarSprite.transform.localScale=new Vector3(val,1.0f,1.0f);
 		Debug.Log("Upgrade price : "+getReloadTime(id));
 		txtGunUpgradeCost.text=getNewGunUpgradePrice(id).ToString();

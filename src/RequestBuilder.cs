@@ -23,15 +23,15 @@ public static class RequestBuilder
 
     public static request GetRegistrationRequestObject(string email, string gangName)
     {
-        request _requestLogin = new request();
+        request _requestRegister = new request();
 
-        _requestLogin.call_params.Add(RequestParamKeys.BuildTypeAlias, 2);
-        _requestLogin.call_params.Add(RequestParamKeys.AppTypeAlias, 2600);
-        _requestLogin.call_params.Add(RequestParamKeys.IMEI_Alias, ServerConstants.IMEI_VALUE);
-        _requestLogin.call_params.Add(RequestParamKeys.PageNameAlias, "gw3d_register.aspx");
-        _requestLogin.call_params.Add(RequestParamKeys.EmailAlias, email);
-        _requestLogin.call_params.Add(RequestParamKeys.GangNameAlias, gangName);
-        return _requestLogin;
+        _requestRegister.call_params.Add(RequestParamKeys.BuildTypeAlias, 2);
+        _requestRegister.call_params.Add(RequestParamKeys.AppTypeAlias, 2600);
+        _requestRegister.call_params.Add(RequestParamKeys.IMEI_Alias, ServerConstants.IMEI_VALUE);
+        _requestRegister.call_params.Add(RequestParamKeys.PageNameAlias, "gw3d_register.aspx");
+        _requestRegister.call_params.Add(RequestParamKeys.EmailAlias, email);
+        _requestRegister.call_params.Add(RequestParamKeys.GangNameAlias, gangName);
+        return _requestRegister;
     }
 
     public static request GetWeaponsRequestObject()
@@ -66,15 +66,15 @@ public static class RequestBuilder
     /// </summary>
     public static request GetRefillPurchaseRequestObject(int refillTpye)
     {
-        request _requestWeapons = new request();
+        request _requestRefill = new request();
 
-        _requestWeapons.call_params.Add(RequestParamKeys.BuildTypeAlias, 2);
-        _requestWeapons.call_params.Add(RequestParamKeys.AppTypeAlias, 2600);
-        _requestWeapons.call_params.Add(RequestParamKeys.PageNameAlias, "gw3d_AvailstatsRefill.aspx");
-        _requestWeapons.call_params.Add(RequestParamKeys.IMEI_Alias, ServerConstants.IMEI_VALUE);
-        _requestWeapons.call_params.Add(RequestParamKeys.GangIDAlias, Constants.CachedServerData_GangBO.GangId);
-        _requestWeapons.call_params.Add(RequestParamKeys.RefillTpyeAlias, refillTpye);
-        return _requestWeapons;
+        _requestRefill.call_params.Add(RequestParamKeys.BuildTypeAlias, 2);
+        _requestRefill.call_params.Add(RequestParamKeys.AppTypeAlias, 2600);
+        _requestRefill.call_params.Add(RequestParamKeys.PageNameAlias, "gw3d_AvailstatsRefill.aspx");
+        _requestRefill.call_params.Add(RequestParamKeys.IMEI_Alias, ServerConstants.IMEI_VALUE);
+        _requestRefill.call_params.Add(RequestParamKeys.GangIDAlias, Constants.CachedServerData_GangBO.GangId);
+        _requestRefill.call_params.Add(RequestParamKeys.RefillTpyeAlias, refillTpye);
+        return _requestRefill;
     }
 
     public static request GetSyncRequestObject(int energy, int health, int stamina)
