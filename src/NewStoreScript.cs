@@ -476,9 +476,6 @@ public class NewStoreScript : MonoBehaviour
 		
 		SingeltonBase<GAManager>.Instance.LogDesignEvent(gaEvent);
 		
-		int playerCoins = Constants.getPlayerCoins();
-		
-		
 		if (Constants.getPlayerCoins() >= RequiredCoins) {
 			UpgradeConfirmation.MoveToPostion (0, false, 0.0f);
 			isWitchCash = false;
@@ -811,7 +808,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		setDownSpriteRifle (0);
 		
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -823,7 +820,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(2);
 		setDownSpriteRifle (1);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 
 		int timeLeftInSeconds = (int) (PreferenceManager.getPromoTimer() - DateTime.Now).TotalSeconds;
 
@@ -843,7 +840,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(3);
 		setDownSpriteRifle (2);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -855,7 +852,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(4);
 		setDownSpriteRifle (3);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -867,7 +864,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(5);
 		setDownSpriteRifle (4);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -879,7 +876,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteRifle (5);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -891,7 +888,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteRifle (6);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -903,7 +900,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteRifle (7);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -915,7 +912,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(gunMoveCounter+1);
 		setDownSpriteRifle (8);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -939,7 +936,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (1);
 		setDownSpriteSniper (0);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -950,7 +947,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (2);
 		setDownSpriteSniper (1);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -961,7 +958,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (3);
 		setDownSpriteSniper (2);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -972,7 +969,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (4);
 		setDownSpriteSniper (3);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -983,7 +980,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (4);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -994,7 +991,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (5);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1005,7 +1002,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (6);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1016,7 +1013,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (7);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1027,7 +1024,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (0);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1038,7 +1035,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (1);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1049,7 +1046,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (2);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1060,7 +1057,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (3);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1071,7 +1068,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (4);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1082,7 +1079,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (5);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1093,7 +1090,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (6);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1104,7 +1101,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (7);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
