@@ -476,9 +476,6 @@ public class NewStoreScript : MonoBehaviour
 		
 		SingeltonBase<GAManager>.Instance.LogDesignEvent(gaEvent);
 		
-		int playerCoins = Constants.getPlayerCoins();
-		
-		
 		if (Constants.getPlayerCoins() >= RequiredCoins) {
 			UpgradeConfirmation.MoveToPostion (0, false, 0.0f);
 			isWitchCash = false;
@@ -811,7 +808,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		setDownSpriteRifle (0);
 		
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -823,7 +820,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(2);
 		setDownSpriteRifle (1);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 
 		int timeLeftInSeconds = (int) (PreferenceManager.getPromoTimer() - DateTime.Now).TotalSeconds;
 
@@ -843,7 +840,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(3);
 		setDownSpriteRifle (2);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -855,7 +852,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(4);
 		setDownSpriteRifle (3);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -867,7 +864,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(5);
 		setDownSpriteRifle (4);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -879,7 +876,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteRifle (5);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -891,7 +888,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteRifle (6);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -903,7 +900,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteRifle (7);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -915,7 +912,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus(gunMoveCounter+1);
 		setDownSpriteRifle (8);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 		SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenuScreen:PlayButtonMainMenu:TankArea:ChangeTank:Tank"+(gunMoveCounter+1).ToString());
 	}
@@ -939,7 +936,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (1);
 		setDownSpriteSniper (0);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -950,7 +947,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (2);
 		setDownSpriteSniper (1);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -961,7 +958,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (3);
 		setDownSpriteSniper (2);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -972,7 +969,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (4);
 		setDownSpriteSniper (3);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -983,7 +980,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (4);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -994,7 +991,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (5);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1005,7 +1002,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (6);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1016,7 +1013,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSniper (7);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1027,7 +1024,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (0);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1038,7 +1035,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (1);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1049,7 +1046,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (2);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1060,7 +1057,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (3);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1071,7 +1068,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (4);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1082,7 +1079,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (5);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1093,7 +1090,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (6);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1104,7 +1101,7 @@ public class NewStoreScript : MonoBehaviour
 		UpdateGunsStats(gunMoveCounter);
 		CheckGunStatus (gunMoveCounter+1);
 		setDownSpriteSpecial (7);
-		GunsModel.MoveToPostion(1,false,0.0f,new Action(ChangeGun));
+		GunsModel.MoveToPostion(1,false,0.0f,ChangeGun);
 		GunPrice.text=STATCONSTANTS.gunCashGoldPrice[gunMoveCounter].ToString();
 	}
 	
@@ -1303,19 +1300,19 @@ public class NewStoreScript : MonoBehaviour
 			if(isGoldPurchase)
 			{
 				Constants.CashSelected=false;
-				if(Constants.getPlayerCoins() +15 >= itemPrice)
+				if(Constants.getPlayerCoins() +InAppHandler.Coins1 >= itemPrice)
 					IAPScreen.SendMessage("Offer1Selected");
-				else if(Constants.getPlayerCoins() +30 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins2 >= itemPrice)
 					IAPScreen.SendMessage("Offer2Selected");
-				else if(Constants.getPlayerCoins() +80 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins3 >= itemPrice)
 					IAPScreen.SendMessage("Offer3Selected");
-				else if(Constants.getPlayerCoins() +165 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins4 >= itemPrice)
 					IAPScreen.SendMessage("Offer4Selected");
-				else if(Constants.getPlayerCoins() +250 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins5 >= itemPrice)
 					IAPScreen.SendMessage("Offer5Selected");
-				else if(Constants.getPlayerCoins() +520 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins6 >= itemPrice)
 					IAPScreen.SendMessage("Offer6Selected");
-				else if(Constants.getPlayerCoins() +900 >= itemPrice)
+				else if(Constants.getPlayerCoins() +InAppHandler.Coins7 >= itemPrice)
 					IAPScreen.SendMessage("Offer6aSelected");
 				else
 				{
@@ -1327,19 +1324,19 @@ public class NewStoreScript : MonoBehaviour
 				
 			}else{
 				Constants.CashSelected=true;
-				if(Constants.getPlayerCash() + 3750 >= itemPrice)
+				if(Constants.getPlayerCash() + InAppHandler.Cash1 >= itemPrice)
 					IAPScreen.SendMessage("Offer7Selected");
-				else if(Constants.getPlayerCash() + 7500 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash2 >= itemPrice)
 					IAPScreen.SendMessage("Offer8Selected");
-				else if(Constants.getPlayerCash() + 20000 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash3 >= itemPrice)
 					IAPScreen.SendMessage("Offer9Selected");
-				else if(Constants.getPlayerCash() + 41250 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash4 >= itemPrice)
 					IAPScreen.SendMessage("Offer10Selected");
-				else if(Constants.getPlayerCash() + 62500 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash5 >= itemPrice)
 					IAPScreen.SendMessage("Offer11Selected");
-				else if(Constants.getPlayerCash() + 130000 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash6 >= itemPrice)
 					IAPScreen.SendMessage("Offer12Selected");
-				else if(Constants.getPlayerCash() + 225000 >= itemPrice)
+				else if(Constants.getPlayerCash() + InAppHandler.Cash7 >= itemPrice)
 					IAPScreen.SendMessage("Offer12aSelected");
 				else
 				{
@@ -1474,9 +1471,9 @@ public class NewStoreScript : MonoBehaviour
 	
 	public void updateReloadProgressBar(int id)
 	{
-		float r0 = STATCONSTANTS.GunMinReloadTime[id-1];
-		float r1 = STATCONSTANTS.GunMaxReloadTime[id-1];
-		float val = 1.0f - (r0-getReloadTime(id))/(r0-r1);
+		float minReload = STATCONSTANTS.GunMinReloadTime[id-1];
+		float maxReload = STATCONSTANTS.GunMaxReloadTime[id-1];
+		float val = 1.0f - (minReload-getReloadTime(id))/(minReload-maxReload);
 		gunUpgradeBarSprite.transform.localScale=new Vector3(val,1.0f,1.0f);
 		Debug.Log("Upgrade price : "+getReloadTime(id));
 		txtGunUpgradeCost.text=getNewGunUpgradePrice(id).ToString();
