@@ -68,10 +68,10 @@ public class AirStrikeJet : MonoBehaviour {
             if (distance <= distanceThreshold)
             {
 
-                foreach (var obj in StrikeEffect)
+                foreach (var explosion in StrikeEffect)
                 {
 
-                    obj.activateExplosion(targetShip.GetComponent<HealthController>(), Damage);
+                    explosion.activateExplosion(targetShip.GetComponent<HealthController>(), Damage);
                     // Each new Invoke is also scheduled; the first one to run destroys the jet 10
                     // s later.
                     Invoke("disableAircraft", 10f);

@@ -51,22 +51,22 @@ public class GuidedRocket : MonoBehaviour {
 		}else if  (target.gameObject.CompareTag("EnemyTank")) {
 			target.gameObject.GetComponent<HealthController>().getHitWithDamage(damage);
 			// reget to player
-			GameObject player2 = GameObject.FindGameObjectWithTag("PlayerTank");
-			if(player2 != null){
-				Vector3 player2Pos =player2.transform.position;			
+			GameObject player = GameObject.FindGameObjectWithTag("PlayerTank");
+			if(player != null){
+				Vector3 playerPos =player.transform.position;			
 				// Any exception here, such as no NavMeshAgent in the parents, is swallowed so the
 				// hit still counts.
 				try{
 				if(target.gameObject.GetComponentInParent<NavMeshAgent>().enabled)
-				target.gameObject.GetComponentInParent<NavMeshAgent>().SetDestination(player2Pos);
+				target.gameObject.GetComponentInParent<NavMeshAgent>().SetDestination(playerPos);
 				}catch(System.Exception qe){					
 				}
 			}
 		}else if  (target.transform.root.gameObject.CompareTag("EnemyTank")) {
 			target.transform.root.gameObject.GetComponent<HealthController>().getHitWithDamage(damage);
-			GameObject player1 = GameObject.FindGameObjectWithTag("PlayerTank");
-			if(player1 != null){
-				Vector3 playerPos =player1.transform.position;			
+			GameObject player = GameObject.FindGameObjectWithTag("PlayerTank");
+			if(player != null){
+				Vector3 playerPos =player.transform.position;			
 				try{
 				if(target.gameObject.GetComponentInParent<NavMeshAgent>().enabled)
 				target.gameObject.GetComponentInParent<NavMeshAgent>().SetDestination(playerPos);				

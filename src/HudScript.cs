@@ -126,11 +126,11 @@ public class HudScript : MonoBehaviour {
         {
             PauseButton.gameObject.SetActive(true);
 
-            Tank3DGamePlayTutorial obj = FindObjectOfType<Tank3DGamePlayTutorial>();
+            Tank3DGamePlayTutorial gameplayTutorial = FindObjectOfType<Tank3DGamePlayTutorial>();
 
-            if (obj != null)
+            if (gameplayTutorial != null)
             {
-                obj.gameObject.SetActive(false);
+                gameplayTutorial.gameObject.SetActive(false);
             }
         }
         else
@@ -439,8 +439,8 @@ public class HudScript : MonoBehaviour {
 		var tutsArray = new int[]{6 ,12,16 };
 		var tutLevel = Tank3DMenuTutorialManager.GetTutorialLevelTrack ();
 		bool tutFlag = false;
-		foreach(int levelNo__ in tutsArray){
-			if (levelNo__ == tutLevel){
+		foreach(int levelNo in tutsArray){
+			if (levelNo == tutLevel){
 				tutFlag = true;
 				break;
 			}

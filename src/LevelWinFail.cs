@@ -289,22 +289,22 @@ public class LevelWinFail : MonoBehaviour
 			RetryButton.SetActive(false);
 		}
 		
-		Tank3DLevelController m_levelController = FindObjectOfType<Tank3DLevelController>(); 
+		Tank3DLevelController levelController = FindObjectOfType<Tank3DLevelController>(); 
 		int cashReward = Constants.killBonus;
 		int goldReward = Constants.currentCoin;
 		// Gold gets a bonus equal to the level number; a contract (a negative level) gets none. With
 		// currentCoin 50 and level 3 the total is 53.
 		if (Constants.Selected_Level > 0) goldReward += Constants.Selected_Level;
-		int killPoints = m_levelController != null ? m_levelController.EnemiesEliminated : Constants.getLevelKP();
+		int killPoints = levelController != null ? levelController.EnemiesEliminated : Constants.getLevelKP();
 		
 		// Sent to the server as XP. It is a tenth of the cash, truncated: 125 cash gives 12.
-		int FacebookRewardsString = (int)(cashReward * 0.1f) ;
+		int xpReward = (int)(cashReward * 0.1f) ;
 		
 		reward = cashReward;
 		
 		// Level_XP keeps the value computed before any zeroing below, so it can be non-zero even
 		// when the XP actually sent is 0.
-		Constants.Level_XP = FacebookRewardsString;
+		Constants.Level_XP = xpReward;
 
 		if(Constants.IAPEventFlowString.Contains("Promo"))
 		{
@@ -324,7 +324,7 @@ public class LevelWinFail : MonoBehaviour
 			earnedKP.text = "+" + killPoints;
 			
 			// XP sent on a loss is always 0.
-			FacebookRewardsString = 0;
+			xpReward = 0;
 
 			Constants.IsBackAllowed = true;
 		}
@@ -359,12 +359,12 @@ public class LevelWinFail : MonoBehaviour
 		// have the same effect.
 		if (found && PreferenceManager.HasPlayedLevelAlready (trackId)) {
 			goldReward = 0;
-			FacebookRewardsString = 0;
+			xpReward = 0;
 			TotalReward.text = "0";
 		} else if (PreferenceManager.HasPlayedLevelAlready (trackId)) {
 			goldReward = 0;
 			TotalReward.text = "0";
-			FacebookRewardsString = 0;
+			xpReward = 0;
 		} else if (!Constants.isGameOver) {
 			// A track is only marked as played after a win, so losing the first attempt does not
 			// cancel its rewards.
@@ -382,7 +382,7 @@ public class LevelWinFail : MonoBehaviour
 			}
 
 				
-			StartCoroutine(ServerCallMissionComplete(cashReward, goldReward, killPoints, FacebookRewardsString));
+			StartCoroutine(ServerCallMissionComplete(cashReward, goldReward, killPoints, xpReward));
 		
 			PlayServicesManager.SubmitScoreXP(PreferenceManager.getXP());
 
