@@ -259,11 +259,11 @@ public class HudScript : MonoBehaviour {
     {
         // A full heal costs one coin and is refused when health is already at 100, so a coin is
         // never spent for nothing.
-        if (Constants.getPlayerCoins() >= 1 && player.getHealth()<100)
+        if (Constants.getPlayerCoins() >= 1 && player.getHealth()<HealthManager.MAX_HEALTH)
         {
             Constants.decrementPlayerCoins(1);
             ServerPreference.AddGold(-1);
-            player.setHealth(100);
+            player.setHealth(HealthManager.MAX_HEALTH);
             UpdateCoin();
             Methods.playSound(plusBtnSound);
            
