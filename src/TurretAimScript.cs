@@ -128,7 +128,6 @@ public class TurretAimScript : MonoBehaviour
                     isTargeted = true;
 					isLocked = true;
 					tut.OnTargetAchieved(tank);
-                    Quaternion orig = gameObject.transform.rotation;
                     gameObject.GetComponentInChildren<RocketController>().transform.LookAt(tank);
 					gameObject.GetComponentInChildren<GunController>().transform.LookAt(tank);
 					brk = true;
