@@ -11,7 +11,7 @@ public class GunController : MonoBehaviour {
 	public float rocketSpeed;
 	public float damage;
 	public float ammoCount;
-	private ConstantForce rocketPrefab;
+	private ConstantForce launchedRocket;
 	private RocketScript bullet;
 	public float downForce=30;
 	public bool OverrideDamage;
@@ -33,10 +33,10 @@ public class GunController : MonoBehaviour {
 	{
 		GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 		smokePuff.transform.parent = gameObject.transform;
-		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
 		// Force is relative to the rocket, so -downForce pulls it down along its own up axis while
 		// rocketSpeed pushes it forward.
-		rocketPrefab.relativeForce = new Vector3(0,-downForce,rocketSpeed);
+		launchedRocket.relativeForce = new Vector3(0,-downForce,rocketSpeed);
 		float xVel, yVel;
 		Quaternion rot = transform.rotation;
 		Vector3 euler = rot.eulerAngles;
@@ -44,15 +44,15 @@ public class GunController : MonoBehaviour {
 		// it is about (rocketSpeed, 0, 0).
 		xVel = Mathf.Sin(euler.y*3.14f/180);
 		yVel = Mathf.Cos(transform.rotation.eulerAngles.y*3.14f/180);
-		rocketPrefab.rigidbody.velocity = new Vector3(xVel*rocketSpeed, 0, yVel*rocketSpeed);
-		bullet = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		launchedRocket.rigidbody.velocity = new Vector3(xVel*rocketSpeed, 0, yVel*rocketSpeed);
+		bullet = launchedRocket.gameObject.GetComponent<RocketScript>();
 		bullet.damage = damage;
 		// Keeps the rocket from hitting the gun's own colliders right at spawn.
 		if (ignoreCollision.collider && ignoreCollision.collider.enabled)
-			Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+			Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 		
 		if (ignoreCollisionBody.collider && ignoreCollisionBody.collider.enabled)
-			Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollisionBody.collider);
+			Physics.IgnoreCollision(launchedRocket.collider, ignoreCollisionBody.collider);
 		
 		smallGunFireAnimation();
 	}
@@ -71,31 +71,31 @@ public class GunController : MonoBehaviour {
 	{
 		GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 		smokePuff.transform.parent = gameObject.transform;
-		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
 		Vector3 forward = new Vector3(0,0,rocketSpeed);
 		forward = transform.TransformDirection(forward);
-		rocketPrefab.force = forward;
+		launchedRocket.force = forward;
 		
-		bullet = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		bullet = launchedRocket.gameObject.GetComponent<RocketScript>();
 		bullet.damage = damage;
-		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+		Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 	}
 
 	public void fireBullets ()
 	{
 		// Overwrites rocketSpeed for every later fire call on this component too.
 		rocketSpeed = 20;
-		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
-		rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
+		launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		launchedRocket.relativeForce = new Vector3(0,0,rocketSpeed);
 		float xVel, yVel;
 		Quaternion rot = transform.rotation;
 		Vector3 euler = rot.eulerAngles;
 		xVel = Mathf.Sin(euler.y*3.14f/180);
 		yVel = Mathf.Cos(transform.rotation.eulerAngles.y*3.14f/180);
-		rocketPrefab.rigidbody.velocity = new Vector3(xVel*rocketSpeed, 0, yVel*rocketSpeed);
-		bullet = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		launchedRocket.rigidbody.velocity = new Vector3(xVel*rocketSpeed, 0, yVel*rocketSpeed);
+		bullet = launchedRocket.gameObject.GetComponent<RocketScript>();
 		bullet.damage = damage;
-		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+		Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 	}	
 	
 	void FixedUpdate()

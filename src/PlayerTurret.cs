@@ -10,7 +10,7 @@ public class PlayerTurret : MonoBehaviour {
 	public float rocketSpeed;
 	public float damage;
 	public float ammoCount;
-	private GuidedRocket rocketPrefab;
+	private GuidedRocket launchedRocket;
 	private RocketScript rocket;
 	public float fireThreshold;
 	public bool OverrideDamage;
@@ -36,17 +36,17 @@ public class PlayerTurret : MonoBehaviour {
 	{ 
 		GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 		smokePuff.transform.parent = gameObject.transform;
-		rocketPrefab = (GuidedRocket)GameObject.Instantiate(RocketInstance, transform.position, transform.rotation);
+		launchedRocket = (GuidedRocket)GameObject.Instantiate(RocketInstance, transform.position, transform.rotation);
 		// Set before parenting, so the pod's world position becomes the rocket's position.
-		rocketPrefab.transform.localPosition = rocketPod.position;
+		launchedRocket.transform.localPosition = rocketPod.position;
 		// The rocket stays parented to the turret, so it moves with the turret after launch.
-		rocketPrefab.transform.parent = transform;
-		rocketPrefab.transform.localRotation = rocketPod.localRotation;
+		launchedRocket.transform.parent = transform;
+		launchedRocket.transform.localRotation = rocketPod.localRotation;
 		
-		rocketPrefab.damage = damage;
+		launchedRocket.damage = damage;
 		
-		rocketPrefab.target = target;
+		launchedRocket.target = target;
 		if (ignoreCollision.collider && ignoreCollision.collider.enabled)
-			Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);	
+			Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);	
 	}
 }

@@ -25,7 +25,7 @@ public class RocketController : MonoBehaviour {
 	public float rocketSpeed;
 	public float damage;
 	public float ammoCount;
-	private ConstantForce rocketPrefab;
+	private ConstantForce launchedRocket;
 	private RocketScript rocket;
 	
 	public float fireThreshold;
@@ -56,12 +56,12 @@ public class RocketController : MonoBehaviour {
 				case FireType.Rocket:
 					GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 					smokePuff.transform.parent = gameObject.transform;
-					rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
-					rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
-					rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+					launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+					launchedRocket.relativeForce = new Vector3(0,0,rocketSpeed);
+					rocket = launchedRocket.gameObject.GetComponent<RocketScript>();
 					rocket.damage = damage*2;
 					if (ignoreCollision.collider && ignoreCollision.collider.enabled)
-						Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+						Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 				    break;
 				case FireType.Bullets:
 					StartCoroutine (FireBullets());
@@ -76,30 +76,30 @@ public class RocketController : MonoBehaviour {
 			//launch 2 rockets aligned
 			GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 			smokePuff.transform.parent = gameObject.transform;
-			rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+			launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
 			// Offsets the first rocket 3 units to the left and the second 3 to the right, before
 			// parenting, so the pair fly side by side.
-			rocketPrefab.transform.localPosition = rocketPrefab.transform.localPosition + rocketPrefab.transform.right * -3.0f;
-			rocketPrefab.transform.parent = transform;
+			launchedRocket.transform.localPosition = launchedRocket.transform.localPosition + launchedRocket.transform.right * -3.0f;
+			launchedRocket.transform.parent = transform;
 			// change the rotation now 
-			rocketPrefab.transform.localRotation = Quaternion.Euler(new Vector3(-75,5,0));
-			rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+			launchedRocket.transform.localRotation = Quaternion.Euler(new Vector3(-75,5,0));
+			rocket = launchedRocket.gameObject.GetComponent<RocketScript>();
 			rocket.damage = damage;
-			StartCoroutine (Home(target.transform ,rocketPrefab.transform));
+			StartCoroutine (Home(target.transform ,launchedRocket.transform));
 			if (ignoreCollision.collider && ignoreCollision.collider.enabled)
-				Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+				Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 			
 			
 			// launch the second rocket
-			ConstantForce rocketPrefab2 = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
-			rocketPrefab2.transform.localPosition = rocketPrefab2.transform.localPosition + rocketPrefab2.transform.right *3.0f;
-			rocketPrefab2.transform.parent = transform;
-			rocketPrefab2.transform.localRotation = Quaternion.Euler(new Vector3(-75,-5,0));
-			rocket = rocketPrefab2.gameObject.GetComponent<RocketScript>();
+			ConstantForce secondRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+			secondRocket.transform.localPosition = secondRocket.transform.localPosition + secondRocket.transform.right *3.0f;
+			secondRocket.transform.parent = transform;
+			secondRocket.transform.localRotation = Quaternion.Euler(new Vector3(-75,-5,0));
+			rocket = secondRocket.gameObject.GetComponent<RocketScript>();
 			rocket.damage = damage;
-			StartCoroutine (Home(target.transform ,rocketPrefab2.transform));
+			StartCoroutine (Home(target.transform ,secondRocket.transform));
 			if (ignoreCollision.collider && ignoreCollision.collider.enabled)
-				Physics.IgnoreCollision(rocketPrefab2.collider, ignoreCollision.collider);
+				Physics.IgnoreCollision(secondRocket.collider, ignoreCollision.collider);
 		}
 	}
 	/// <summary>
@@ -111,12 +111,12 @@ public class RocketController : MonoBehaviour {
 				GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 			
 				smokePuff.transform.parent = gameObject.transform;
-				rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
-				rocketPrefab.relativeForce = new Vector3(0,0,rocketSpeed);
-				rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+				launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+				launchedRocket.relativeForce = new Vector3(0,0,rocketSpeed);
+				rocket = launchedRocket.gameObject.GetComponent<RocketScript>();
 				rocket.damage = damage*2;
 				if (ignoreCollision.collider && ignoreCollision.collider.enabled)
-					Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);			 
+					Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);			 
 			       yield return new WaitForSeconds(fireTimeDelta);
 	   }
 	}
@@ -145,31 +145,31 @@ public class RocketController : MonoBehaviour {
 	{
 		GameObject smokePuff = (GameObject)GameObject.Instantiate(smoke, transform.position, transform.rotation);
 		smokePuff.transform.parent = gameObject.transform;
-		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
 		Vector3 forward = new Vector3(0,0,rocketSpeed);
 		forward = transform.TransformDirection(forward);
-		rocketPrefab.force = forward;
+		launchedRocket.force = forward;
 		
-		rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		rocket = launchedRocket.gameObject.GetComponent<RocketScript>();
 		rocket.damage = damage;
-		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+		Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 	}
 	
 	public void fireBullets ()
 	{
 		// The cannon's own speed; rocketSpeed stays for the rockets fired later.
 		float bulletSpeed = 20;
-		rocketPrefab = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
-		rocketPrefab.relativeForce = new Vector3(0,0,bulletSpeed);
+		launchedRocket = (ConstantForce)GameObject.Instantiate(rocketConstant, transform.position, transform.rotation);
+		launchedRocket.relativeForce = new Vector3(0,0,bulletSpeed);
 		float xVel, yVel;
 		Quaternion rot = transform.rotation;
 		Vector3 euler = rot.eulerAngles;
 		xVel = Mathf.Sin(euler.y*3.14f/180);
 		yVel = Mathf.Cos(transform.rotation.eulerAngles.y*3.14f/180);
-		rocketPrefab.rigidbody.velocity = new Vector3(xVel*bulletSpeed, 0, yVel*bulletSpeed);
-		rocket = rocketPrefab.gameObject.GetComponent<RocketScript>();
+		launchedRocket.rigidbody.velocity = new Vector3(xVel*bulletSpeed, 0, yVel*bulletSpeed);
+		rocket = launchedRocket.gameObject.GetComponent<RocketScript>();
 		rocket.damage = damage;
-		Physics.IgnoreCollision(rocketPrefab.collider, ignoreCollision.collider);
+		Physics.IgnoreCollision(launchedRocket.collider, ignoreCollision.collider);
 	}
 	
 }
