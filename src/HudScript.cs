@@ -126,11 +126,11 @@ public class HudScript : MonoBehaviour {
         {
             PauseButton.gameObject.SetActive(true);
 
-            Tank3DGamePlayTutorial obj = FindObjectOfType<Tank3DGamePlayTutorial>();
+            Tank3DGamePlayTutorial gameplayTutorial = FindObjectOfType<Tank3DGamePlayTutorial>();
 
-            if (obj != null)
+            if (gameplayTutorial != null)
             {
-                obj.gameObject.SetActive(false);
+                gameplayTutorial.gameObject.SetActive(false);
             }
         }
         else
@@ -259,11 +259,11 @@ public class HudScript : MonoBehaviour {
     {
         // A full heal costs one coin and is refused when health is already at 100, so a coin is
         // never spent for nothing.
-        if (Constants.getPlayerCoins() >= 1 && player.getHealth()<100)
+        if (Constants.getPlayerCoins() >= 1 && player.getHealth()<HealthManager.MAX_HEALTH)
         {
             Constants.decrementPlayerCoins(1);
             ServerPreference.AddGold(-1);
-            player.setHealth(100);
+            player.setHealth(HealthManager.MAX_HEALTH);
             UpdateCoin();
             Methods.playSound(plusBtnSound);
            
@@ -439,8 +439,8 @@ public class HudScript : MonoBehaviour {
 		var tutsArray = new int[]{6 ,12,16 };
 		var tutLevel = Tank3DMenuTutorialManager.GetTutorialLevelTrack ();
 		bool tutFlag = false;
-		foreach(int levelNo__ in tutsArray){
-			if (levelNo__ == tutLevel){
+		foreach(int levelNo in tutsArray){
+			if (levelNo == tutLevel){
 				tutFlag = true;
 				break;
 			}
