@@ -184,13 +184,13 @@ void OnFiringStop()
 	/// </summary>
 	public void getTarget()
 	{
-		GameObject[] _gos = GameObject.FindGameObjectsWithTag("EnemyTank");
+		GameObject[] enemyTanks = GameObject.FindGameObjectsWithTag("EnemyTank");
 		Vector3 dir =new Vector3(0,0,0);
-		foreach(GameObject _go in _gos)
+		foreach(GameObject enemyTank in enemyTanks)
 		{
 			// dir starts at zero, so this comparison is never true and dir stays zero.
-			if(dir.magnitude>Mathf.Abs(transform.position.magnitude-_go.transform.position.magnitude))
-				dir = transform.position - _go.transform.position;
+			if(dir.magnitude>Mathf.Abs(transform.position.magnitude-enemyTank.transform.position.magnitude))
+				dir = transform.position - enemyTank.transform.position;
 		}
 		
 		Vector3 targetPosition = new Vector3(0,0,0);

@@ -188,12 +188,12 @@ public class EnemyController : MonoBehaviour {
 		                                     this.transform.position.y,
 		                                     Player.transform.position.z);
 
-		Vector3    point2 =playerPosition + new Vector3(point.x, 0f, point.y) * distance;
+		Vector3    samplePoint =playerPosition + new Vector3(point.x, 0f, point.y) * distance;
 		NavMeshHit _Hit;
 
 		// The sample is taken at a random point round the player, at most distance away, with a 1
 		// unit radius, so a point off the mesh leaves _Target and the agent's path unchanged.
-		if (NavMesh.SamplePosition(point2, out _Hit, 1.0f, NavMesh.AllAreas))
+		if (NavMesh.SamplePosition(samplePoint, out _Hit, 1.0f, NavMesh.AllAreas))
 		{
 			_Target = _Hit.position;
 			destination = _Target;

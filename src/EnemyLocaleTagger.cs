@@ -26,8 +26,8 @@ public class EnemyLocaleTagger : MonoBehaviour {
 	void ActivateEnemyFor(int Id)
 	{
 		var _Country = (LocaleSelectionManager.Country)Id;
-		var List = LocaleSelectionManager.EnemyMapping[_Country];
-		var Target = List[UnityEngine.Random.Range(0, List.Length)];
+		var rivals = LocaleSelectionManager.EnemyMapping[_Country];
+		var Target = rivals[UnityEngine.Random.Range(0, rivals.Length)];
 		for (int i = 0; i < Flags.Length; i++)
 		{
 			// The flag array is indexed by Country value, so Flags must be ordered to match the

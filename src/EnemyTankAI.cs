@@ -41,7 +41,7 @@ public class EnemyTankAI : MonoBehaviour {
 	private float TankMoveSpeed = 0.0f;
 	private float TankAcceleration = 0.0f;
 	private float TankAngularSpeed = 0.0f;
-	private SafePoints[] sp;
+	private SafePoints[] safePoints;
 	private ArrayList safe;
 	private bool TargetAssigned;
 	
@@ -110,11 +110,11 @@ public class EnemyTankAI : MonoBehaviour {
 		AssignTarget();
 		AttackTimer = UnityEngine.Random.Range(AttackDelayMin, AttackDelayMax);
 		safe = new ArrayList();
-		sp = GameObject.FindObjectsOfType<SafePoints>();
-		foreach (SafePoints _sp in sp)
+		safePoints = GameObject.FindObjectsOfType<SafePoints>();
+		foreach (SafePoints safePoint in safePoints)
 		{
-			if(_sp.isSafe)
-				safe.Add(_sp);
+			if(safePoint.isSafe)
+				safe.Add(safePoint);
 		}
 		enfPoints = GameObject.FindObjectsOfType<EnforcedPoint>();
 	}
@@ -257,10 +257,10 @@ public class EnemyTankAI : MonoBehaviour {
 			
 			// This appends without clearing, so safe points repeat in the list each time a
 			// destination is reached; refreshSafePoints clears first.
-			foreach (SafePoints _sp in sp)
+			foreach (SafePoints safePoint in safePoints)
 			{
-				if(_sp.isSafe)
-					safe.Add(_sp);
+				if(safePoint.isSafe)
+					safe.Add(safePoint);
 			}
 		}
 	}
@@ -454,10 +454,10 @@ public class EnemyTankAI : MonoBehaviour {
 	private void refreshSafePoints()
 	{
 		safe.Clear();
-		foreach (SafePoints _sp in sp)
+		foreach (SafePoints safePoint in safePoints)
 		{
-			if(_sp.isSafe)
-				safe.Add(_sp);
+			if(safePoint.isSafe)
+				safe.Add(safePoint);
 		}
 	}
 	/// <summary>
@@ -467,12 +467,12 @@ public class EnemyTankAI : MonoBehaviour {
 	private bool FindNearestSP()
 	{
 		Hide = false;
-		foreach(SafePoints _safe in safe)
+		foreach(SafePoints safePoint in safe)
 		{
-			float t = Vector3.Distance(_safe.transform.position, transform.position);
-			if(t<safeDistanceThreshold)
+			float pointDistance = Vector3.Distance(safePoint.transform.position, transform.position);
+			if(pointDistance<safeDistanceThreshold)
 			{
-				agent.SetDestination(_safe.transform.position);
+				agent.SetDestination(safePoint.transform.position);
 				return true;
 			}
 		}

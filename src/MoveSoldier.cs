@@ -46,34 +46,34 @@ public class MoveSoldier : MonoBehaviour
         animator = GetComponentInChildren<Animator>();
 
         
-        Transform temp1 = Targets[0];
-		Transform temp2 = Targets[0];
-		float temp3 = 0;
+        Transform nearest = Targets[0];
+		Transform secondNearest = Targets[0];
+		float distance = 0;
         agent = GetComponent<NavMeshAgent>();
         defaultSpeed = agent.speed;
         
         foreach (Transform target in Targets)
         {
-            temp3 = Vector3.Distance(target.position, transform.position);
+            distance = Vector3.Distance(target.position, transform.position);
             
-            // Keeps the nearest point in temp1 and the second nearest in temp2; both start at
+            // Keeps the nearest point and the second nearest; both start at
             // Targets[0], the parent, which any point replaces.
             if (target == parentTargets)
                 continue;
-            if (temp1 == parentTargets || temp3 < Vector3.Distance(temp1.position, transform.position))
+            if (nearest == parentTargets || distance < Vector3.Distance(nearest.position, transform.position))
             {
-                temp2 = temp1;
-                temp1 = target;
+                secondNearest = nearest;
+                nearest = target;
 
             }
-            else if (temp2 == parentTargets || temp3 < Vector3.Distance(temp2.position, transform.position))
-                temp2 = target;
+            else if (secondNearest == parentTargets || distance < Vector3.Distance(secondNearest.position, transform.position))
+                secondNearest = target;
 			
         }
-        target1 = temp1;
+        target1 = nearest;
         
         // Starts by walking to the second nearest point.
-        dest = target2 = temp2;
+        dest = target2 = secondNearest;
 
         agent.SetDestination(target2.position);
 
@@ -181,10 +181,10 @@ public class MoveSoldier : MonoBehaviour
             {
                 agent.enabled = true;
 
-                float temp1 = Vector3.Distance(target1.position, player.transform.position);
-                float temp2 = Vector3.Distance(target2.position, player.transform.position);
+                float distanceToTarget1 = Vector3.Distance(target1.position, player.transform.position);
+                float distanceToTarget2 = Vector3.Distance(target2.position, player.transform.position);
 
-                if (temp1 < temp2)
+                if (distanceToTarget1 < distanceToTarget2)
                 {
                     dest = target1;
                     agent.SetDestination(target1.position);

@@ -282,18 +282,18 @@ public class NewBehaviourScript : MonoBehaviour {
 		SetDamage();
 		LookAtPlayer = true;
 		Quaternion lookAtPlayer = Quaternion.LookRotation(Target.transform.position -transform.position, Vector3.up);
-		Quaternion lookAtPlayer2 = Quaternion.Euler(new Vector3(0,lookAtPlayer.eulerAngles.y,0));
+		Quaternion lookAtPlayerYaw = Quaternion.Euler(new Vector3(0,lookAtPlayer.eulerAngles.y,0));
 		
 		float Timer = 0f;
-		float otherTimer = 0f;
+		float bulletTimer = 0f;
 		float rocketTimer = 0f;
 		
 		// Waits until the turret's yaw is within 2 degrees of the player's bearing; eulerAngles
 		// are 0 to 360, so a gap across the wrap such as 359 against 1 still counts as far apart.
-		while(Mathf.Abs(lookAtPlayer2.eulerAngles.y - Top.transform.eulerAngles.y) > 2)
+		while(Mathf.Abs(lookAtPlayerYaw.eulerAngles.y - Top.transform.eulerAngles.y) > 2)
 		{
 			lookAtPlayer = Quaternion.LookRotation(Target.transform.position -transform.position, Vector3.up);
-			lookAtPlayer2 = Quaternion.Euler(new Vector3(0,lookAtPlayer.eulerAngles.y,0));
+			lookAtPlayerYaw = Quaternion.Euler(new Vector3(0,lookAtPlayer.eulerAngles.y,0));
 			yield return new WaitForEndOfFrame();
 		}
 		
@@ -301,7 +301,7 @@ public class NewBehaviourScript : MonoBehaviour {
 		// Firing timing is counted from the moment aiming ends, not from when the coroutine
 		// started.
 		Timer =0;
-		otherTimer = 0;
+		bulletTimer = 0;
 		rocketTimer =0;
 		
 		Debug.LogError("Timer "+Timer);
@@ -320,9 +320,9 @@ public class NewBehaviourScript : MonoBehaviour {
 			
 			// BulletRate is used as shots per second: 0.1 gives one bullet every 10 s. A zero rate
 			// divides to infinity and no bullets fire.
-			if(otherTimer>=1/BulletRate)	
+			if(bulletTimer>=1/BulletRate)	
 			{
-				otherTimer =0;
+				bulletTimer =0;
 				FireBullets();			
 			}
 
@@ -338,7 +338,7 @@ public class NewBehaviourScript : MonoBehaviour {
 
 			
 			Timer += Time.deltaTime;
-			otherTimer += Time.deltaTime;
+			bulletTimer += Time.deltaTime;
 			rocketTimer += Time.deltaTime;
 			
 			yield return new WaitForEndOfFrame();
@@ -379,10 +379,10 @@ public class NewBehaviourScript : MonoBehaviour {
 			Target  = GameObject.FindGameObjectWithTag(TagManager.PLAYER_TAG);
 		if(LookAtPlayer){
 			Quaternion lookAtPlayer = Quaternion.LookRotation(Target.transform.position -transform.position, Vector3.up);
-			Quaternion lookAtPlayer2 = Quaternion.Euler(new Vector3(0,lookAtPlayer.eulerAngles.y,0));
+			Quaternion lookAtPlayerYaw = Quaternion.Euler(new Vector3(0,lookAtPlayer.eulerAngles.y,0));
 			// Slerp by deltaTime only covers part of the remaining angle each frame, so the turret
 			// eases toward its target and slows as it gets close.
-			Top.transform.rotation = Quaternion.Slerp(Top.transform.rotation,lookAtPlayer2,Time.deltaTime);
+			Top.transform.rotation = Quaternion.Slerp(Top.transform.rotation,lookAtPlayerYaw,Time.deltaTime);
 		}else{
 			Quaternion defaultTop = transform.rotation;
 			
@@ -435,8 +435,8 @@ public class NewBehaviourScript : MonoBehaviour {
 				// With a mass of 10000, the 50000 impulse scaled by a vector with y = 1 gives an
 				// upward speed of 5 units per second plus a random sideways push.
 				physicsObject.rigidbody.mass =10000;
-				Vector3 KForce = UnityEngine.Random.insideUnitSphere;
-				physicsObject.rigidbody.AddForce(new Vector3(KForce.x,1,KForce.z)*50000f,ForceMode.Impulse);
+				Vector3 direction = UnityEngine.Random.insideUnitSphere;
+				physicsObject.rigidbody.AddForce(new Vector3(direction.x,1,direction.z)*50000f,ForceMode.Impulse);
 			}
 		}
 		// After 5 seconds the loose pieces and the body are removed.
