@@ -197,7 +197,7 @@ void OnFiringStop()
 		
 		if(dir!=targetPosition)
 		{
-			FindObjectOfType<Tank3DSoundManager>().Play(Tank3DSoundManager.Sound.GunFire);;
+			FindObjectOfType<Tank3DSoundManager>().Play(Tank3DSoundManager.Sound.GunFire);
 			Vector3 target = dir;
 			_Gun.transform.Translate(Vector3.forward * 1 * Time.deltaTime);
 			Vector3 _targetDir= Quaternion.LookRotation(target - transform.position).eulerAngles;

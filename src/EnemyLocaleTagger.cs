@@ -13,8 +13,7 @@ public class EnemyLocaleTagger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		MainCamera = FindObjectOfType<CameraEffects>().myCamera;
-		var Target = LocaleSelectionManager.GetLocale();
-		ActivateEnemyFor(Target);
+		ActivateEnemyFor(LocaleSelectionManager.GetLocale());
 	}
 	
 	// Update is called once per frame

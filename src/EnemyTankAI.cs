@@ -526,7 +526,6 @@ public class EnemyTankAI : MonoBehaviour {
 			}
 			else
 			{
-				float d = Vector3.Distance(transform.position, enfPoints[enforceIndex-1].transform.position);
 				if(Vector3.Distance(transform.position, enfPoints[enforceIndex-1].transform.position) < 15.0f)
 				{
 					

@@ -170,7 +170,7 @@ public class FlyingBot : MonoBehaviour
 		}
 		// While alive the destination is reset to the player every frame, so a waypoint from
 		// AssignDestination only lasts until the next Update.
-		_Target = playerTarget.transform.position; ;
+		_Target = playerTarget.transform.position;
 		NavAgent.SetDestination (_Target);
 		Navigate ();
 		// if distance is low, assign new target

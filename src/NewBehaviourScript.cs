@@ -242,7 +242,7 @@ public class NewBehaviourScript : MonoBehaviour {
 			yield return null;
 		
 		NavAgent.enabled = true;
-		NavAgent.destination = _Target;;
+		NavAgent.destination = _Target;
 		
 		GroundBotAnimator.enabled =true;
 		

@@ -88,9 +88,7 @@ public class ShipController : MonoBehaviour
     /// </summary>
     public void followTurret()
     {
-        Quaternion q = transform.rotation;
-        
-        Vector3 euler = q.eulerAngles;
+        Vector3 euler = transform.rotation.eulerAngles;
 
         float current = (euler.y+360) % 360;
         float target = (toFollow.transform.rotation.eulerAngles.y + 360)%360;
