@@ -126,7 +126,7 @@ public class BotControl : MonoBehaviour
 			OriginalRot = Top.rotation;
 		
 			// Converts the stick's x component to degrees, from -90 to 90.
-			angle = 57.29578f * Mathf.Asin (Vector3.Dot (Input, Vector3.right));
+			angle = Mathf.Rad2Deg * Mathf.Asin (Vector3.Dot (Input, Vector3.right));
 			
 			float wSign = ((Input.x >= 0) ? -1 : 1);
 			
