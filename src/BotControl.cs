@@ -126,7 +126,7 @@ public class BotControl : MonoBehaviour
 			OriginalRot = Top.rotation;
 		
 			// Converts the stick's x component to degrees, from -90 to 90.
-			angle = 57.29578f * Mathf.Asin (Vector3.Dot (Input, Vector3.right));
+			angle = Mathf.Rad2Deg * Mathf.Asin (Vector3.Dot (Input, Vector3.right));
 			
 			float wSign = ((Input.x >= 0) ? -1 : 1);
 			
@@ -184,20 +184,20 @@ void OnFiringStop()
 	/// </summary>
 	public void getTarget()
 	{
-		GameObject[] _gos = GameObject.FindGameObjectsWithTag("EnemyTank");
+		GameObject[] enemyTanks = GameObject.FindGameObjectsWithTag("EnemyTank");
 		Vector3 dir =new Vector3(0,0,0);
-		foreach(GameObject _go in _gos)
+		foreach(GameObject enemyTank in enemyTanks)
 		{
 			// dir starts at zero, so this comparison is never true and dir stays zero.
-			if(dir.magnitude>Mathf.Abs(transform.position.magnitude-_go.transform.position.magnitude))
-				dir = transform.position - _go.transform.position;
+			if(dir.magnitude>Mathf.Abs(transform.position.magnitude-enemyTank.transform.position.magnitude))
+				dir = transform.position - enemyTank.transform.position;
 		}
 		
 		Vector3 targetPosition = new Vector3(0,0,0);
 		
 		if(dir!=targetPosition)
 		{
-			FindObjectOfType<Tank3DSoundManager>().Play(Tank3DSoundManager.Sound.GunFire);;
+			FindObjectOfType<Tank3DSoundManager>().Play(Tank3DSoundManager.Sound.GunFire);
 			Vector3 target = dir;
 			_Gun.transform.Translate(Vector3.forward * 1 * Time.deltaTime);
 			Vector3 _targetDir= Quaternion.LookRotation(target - transform.position).eulerAngles;

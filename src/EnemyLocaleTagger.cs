@@ -13,8 +13,7 @@ public class EnemyLocaleTagger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		MainCamera = FindObjectOfType<CameraEffects>().myCamera;
-		var Target = LocaleSelectionManager.GetLocale();
-		ActivateEnemyFor(Target);
+		ActivateEnemyFor(LocaleSelectionManager.GetLocale());
 	}
 	
 	// Update is called once per frame
@@ -26,8 +25,8 @@ public class EnemyLocaleTagger : MonoBehaviour {
 	void ActivateEnemyFor(int Id)
 	{
 		var _Country = (LocaleSelectionManager.Country)Id;
-		var List = LocaleSelectionManager.EnemyMapping[_Country];
-		var Target = List[UnityEngine.Random.Range(0, List.Length)];
+		var rivals = LocaleSelectionManager.EnemyMapping[_Country];
+		var Target = rivals[UnityEngine.Random.Range(0, rivals.Length)];
 		for (int i = 0; i < Flags.Length; i++)
 		{
 			// The flag array is indexed by Country value, so Flags must be ordered to match the
