@@ -186,7 +186,7 @@ public class EnemySpawnManager : MonoBehaviour {
             {
                 spawnEnemy(levelManagerScript.generateEnemySpawnId());
                 // After each spawn the delay is re-rolled to between 3.00 and 5.50 seconds.
-                spawnTimer = (float)Methods.getRandomNumber(300, 550) / 100.0f;
+                spawnTimer = Methods.getRandomNumber(300, 550) / 100.0f;
             }
 
             yield return new WaitForSeconds(spawnTimer);

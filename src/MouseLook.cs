@@ -313,7 +313,7 @@ public class MouseLook : MonoBehaviour
 
 	private void updateGun(){
 		if (Constants.discountedWeaponInfo != null && Constants.shouldShowPromoWeapon && !Constants.hasPlayedWithPromo) {
-			GunSelected = (int) Constants.discountedWeaponInfo.id - 1;
+			GunSelected = Constants.discountedWeaponInfo.id - 1;
 			promoPanel.SetActive (true);
 		} else {
 			GunSelected = PreferenceManager.getSelectedGun () - 1;
