@@ -794,7 +794,6 @@ public class MouseLook : MonoBehaviour
 
 	private IEnumerator killShot(RaycastHit hit){
 		Vector3 targetPos = new Vector3 (hit.point.x, hit.point.y + 0.1f, hit.point.z);
-		Vector3 fromPos = killShotBullet.transform.position;
 		killShotBullet.SetActive (true);
 		Time.timeScale = 0.01f;
 		LeanTween.move (killShotBullet, targetPos, 0.08f).setOnComplete (killShotAnimFinish);
