@@ -313,7 +313,7 @@ public class MouseLook : MonoBehaviour
 
 	private void updateGun(){
 		if (Constants.discountedWeaponInfo != null && Constants.shouldShowPromoWeapon && !Constants.hasPlayedWithPromo) {
-			GunSelected = (int) Constants.discountedWeaponInfo.id - 1;
+			GunSelected = Constants.discountedWeaponInfo.id - 1;
 			promoPanel.SetActive (true);
 		} else {
 			GunSelected = PreferenceManager.getSelectedGun () - 1;
@@ -794,7 +794,6 @@ public class MouseLook : MonoBehaviour
 
 	private IEnumerator killShot(RaycastHit hit){
 		Vector3 targetPos = new Vector3 (hit.point.x, hit.point.y + 0.1f, hit.point.z);
-		Vector3 fromPos = killShotBullet.transform.position;
 		killShotBullet.SetActive (true);
 		Time.timeScale = 0.01f;
 		LeanTween.move (killShotBullet, targetPos, 0.08f).setOnComplete (killShotAnimFinish);
