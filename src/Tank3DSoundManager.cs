@@ -125,14 +125,14 @@ public class Tank3DSoundManager : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Here clip is the AudioSource, and its own clip is what gets played.
+    /// Plays the source's own clip after delay seconds and again secondDelay seconds later.
     /// </summary>
-    IEnumerator DelayedPlay(AudioSource clip, float time, float time2)
+    IEnumerator DelayedPlay(AudioSource source, float delay, float secondDelay)
     {
-        yield return new WaitForSeconds(time);
-        clip.PlayOneShot(clip.clip);
-        yield return new WaitForSeconds(time2);
-        clip.PlayOneShot(clip.clip);
+        yield return new WaitForSeconds(delay);
+        source.PlayOneShot(source.clip);
+        yield return new WaitForSeconds(secondDelay);
+        source.PlayOneShot(source.clip);
     }
     /// <summary>
     /// Stop is not gated by the sound preference, so sounds can always be silenced.
