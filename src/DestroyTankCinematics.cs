@@ -57,10 +57,10 @@ public class DestroyTankCinematics : MonoBehaviour {
 		
 		//fling the turret!
 		// if on destruction we want to blow off the turret (which is just the turret) do that!
-		int fM = -10;
-		int fP = 10;
-		int fMa = -10;
-		int fPa = 10;
+		int minForceX = -10;
+		int maxForceX = 10;
+		int minForceZ = -10;
+		int maxForceZ = 10;
 		
 		// add Gun on destroy
 		if(gun!=null && gun.GetComponent<Rigidbody>()==null)
@@ -69,7 +69,7 @@ public class DestroyTankCinematics : MonoBehaviour {
 				gun.AddComponent<BoxCollider>();
 				// Sideways force is a random integer from -10 to 9 on x and z; the Inspector's y
 				// is kept.
-				forceVectorGun.Set(Random.Range(fM,fP), forceVectorGun.y, Random.Range(fMa,fPa));
+				forceVectorGun.Set(Random.Range(minForceX,maxForceX), forceVectorGun.y, Random.Range(minForceZ,maxForceZ));
 				gun.rigidbody.AddForce(forceVectorGun,ForceMode.Impulse);
 				
 		}
@@ -79,7 +79,7 @@ public class DestroyTankCinematics : MonoBehaviour {
 		{
 				turret.AddComponent<Rigidbody>();
 				turret.AddComponent<BoxCollider>();
-				forceVectorTurret.Set(Random.Range(fM,fP), forceVectorTurret.y, Random.Range(fMa,fPa));
+				forceVectorTurret.Set(Random.Range(minForceX,maxForceX), forceVectorTurret.y, Random.Range(minForceZ,maxForceZ));
 				turret.rigidbody.AddForce(forceVectorTurret,ForceMode.Impulse);
 				
 		}
