@@ -47,9 +47,9 @@ public class Tank3DAnimator : MonoBehaviour {
 
     void HideArrows()
     {
-        foreach(Transform is_Arrow in Arrows)
+        foreach(Transform arrow in Arrows)
         {
-            is_Arrow.gameObject.SetActive(false);
+            arrow.gameObject.SetActive(false);
         }
     }
 
