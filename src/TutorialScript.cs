@@ -392,9 +392,9 @@ public class TutorialScript : MonoBehaviour {
 		enableCollider(btnPowerUp,true);
 	}
 
-	void enableCollider(GameObject btn,bool flag)
+	void enableCollider(GameObject btn,bool isEnabled)
 	{
 		// Requires a collider on btn; the button accepts input only while it is enabled.
-		btn.collider.enabled = flag;
+		btn.collider.enabled = isEnabled;
 	}
 }
