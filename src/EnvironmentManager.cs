@@ -26,9 +26,9 @@ public class EnvironmentManager : MonoBehaviour {
 	}
 
     // Sets whether or not to render environment assets.
-    public void SetEnvironmentActive(bool flag)
+    public void SetEnvironmentActive(bool active)
     {
-        _Environment.SetActive(flag);
+        _Environment.SetActive(active);
     }
 
 }

@@ -18,8 +18,8 @@ public class Explosive : MonoBehaviour {
 	public void Explode()
 	{
 		EffectsManager.GetInstance().AnimateBarrelExplosion(transform.position);
-		Vector3 temp = UnityEngine.Random.insideUnitCircle;
-		Vector3 dir = new Vector3(temp.x, 1.0f, temp.y);
+		Vector3 offset = UnityEngine.Random.insideUnitCircle;
+		Vector3 dir = new Vector3(offset.x, 1.0f, offset.y);
 		rigidbody.AddForce(dir.normalized * ForceImpact);
 	}
 	void OnCollisionEnter(Collision collision)
