@@ -9,7 +9,7 @@ public class AirCraftExplosion : MonoBehaviour {
     public GameObject explosionPrefab;
     bool demaged = false;
     HealthController hc;
-    float damage1;
+    float pendingDamage;
 	// Use this for initialization
 	void Start () {
 	
@@ -26,7 +26,7 @@ public class AirCraftExplosion : MonoBehaviour {
         {
             demaged = true;
             hc = hcEnemy;
-            damage1=damage;
+            pendingDamage=damage;
             // Damage is dealt when the blast appears, not when it is requested.
             Invoke("enableExplosion", 1f);
             Invoke("disableExplosion", 4f);
@@ -37,7 +37,7 @@ public class AirCraftExplosion : MonoBehaviour {
     {
         explosionPrefab.SetActive(true);
         if (hc != null)
-            hc.getHitWithDamage(damage1);
+            hc.getHitWithDamage(pendingDamage);
     }
 
     public void disableExplosion()

@@ -236,13 +236,13 @@ public class PlayComponentsAnim : MonoBehaviour {
 
 	void disableUpComponents(){
 
-		foreach (AnimateTweenUsingPositionArray Object in ButtonUpComp) {
+		foreach (AnimateTweenUsingPositionArray piece in ButtonUpComp) {
 			// Pieces whose two targets match do not move, so they are hidden instead; the rest
 			// snap to target 1 with no duration.
-			if(Object.positionTarget[0].Equals(Object.positionTarget[1]))
-				Object.gameObject.SetActive(false);
+			if(piece.positionTarget[0].Equals(piece.positionTarget[1]))
+				piece.gameObject.SetActive(false);
 			else
-				Object.MoveToPostion (1,false, 0f);
+				piece.MoveToPostion (1,false, 0f);
 		}
 		// Index 14 is the piece that shakes the camera; turning the shake off and setting its
 		// strength readies it for the next play.
@@ -257,16 +257,16 @@ public class PlayComponentsAnim : MonoBehaviour {
 		UpComp.SetActive(true);
 	}
 	void disableDownComponents(){
-		foreach (AnimateTweenUsingPositionArray Object in ButtonDownComp) {
+		foreach (AnimateTweenUsingPositionArray piece in ButtonDownComp) {
 			// Static pieces get their scale back and are shown again; moving pieces are reset to
 			// target 0 for the next collapse.
-			if(Object.positionTarget[0].Equals(Object.positionTarget[1])){
-				Object.transform.localScale = Vector3.one;
-				Object.gameObject.SetActive(true);
+			if(piece.positionTarget[0].Equals(piece.positionTarget[1])){
+				piece.transform.localScale = Vector3.one;
+				piece.gameObject.SetActive(true);
 
 			}
 			else
-				Object.transform.localPosition = new Vector3 (Object.positionTarget [0].x,Object.positionTarget [0].y,Object.positionTarget [0].z);
+				piece.transform.localPosition = new Vector3 (piece.positionTarget [0].x,piece.positionTarget [0].y,piece.positionTarget [0].z);
 
 		}
 
